@@ -34,6 +34,14 @@ public class PostInstallTests
         }
     }
 
+    /// <summary>A new short-named template in the shared folder over the company's own one.</summary>
+    private void newTemplate()
+    {
+        Directory.CreateDirectory(Path.Combine(appData, "Templates"));
+        File.WriteAllText(Path.Combine(appData, "Templates", "f.cfdi.tdf"), "nueva");
+        File.WriteAllText(Path.Combine(company, "Templates", "Factura.cfdi.tdf"), "anterior");
+    }
+
     private string company { get { return Path.Combine(appData, Path.GetFileName(Path.GetDirectoryName(Support.SampleDatabase))); } }
 
     [Fact]
@@ -58,10 +66,7 @@ public class PostInstallTests
     [Fact]
     public void UpdateReplacesTheTemplatesAndWritesEachTemplateRecordOnce()
     {
-        string shared = Path.Combine(appData, "Templates");
-        Directory.CreateDirectory(shared);
-        File.WriteAllText(Path.Combine(shared, "f.cfdi.tdf"), "nueva");
-        File.WriteAllText(Path.Combine(company, "Templates", "Factura.cfdi.tdf"), "anterior");
+        newTemplate();
 
         List<string> asked = frmMainRun(true, DialogResult.Yes);
         Assert.Equal(new[] { "Actualización: " }, asked);
@@ -101,10 +106,7 @@ public class PostInstallTests
     [Fact]
     public void UpdateAnsweredNoLeavesTheTemplatesAlone()
     {
-        string shared = Path.Combine(appData, "Templates");
-        Directory.CreateDirectory(shared);
-        File.WriteAllText(Path.Combine(shared, "f.cfdi.tdf"), "nueva");
-        File.WriteAllText(Path.Combine(company, "Templates", "Factura.cfdi.tdf"), "anterior");
+        newTemplate();
         using (OleDbConnection c = Support.Open(Path.Combine(company, "database.dge")))
             Support.Scalar(c, "UPDATE Plantilla SET Archivo=? WHERE Nombre=?", "otra.tdf", "Factura.cfdi");
 
