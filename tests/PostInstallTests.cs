@@ -69,7 +69,8 @@ public class PostInstallTests
         newTemplate();
 
         List<string> asked = frmMainRun(true, DialogResult.Yes);
-        Assert.Equal(new[] { "Actualización: " }, asked);
+        Assert.Single(asked);
+        Assert.StartsWith("Actualización: Se integrarán las nuevas versiones de las plantillas", asked[0]);
         Assert.Equal("nueva", File.ReadAllText(Path.Combine(company, "Templates", "Factura.cfdi.tdf")));
         Assert.Equal("anterior", File.ReadAllText(Path.Combine(company, "Templates", "Factura.cfdi.tdf_" + DateTime.Now.ToString("ddMMyyyy") + ".bk6")));
 

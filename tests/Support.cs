@@ -80,14 +80,18 @@ static class Support
         return t.sys_PK;
     }
 
-    public static object Get(object o, string name)
-    {
-        return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
-    }
+    public static object Get(object o, string name) { return field(o, name).GetValue(o); }
 
-    public static void Set(object o, string name, object value)
+    public static void Set(object o, string name, object value) { field(o, name).SetValue(o, value); }
+
+    private static FieldInfo field(object o, string name)
     {
-        o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(o, value);
+        for (Type t = o.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+            if (f != null) return f;
+        }
+        throw new MissingFieldException(o.GetType().Name, name);
     }
 
     public static object Call(object o, string name, params object[] args)
@@ -99,7 +103,7 @@ static class Support
 
 /// <summary>
 /// Answers the modal windows (message boxes, dialogs) that open while it lives: each one is
-/// recorded by its caption and text and closed with the given answer.
+/// recorded by its caption and text, then handed to act, or closed with the given answer.
 /// </summary>
 sealed class ModalAnswer : IDisposable
 {
@@ -107,7 +111,7 @@ sealed class ModalAnswer : IDisposable
     private readonly Timer timer = new Timer();
     private readonly HashSet<Form> before = new HashSet<Form>();
 
-    public ModalAnswer(DialogResult answer)
+    public ModalAnswer(DialogResult answer, Action<Form> act = null)
     {
         foreach (Form f in Application.OpenForms) before.Add(f);
         timer.Interval = 100;
@@ -116,7 +120,13 @@ sealed class ModalAnswer : IDisposable
             foreach (Form f in new List<Form>(Application.OpenForms.Cast()))
             {
                 if (before.Contains(f) || !f.Visible) continue;
+                before.Add(f);
                 Seen.Add(f.Text + ": " + texts(f));
+                try
+                {
+                    if (act != null) { act(f); continue; }
+                }
+                catch (Exception ex) { Seen.Add("error: " + ex.Message); }
                 f.DialogResult = answer;
                 f.Close();
             }
@@ -126,7 +136,9 @@ sealed class ModalAnswer : IDisposable
 
     private static string texts(Control c)
     {
-        string s = "";
+        // Mono draws a message box's text itself.
+        FieldInfo box = c.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+        string s = box != null ? (string)box.GetValue(c) : "";
         foreach (Control k in c.Controls) s += (k is Label ? k.Text + " " : "") + texts(k);
         return s;
     }

@@ -3,6 +3,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Data.Common;
+using System.Globalization;
+using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 
 namespace System.Data.OleDb
@@ -55,7 +57,8 @@ namespace System.Data.OleDb
 
         public override object ExecuteScalar()
         {
-            using (SqliteCommand c = build()) return c.ExecuteScalar();
+            using (OleDbDataReader r = ExecuteReader())
+                return r.Read() && r.FieldCount > 0 ? r.GetValue(0) : null;
         }
 
         public new OleDbDataReader ExecuteReader() { return ExecuteReader(CommandBehavior.Default); }
@@ -63,8 +66,7 @@ namespace System.Data.OleDb
 
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
         {
-            SqliteCommand c = build();
-            return new OleDbDataReader(c, c.ExecuteReader(behavior));
+            return new OleDbDataReader(build());
         }
     }
 
@@ -118,36 +120,91 @@ namespace System.Data.OleDb
         protected override void SetParameter(string parameterName, DbParameter value) { list[IndexOf(parameterName)] = (OleDbParameter)value; }
     }
 
+    /// <summary>
+    /// The rows of a query, read at once. SQLite keeps no type for a computed column, so those
+    /// get the type Jet gives them: dates (as stored) become DateTime, and a column of whole and
+    /// fractional numbers is Double throughout.
+    /// </summary>
     public sealed class OleDbDataReader : DbDataReader
     {
-        private SqliteCommand command;
-        private SqliteDataReader r;
+        private static readonly Regex dateText = new Regex(@"^\d{4}-\d{2}-\d{2} \d{2}:\d{2}:\d{2}(\.\d+)?$");
+        private string[] names;
+        private Type[] types;
+        private DataTable schema;
+        private List<object[]> rows = new List<object[]>();
+        private int current = -1, affected;
+        private bool closed;
 
-        internal OleDbDataReader(SqliteCommand command, SqliteDataReader reader) { this.command = command; r = reader; }
+        internal OleDbDataReader(SqliteCommand command)
+        {
+            using (command)
+            using (SqliteDataReader r = command.ExecuteReader())
+            {
+                int n = r.FieldCount;
+                names = new string[n];
+                types = new Type[n];
+                schema = r.GetSchemaTable();
+                for (int i = 0; i < n; i++) { names[i] = r.GetName(i); types[i] = r.GetFieldType(i); }
+                while (r.Read())
+                {
+                    object[] v = new object[n];
+                    r.GetValues(v);
+                    rows.Add(v);
+                }
+                affected = r.RecordsAffected;
+                for (int i = 0; i < n; i++)
+                    if (string.IsNullOrEmpty(r.GetDataTypeName(i))) computedType(i);
+            }
+            foreach (DataColumn c in schema.Columns) c.ReadOnly = false;
+            for (int i = 0; i < types.Length; i++) schema.Rows[i]["DataType"] = types[i];
+        }
 
-        public override int Depth { get { return r.Depth; } }
-        public override int FieldCount { get { return r.FieldCount; } }
-        public override bool HasRows { get { return r.HasRows; } }
-        public override bool IsClosed { get { return r.IsClosed; } }
-        public override int RecordsAffected { get { return r.RecordsAffected; } }
+        private void computedType(int i)
+        {
+            bool dates = true, doubles = false;
+            Type first = null;
+            foreach (object[] row in rows)
+            {
+                object v = row[i];
+                if (v is DBNull) continue;
+                if (first == null) first = v.GetType();
+                dates &= v is string && dateText.IsMatch((string)v);
+                doubles |= v is double;
+            }
+            if (first == null) return;
+            types[i] = dates ? typeof(DateTime) : doubles && first != typeof(string) ? typeof(double) : first;
+            foreach (object[] row in rows)
+                if (!(row[i] is DBNull)) row[i] = dates ? DateTime.Parse((string)row[i], CultureInfo.InvariantCulture) : Convert.ChangeType(row[i], types[i], CultureInfo.InvariantCulture);
+        }
+
+        public override int Depth { get { return 0; } }
+        public override int FieldCount { get { return names.Length; } }
+        public override bool HasRows { get { return rows.Count > 0; } }
+        public override bool IsClosed { get { return closed; } }
+        public override int RecordsAffected { get { return affected; } }
         public override object this[int ordinal] { get { return GetValue(ordinal); } }
         public override object this[string name] { get { return GetValue(GetOrdinal(name)); } }
-        public override bool Read() { return r.Read(); }
-        public override bool NextResult() { return r.NextResult(); }
-        public override void Close() { r.Close(); command.Dispose(); }
-        public override string GetName(int ordinal) { return r.GetName(ordinal); }
-        public override int GetOrdinal(string name) { return r.GetOrdinal(name); }
-        public override string GetDataTypeName(int ordinal) { return r.GetDataTypeName(ordinal); }
-        public override Type GetFieldType(int ordinal) { return r.GetFieldType(ordinal); }
-        public override DataTable GetSchemaTable() { return r.GetSchemaTable(); }
-        public override object GetValue(int ordinal) { return r.GetValue(ordinal); }
+        public override bool Read() { return ++current < rows.Count; }
+        public override bool NextResult() { return false; }
+        public override void Close() { closed = true; }
+        public override string GetName(int ordinal) { return names[ordinal]; }
+        public override int GetOrdinal(string name)
+        {
+            int i = Array.FindIndex(names, x => string.Equals(x, name, StringComparison.OrdinalIgnoreCase));
+            if (i < 0) throw new IndexOutOfRangeException(name);
+            return i;
+        }
+        public override string GetDataTypeName(int ordinal) { return types[ordinal].Name; }
+        public override Type GetFieldType(int ordinal) { return types[ordinal]; }
+        public override DataTable GetSchemaTable() { return schema; }
+        public override object GetValue(int ordinal) { return rows[current][ordinal]; }
         public override int GetValues(object[] values)
         {
             int n = Math.Min(values.Length, FieldCount);
-            for (int i = 0; i < n; i++) values[i] = GetValue(i);
+            Array.Copy(rows[current], values, n);
             return n;
         }
-        public override bool IsDBNull(int ordinal) { return r.IsDBNull(ordinal); }
+        public override bool IsDBNull(int ordinal) { return GetValue(ordinal) is DBNull; }
         public override bool GetBoolean(int ordinal) { return Convert.ToBoolean(GetValue(ordinal)); }
         public override byte GetByte(int ordinal) { return Convert.ToByte(GetValue(ordinal)); }
         public override char GetChar(int ordinal) { return Convert.ToChar(GetValue(ordinal)); }
@@ -155,13 +212,27 @@ namespace System.Data.OleDb
         public override decimal GetDecimal(int ordinal) { return Convert.ToDecimal(GetValue(ordinal)); }
         public override double GetDouble(int ordinal) { return Convert.ToDouble(GetValue(ordinal)); }
         public override float GetFloat(int ordinal) { return Convert.ToSingle(GetValue(ordinal)); }
-        public override Guid GetGuid(int ordinal) { return r.GetGuid(ordinal); }
+        public override Guid GetGuid(int ordinal) { return (Guid)GetValue(ordinal); }
         public override short GetInt16(int ordinal) { return Convert.ToInt16(GetValue(ordinal)); }
         public override int GetInt32(int ordinal) { return Convert.ToInt32(GetValue(ordinal)); }
         public override long GetInt64(int ordinal) { return Convert.ToInt64(GetValue(ordinal)); }
         public override string GetString(int ordinal) { return Convert.ToString(GetValue(ordinal)); }
-        public override long GetBytes(int ordinal, long dataOffset, byte[] buffer, int bufferOffset, int length) { return r.GetBytes(ordinal, dataOffset, buffer, bufferOffset, length); }
-        public override long GetChars(int ordinal, long dataOffset, char[] buffer, int bufferOffset, int length) { return r.GetChars(ordinal, dataOffset, buffer, bufferOffset, length); }
+        public override long GetBytes(int ordinal, long dataOffset, byte[] buffer, int bufferOffset, int length)
+        {
+            byte[] b = (byte[])GetValue(ordinal);
+            if (buffer == null) return b.Length;
+            int n = (int)Math.Max(0, Math.Min(length, b.Length - dataOffset));
+            Array.Copy(b, dataOffset, buffer, bufferOffset, n);
+            return n;
+        }
+        public override long GetChars(int ordinal, long dataOffset, char[] buffer, int bufferOffset, int length)
+        {
+            char[] c = GetString(ordinal).ToCharArray();
+            if (buffer == null) return c.Length;
+            int n = (int)Math.Max(0, Math.Min(length, c.Length - dataOffset));
+            Array.Copy(c, dataOffset, buffer, bufferOffset, n);
+            return n;
+        }
         public override IEnumerator GetEnumerator() { return new DbEnumerator(this); }
     }
 
