@@ -116,7 +116,7 @@ public class ReportTests : IDisposable
         dlgInformeCliente cli = open<dlgInformeCliente>();
         ((CheckBox)Support.Get(cli, "chkCliente")).Checked = true;
         ((TextBox)Support.Get(cli, "txtCliente")).Text = "dos";
-        using (new ModalAnswer(DialogResult.OK, f => Support.Call(f, "btnAceptar_Click", f, EventArgs.Empty)))
+        using (new ModalAnswer(DialogResult.OK, f => Support.Call(f, "btnAceptar_Click", f, EventArgs.Empty) == null))
             Support.Call(cli, "btnBuscar_Click", cli, EventArgs.Empty);
         Assert.Equal("Cliente Dos", ((TextBox)Support.Get(cli, "txtCliente")).Text);
         Assert.Equal(dos, Convert.ToInt64(((TextBox)Support.Get(cli, "txtCliente")).Tag));
@@ -159,9 +159,10 @@ public class ReportTests : IDisposable
         using (new ModalAnswer(DialogResult.OK, f =>
         {
             object fd = Support.Get(main, "saveFileDialog");
-            if (fd == null || f != Support.Get(fd, "form")) { f.Close(); return; }
+            if (fd == null || f != Support.Get(fd, "form")) return false;
             ((ComboBox)Support.Get(fd, "fileNameComboBox")).Text = file;
             ((Button)Support.Get(fd, "openSaveButton")).PerformClick();
+            return true;
         }))
             Support.Call(dlg, "tsCustomerExport_Click", dlg, EventArgs.Empty);
         string[] lines = File.ReadAllLines(file);

@@ -96,14 +96,17 @@ static class Support
 
     public static object Call(object o, string name, params object[] args)
     {
-        try { return o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(o, args); }
+        Type t = o.GetType();
+        while (t.GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly) == null) t = t.BaseType;
+        try { return t.GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly).Invoke(o, args); }
         catch (TargetInvocationException e) { throw e.InnerException; }
     }
 }
 
 /// <summary>
 /// Answers the modal windows (message boxes, dialogs) that open while it lives: each one is
-/// recorded by its caption and text, then handed to act, or closed with the given answer.
+/// recorded by its caption and text, then handed to act; when act does not take it (returns
+/// false), it is closed with the given answer.
 /// </summary>
 sealed class ModalAnswer : IDisposable
 {
@@ -111,7 +114,7 @@ sealed class ModalAnswer : IDisposable
     private readonly Timer timer = new Timer();
     private readonly HashSet<Form> before = new HashSet<Form>();
 
-    public ModalAnswer(DialogResult answer, Action<Form> act = null)
+    public ModalAnswer(DialogResult answer, Func<Form, bool> act = null)
     {
         foreach (Form f in Application.OpenForms) before.Add(f);
         timer.Interval = 100;
@@ -122,13 +125,18 @@ sealed class ModalAnswer : IDisposable
                 if (before.Contains(f) || !f.Visible) continue;
                 before.Add(f);
                 Seen.Add(f.Text + ": " + texts(f));
-                try
+                // Answered after the tick, so that a window it opens in turn is answered too.
+                Form form = f;
+                form.BeginInvoke(new Action(() =>
                 {
-                    if (act != null) { act(f); continue; }
-                }
-                catch (Exception ex) { Seen.Add("error: " + ex.Message); }
-                f.DialogResult = answer;
-                f.Close();
+                    try
+                    {
+                        if (act != null && act(form)) return;
+                    }
+                    catch (Exception ex) { Seen.Add("error: " + ex.Message); }
+                    form.DialogResult = answer;
+                    form.Close();
+                }));
             }
         };
         timer.Start();

@@ -1,0 +1,10 @@
+using EDAS.eMSAccess;
+
+namespace EDOInvoice
+{
+    /// <summary>A state of a country (IPais).</summary>
+    public class Estado : eTable
+    {
+        public Estado() : base("EdoProv") { }
+    }
+}

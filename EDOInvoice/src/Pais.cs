@@ -1,0 +1,10 @@
+using EDAS.eMSAccess;
+
+namespace EDOInvoice
+{
+    /// <summary>A country.</summary>
+    public class Pais : eTable
+    {
+        public Pais() : base("Pais") { }
+    }
+}
