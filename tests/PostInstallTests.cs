@@ -48,7 +48,7 @@ public class PostInstallTests
     public void FirstInstallCopiesTheSampleCompanyAndARunAgainOverwritesNothing()
     {
         Assert.Contains(Path.GetFileName(company) + "|", File.ReadAllText(Path.Combine(appData, "appcfg.sys")));
-        foreach (string f in new[] { "database.dge", "Recibo/recibo.loc", "NCredito/ncredito.loc", "Factura/factura.loc",
+        foreach (string f in new[] { "database.dge", "Templates/Factura.cfdi.tdf", "Templates/Recibo Otros Impuestos.cfdi.tdf", "Recibo/recibo.loc", "NCredito/ncredito.loc", "Factura/factura.loc",
             "cer_digital_ejemplo_SAT/LEAME.txt", "cer_digital_ejemplo_SAT/Contraseña de Clave Privada.txt",
             "cer_digital_ejemplo_SAT/aaa010101aaa_CSD_01.key", "cer_digital_ejemplo_SAT/aaa010101aaa_CSD_01.cer" })
             Assert.True(File.Exists(Path.Combine(company, f)), f);

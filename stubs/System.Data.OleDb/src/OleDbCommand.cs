@@ -144,7 +144,13 @@ namespace System.Data.OleDb
                 names = new string[n];
                 types = new Type[n];
                 schema = r.GetSchemaTable();
-                for (int i = 0; i < n; i++) { names[i] = r.GetName(i); types[i] = r.GetFieldType(i); }
+                // SQLite may number a repeated name ("Nombre:1"); as Jet does, a name that several
+                // columns share is qualified by its table instead.
+                for (int i = 0; i < n; i++) { names[i] = Regex.Replace(r.GetName(i), @":\d+$", ""); types[i] = r.GetFieldType(i); }
+                string[] given = (string[])names.Clone();
+                for (int i = 0; i < n; i++)
+                    if (Array.FindAll(given, x => string.Equals(x, given[i], StringComparison.OrdinalIgnoreCase)).Length > 1 && !(schema.Rows[i]["BaseTableName"] is DBNull))
+                        names[i] = schema.Rows[i]["BaseTableName"] + "." + given[i];
                 while (r.Read())
                 {
                     object[] v = new object[n];
@@ -156,7 +162,7 @@ namespace System.Data.OleDb
                     if (string.IsNullOrEmpty(r.GetDataTypeName(i))) computedType(i);
             }
             foreach (DataColumn c in schema.Columns) c.ReadOnly = false;
-            for (int i = 0; i < types.Length; i++) schema.Rows[i]["DataType"] = types[i];
+            for (int i = 0; i < types.Length; i++) { schema.Rows[i]["DataType"] = types[i]; schema.Rows[i]["ColumnName"] = names[i]; }
         }
 
         private void computedType(int i)
