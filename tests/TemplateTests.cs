@@ -40,6 +40,17 @@ public class TemplateTests : IDisposable
         return dlg;
     }
 
+    /// <summary>Closes the designer as the user's click does, answering its question.</summary>
+    private static List<string> close(Form dlg, DialogResult answer)
+    {
+        using (ModalAnswer m = new ModalAnswer(answer))
+        {
+            Support.Call(dlg, "dlgTemplate_FormClosing", dlg, new FormClosingEventArgs(CloseReason.UserClosing, false));
+            dlg.Dispose();
+            return m.Seen;
+        }
+    }
+
     private static IEnumerable<string> fieldNames(TextControl tc) { return tc.TextFields.Cast<TextField>().Select(f => f.Name); }
 
     [Fact]
@@ -87,8 +98,7 @@ public class TemplateTests : IDisposable
         Assert.Contains("Extra>RFC", fieldNames(saved));
         Assert.Contains("@Fecha", fieldNames(saved));
         Assert.Equal(new[] { 100, 101, 102 }, saved.Tables.Cast<Table>().Select(t => t.ID));
-        using (new ModalAnswer(DialogResult.No))
-            dlg.Close();
+        close(dlg, DialogResult.No);
     }
 
     [Fact]
@@ -113,8 +123,64 @@ public class TemplateTests : IDisposable
         Assert.Contains("[tabla 1]\n|  |  |  |\n|  |  |  |\n|  |  |  |\n[/tabla]", tc.Text);
         click(dlg, "tablaToolStripMenuItem1_Click");
         Assert.DoesNotContain("[tabla 1]", tc.Text);
-        using (new ModalAnswer(DialogResult.No))
-            dlg.Close();
+        close(dlg, DialogResult.No);
+    }
+
+    [Fact]
+    public void FieldsAreFormattedAndDeletedImagesReferToDataAndPropertiesAreSaved()
+    {
+        dlgTemplate dlg = open("Factura.cfdi");
+        TextControl tc = (TextControl)Support.Get(dlg, "textControl");
+        tc.SelectionStart = tc.Text.IndexOf("«Cliente@RFC»") + 2;
+        using (new ModalAnswer(DialogResult.OK, f =>
+        {
+            if (!(f is dlgTextField)) return false;
+            ((TextBox)Support.Get(f, "txtNombre")).Text = "Cliente@RFC&R.F.C.";
+            click(f, "btnAceptar_Click");
+            return true;
+        }))
+            click(dlg, "toolFormat_Click");
+        Assert.Contains("RFC: «R.F.C.»", tc.Text);
+        // Typing over a field's text brings its text back.
+        tc.SelectionStart = tc.Text.IndexOf("«R.F.C.»") + 1;
+        tc.SelectionLength = 6;
+        tc.SelectedText = "x";
+        Assert.Contains("RFC: «R.F.C.»", tc.Text);
+
+        tc.SelectionStart = tc.Text.IndexOf("«Cliente@Notas»") + 2;
+        using (new ModalAnswer(DialogResult.Yes))
+            click(dlg, "toolStripEliminarCampo_Click");
+        Assert.DoesNotContain("Cliente@Notas", fieldNames(tc));
+        Assert.DoesNotContain("«Cliente@Notas»", tc.Text);
+
+        tc.SelectionStart = 0;
+        using (new ModalAnswer(DialogResult.OK, f =>
+        {
+            if (!(f is dlgImage)) return false;
+            ComboBox source = (ComboBox)Support.Get(f, "cmbOrigen");
+            source.SelectedIndex = source.FindStringExact("Emisor");
+            ((ComboBox)Support.Get(f, "cmbColumna")).SelectedItem = "Logo";
+            click(f, "btnAceptar_Click");
+            return true;
+        }))
+            click(dlg, "incluirReferenciaAImagenToolStripMenuItem_Click");
+        Assert.StartsWith("[imagen Emisor@Logo]", tc.Text);
+
+        using (new ModalAnswer(DialogResult.OK, f =>
+        {
+            if (!(f is dlgInfoTemplate)) return false;
+            ((TextBox)Support.Get(f, "txtNombre")).Text = "Factura propia";
+            click(f, "btnAceptar_Click");
+            return true;
+        }))
+            click(dlg, "toolStripButton7_Click");
+        Assert.Equal("$TemplatePath$\\Factura.cfdi.tdf", Support.Scalar(c, "SELECT Archivo FROM Plantilla WHERE Nombre=?", "Factura propia"));
+
+        // Closing asks to save; Yes writes the file.
+        Assert.Equal(new[] { "Plantillas: ¿Desea guardar los cambios?" }, close(dlg, DialogResult.Yes));
+        string saved = File.ReadAllText(Path.Combine(cM.valueTemplatePath, "Factura.cfdi.tdf"));
+        Assert.StartsWith("[imagen name=Emisor@Logo]", saved);
+        Assert.Contains("RFC: «Cliente@RFC&R.F.C.|R.F.C.»", saved);
     }
 
     [Fact]
@@ -142,7 +208,6 @@ public class TemplateTests : IDisposable
         using (preview = new ModalAnswer(DialogResult.No))
             click(dlg, "toolStripButton3_Click");
         Assert.Equal("Vista preliminar - Factura.cfdi: ", preview.Seen.Last());
-        using (new ModalAnswer(DialogResult.No))
-            dlg.Close();
+        close(dlg, DialogResult.No);
     }
 }
