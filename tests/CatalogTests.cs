@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data.OleDb;
 using System.Linq;
 using System.Windows.Forms;
-using CFDFunctions;
+using cOtrosImpuestosLocales = CFDFunctions.cOtrosImpuestosLocales;
 using UIInvoice;
 using Xunit;
 

@@ -173,6 +173,29 @@ namespace EDAS.eMSAccess
             return v == null || v is DBNull ? 0 : Convert.ToInt64(v);
         }
 
+        protected int getInt(string name)
+        {
+            return (int)getLong(name);
+        }
+
+        protected double getDouble(string name)
+        {
+            object v = field(name).value;
+            return v == null || v is DBNull ? 0 : Convert.ToDouble(v);
+        }
+
+        protected bool getBool(string name)
+        {
+            object v = field(name).value;
+            return v != null && !(v is DBNull) && Convert.ToBoolean(v);
+        }
+
+        protected DateTime getDate(string name)
+        {
+            object v = field(name).value;
+            return v == null || v is DBNull ? DateTime.MinValue : Convert.ToDateTime(v);
+        }
+
         private OleDbCommand command(string sql)
         {
             OleDbCommand cmd = connection.CreateCommand();

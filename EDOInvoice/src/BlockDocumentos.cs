@@ -10,5 +10,6 @@ namespace EDOInvoice
         public string Serie { get { return getString("Serie"); } set { field("Serie").value = value; } }
         public long Documento { get { return getLong("Documento"); } set { field("Documento").value = value; } }
         public long FUltimo { get { return getLong("FUltimo"); } set { field("FUltimo").value = value; } }
+        public long uf_CFDI_Info { get { return getLong("uf_CFDI_Info"); } set { field("uf_CFDI_Info").value = value; } }
     }
 }

@@ -6,5 +6,7 @@ namespace EDOInvoice
     public class Ciudad : eTable
     {
         public Ciudad() : base("Ciudad") { }
+
+        public string Nombre { get { return getString("Nombre"); } set { field("Nombre").value = value; } }
     }
 }

@@ -6,5 +6,7 @@ namespace EDOInvoice
     public class Estado : eTable
     {
         public Estado() : base("EdoProv") { }
+
+        public string Nombre { get { return getString("Nombre"); } set { field("Nombre").value = value; } }
     }
 }

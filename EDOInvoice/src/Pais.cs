@@ -6,5 +6,7 @@ namespace EDOInvoice
     public class Pais : eTable
     {
         public Pais() : base("Pais") { }
+
+        public string Nombre { get { return getString("Nombre"); } set { field("Nombre").value = value; } }
     }
 }
