@@ -73,6 +73,8 @@ public class CFDITests : IDisposable
     {
         long doc = Support.InsertDocument(c, 1);
         Support.Scalar(c, "UPDATE Comprobante SET Subtotal=1500, Impuesto1=240, RetencionIVA=160, XMLMetodoPago=? WHERE Sys_PK=?", "Transferencia", doc);
+        string copies = Support.TempFolder();
+        main.arrVars.Find(v => v.Nombre == cVars.varAdicCopiaComprobante()).Valor = copies;
         long id = 0;
         List<string> seen = run(() => id = gen.obtenerFacturaElectronica(doc));
         Assert.Equal(new[] { "Facturación: Comprobante CFDI generado correctamente" }, seen);
@@ -96,6 +98,7 @@ public class CFDITests : IDisposable
 
         // Stamped: the UUID, the stamp's original string and the QR image are stored.
         Assert.True(File.Exists(name + ".cfdi.xml"));
+        Assert.Single(Directory.GetFiles(copies));
         Assert.Equal(3L, Convert.ToInt64(Support.Scalar(c, "SELECT uf_Tipo FROM ut_CFD WHERE uf_IVenta=?", doc)));
         string uuid = (string)Support.Scalar(c, "SELECT uf_FolioSAT FROM ut_CFD WHERE uf_IVenta=?", doc);
         Assert.Matches("^[0-9A-F-]{36}$", uuid);
@@ -108,5 +111,96 @@ public class CFDITests : IDisposable
         Assert.Equal(new[] { "Facturación: CFDI cancelado correctamente." }, run(() => gen.cancelarCFDI(doc, null)));
         Assert.Equal(1L, Convert.ToInt64(Support.Scalar(c, "SELECT uf_CanceladoSAT FROM ut_CFD WHERE uf_IVenta=?", doc)));
         Assert.Contains(uuid, (string)Support.Scalar(c, "SELECT uf_ackCancelacion_SAT FROM ut_CFD WHERE uf_IVenta=?", doc));
+        Assert.DoesNotContain("Facturación: CFDI cancelado correctamente.", run(() => gen.cancelarCFDI(doc, null)));
+    }
+
+    private XmlElement seal(long doc)
+    {
+        run(() => gen.obtenerFacturaElectronica(doc));
+        XmlDocument xml = load(main.getCFDFileName(doc) + ".xml");
+        return xml.DocumentElement;
+    }
+
+    private static string[] attrs(XmlElement root, string path, params string[] names)
+    {
+        XmlNamespaceManager ns = new XmlNamespaceManager(root.OwnerDocument.NameTable);
+        ns.AddNamespace("cfdi", "http://www.sat.gob.mx/cfd/3");
+        ns.AddNamespace("implocal", "http://www.sat.gob.mx/implocal");
+        return root.SelectNodes(path, ns).Cast<XmlElement>().Select(e => string.Join(" ", names.Select(n => e.GetAttribute(n)))).ToArray();
+    }
+
+    [Fact]
+    public void TaxesAreGroupedByRateAndIepsIshAndReceiptsGoToTheirNodes()
+    {
+        // A factura with lines at 16% and 11% IVA, IEPS and ISH.
+        long doc = Support.InsertDocument(c, 1);
+        long frontera = Support.Insert(c, "Producto", "Codigo", "FRO", "Descripcion", "Libro", "Precio", 100.0, "Impuesto1", 11.0);
+        Support.Insert(c, "DComprobante", "FKComprobante", doc, "IProducto", frontera, "Cantidad", 2.0, "Unidad", "Pieza", "Precio", 100.0, "Impuesto1", 22.0);
+        Support.Scalar(c, "UPDATE Comprobante SET Subtotal=1700, Impuesto1=262, IEPS=50, ISH=30 WHERE Sys_PK=?", doc);
+        gen.setObjects(new cGenCFD(main) { pISH = 3 });
+        XmlElement f = seal(doc);
+        string[] traslados = attrs(f, "cfdi:Impuestos/cfdi:Traslados/cfdi:Traslado", "impuesto", "tasa", "importe");
+        Assert.Equal(new[] { "IEPS", "IVA 11.00", "IVA 16.00" }, traslados.Select(a => a.StartsWith("IEPS") ? "IEPS" : a.Substring(0, 9)).OrderBy(a => a));
+        Assert.Contains("IVA 16.00 240.00", traslados);
+        Assert.Equal(new[] { "ISH 3.00 30.00" }, attrs(f, "cfdi:Complemento/implocal:ImpuestosLocales/implocal:TrasladosLocales", "ImpLocTrasladado", "TasadeTraslado", "Importe"));
+        Assert.Equal("ingreso", f.GetAttribute("tipoDeComprobante"));
+
+        // A credit note is an "egreso"; a rent receipt carries its predial account.
+        Assert.Equal("egreso", seal(Support.InsertDocument(c, 2)).GetAttribute("tipoDeComprobante"));
+        long renta = Support.InsertDocument(c, 3);
+        Support.Scalar(c, "UPDATE Comprobante SET TipoRecibo=1, NumeroCuentaPredial=?, RetencionISR=150, RetencionIVA=160 WHERE Sys_PK=?", "PRED-123", renta);
+        XmlElement r = seal(renta);
+        Assert.Equal(new[] { "PRED-123" }, attrs(r, "cfdi:Conceptos/cfdi:Concepto/cfdi:CuentaPredial", "numero"));
+        Assert.Equal(new[] { "ISR 150.00", "IVA 160.00" }, attrs(r, "cfdi:Impuestos/cfdi:Retenciones/cfdi:Retencion", "impuesto", "importe"));
+    }
+
+    [Fact]
+    public void DocumentsThatCannotBeSealedAreRefused()
+    {
+        string prefix = "Facturación: Error al genear CFD.\n";
+        long noBlock = Support.InsertDocument(c, 1);
+        Support.Scalar(c, "UPDATE BlockDocumentos SET uf_CFDI_Info=NULL WHERE Sys_PK=2");
+        Assert.Contains(prefix + "El folio usado no pertenece a un block de documentos para generación de CFDI.", run(() => gen.obtenerFacturaElectronica(Support.InsertDocument(c, 2))));
+
+        long otro = Support.InsertDocument(c, 1);
+        Support.Scalar(c, "UPDATE Comprobante SET Documento=4 WHERE Sys_PK=?", otro);
+        Assert.Contains("Facturación: Documento inválido. El documento debe ser factura, nota de crédito o recibo.", run(() => gen.obtenerFacturaElectronica(otro)));
+
+        long cancelado = Support.InsertDocument(c, 1);
+        Support.Scalar(c, "UPDATE Comprobante SET Status=99 WHERE Sys_PK=?", cancelado);
+        Assert.Contains("Facturación: Documento inválido. El estatus del documento debe ser pagado o pendiente.", run(() => gen.obtenerFacturaElectronica(cancelado)));
+
+        long sinLineas = Support.InsertDocument(c, 1);
+        Support.Scalar(c, "DELETE FROM DComprobante WHERE FKComprobante=?", sinLineas);
+        Assert.Contains(prefix + "Error de carga. El documento actual no tiene conceptos a facturar.", run(() => gen.obtenerFacturaElectronica(sinLineas)));
+
+        long renta = Support.InsertDocument(c, 3);
+        Support.Scalar(c, "UPDATE Comprobante SET TipoRecibo=1 WHERE Sys_PK=?", renta);
+        Assert.Contains(prefix + "No se ha indicado el número de cuenta predial del inmueble.", run(() => gen.obtenerFacturaElectronica(renta)));
+
+        run(() => gen.obtenerFacturaElectronica(noBlock));
+        Assert.Contains("Facturación: Documento inválido. Elemento duplicado, ya existe un CFD para este documento.", run(() => gen.obtenerFacturaElectronica(noBlock)));
+    }
+
+    [Fact]
+    public void ASavedCfdiIsStampedLaterAndTheProvidersRefusalIsShown()
+    {
+        main.arrVars.Find(v => v.Nombre == cVars.varTimbresGeneracionAutomatica()).Valor = "0";
+        long doc = Support.InsertDocument(c, 1);
+        Assert.Equal(new[] { "Facturación: Comprobante guardado correctamente. PENDIENTE TIMBRE FISCAL DIGITAL" }, run(() => gen.obtenerFacturaElectronica(doc)));
+        Assert.StartsWith("Facturación: Imposible continuar.", run(() => gen.cancelarCFDI(doc)).Single());
+
+        string file = main.getCFDFileName(doc) + ".xml";
+        string sealedXml = File.ReadAllText(file);
+        XmlDocument tampered = load(file);
+        tampered.DocumentElement.RemoveAttribute("sello");
+        tampered.Save(file);
+        Assert.Equal(new[] { "Facturación: Error al genear CFD.\nError al crear timbre fiscal digital. Mensaje del proveedor del servicio: Sello mal formado o inválido." }, run(() => gen.timbrarSeleccionado(doc)));
+
+        File.WriteAllText(file, sealedXml);
+        int code = 0;
+        Assert.Equal(new[] { "Facturación: Comprobante CFDI generado correctamente" }, run(() => code = gen.timbrarSeleccionado(doc)));
+        Assert.Equal(1, code);
+        Assert.NotEqual(DBNull.Value, Support.Scalar(c, "SELECT uf_FolioSAT FROM ut_CFD WHERE uf_IVenta=?", doc));
     }
 }
