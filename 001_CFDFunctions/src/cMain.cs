@@ -194,5 +194,197 @@ namespace CFDFunctions
                 return false;
             }
         }
+    
+        private long editar(dlgEdicion dlg, bool ok)
+        {
+            if (!ok) return 0;
+            dlg.ShowDialog();
+            bool buttonOK = dlg.buttonOK;
+            dlg.Dispose();
+            return buttonOK ? 1 : 0;
+        }
+
+        /// <summary>Registra un certificado de sello digital; devuelve su clave, o 0.</summary>
+        public long agregarCertificado()
+        {
+            dlgCertificado dlg = new dlgCertificado();
+            dlg.cM = this;
+            dlg.addNew();
+            return editar(dlg, true) == 1 ? dlg.certificado.sys_PK : 0;
+        }
+
+        public bool modificarCertificado(long pkCFDInfo)
+        {
+            dlgCertificado dlg = new dlgCertificado();
+            dlg.cM = this;
+            return editar(dlg, dlg.load(pkCFDInfo)) == 1;
+        }
+
+        /// <summary>
+        /// Elimina un certificado que no usan blocks, rangos de folios ni comprobantes sellados.
+        /// </summary>
+        public bool eliminarCertificado(long pkCFDInfo)
+        {
+            OleDbCommand cmd = connection.CreateCommand();
+            cmd.CommandText = "SELECT (SELECT COUNT(*) FROM BlockDocumentos WHERE uf_CFDI_Info=?) + (SELECT COUNT(*) FROM ut_CFDFolio WHERE uf_CFDInfo=?) + (SELECT COUNT(*) FROM ut_CFD WHERE uf_CFDI_Info=?)";
+            for (int i = 0; i < 3; i++) cmd.Parameters.AddWithValue("?", pkCFDInfo);
+            if (Convert.ToInt64(cmd.ExecuteScalar()) > 0)
+            {
+                showMsg("No se puede eliminar el certificado porque está relacionado con blocks, rangos de folios o comprobantes.", MessageBoxIcon.Exclamation);
+                return false;
+            }
+            return eliminar("ut_CFDInfo", pkCFDInfo);
+        }
+
+        private bool eliminar(string table, long pk)
+        {
+            if (MessageBox.Show("¿Está seguro que desea eliminar el elemento seleccionado?", applicationName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No) return false;
+            EDAS.eMSAccess.eTable t = new EDAS.eMSAccess.eTable(table);
+            t.connection = connection;
+            if (t.loadBySys_PK(pk) && t.delete()) return true;
+            showMsg("Error al eliminar. " + t.lastError, MessageBoxIcon.Exclamation);
+            return false;
+        }
+
+        /// <summary>Registra un rango de folios de CFD; devuelve su clave, o 0.</summary>
+        public long agregarRangoFolios()
+        {
+            dlgRangoFolios dlg = new dlgRangoFolios();
+            dlg.cM = this;
+            dlg.addNew();
+            return editar(dlg, true) == 1 ? dlg.rango.sys_PK : 0;
+        }
+
+        public bool modificarRangoFolios(long pkCFDFolio)
+        {
+            dlgRangoFolios dlg = new dlgRangoFolios();
+            dlg.cM = this;
+            return editar(dlg, dlg.load(pkCFDFolio)) == 1;
+        }
+
+        /// <summary>Elimina un rango de folios que ningún comprobante sellado usa.</summary>
+        public bool eliminarRangoFolios(long pkCFDFolio)
+        {
+            if (Convert.ToInt64(valorCampo("SELECT COUNT(*) AS n FROM ut_CFD WHERE uf_CFDFolio=" + pkCFDFolio, "n")) > 0)
+            {
+                showMsg("No se puede eliminar el rango de folios porque hay comprobantes sellados con él.", MessageBoxIcon.Exclamation);
+                return false;
+            }
+            return eliminar("ut_CFDFolio", pkCFDFolio);
+        }
+
+        private Form pbForm;
+        private ProgressBar pb;
+        private Label pbLabel;
+
+        /// <summary>Muestra la ventana de avance de un proceso.</summary>
+        public void InitAutoPB(string caption)
+        {
+            pbForm = new Form();
+            pbForm.Text = caption;
+            pbForm.FormBorderStyle = FormBorderStyle.FixedToolWindow;
+            pbForm.StartPosition = FormStartPosition.CenterScreen;
+            pbForm.ClientSize = new System.Drawing.Size(340, 70);
+            pbLabel = new Label();
+            pbLabel.Location = new System.Drawing.Point(10, 10);
+            pbLabel.Size = new System.Drawing.Size(320, 18);
+            pb = new ProgressBar();
+            pb.Location = new System.Drawing.Point(10, 36);
+            pb.Size = new System.Drawing.Size(320, 18);
+            pbForm.Controls.Add(pbLabel);
+            pbForm.Controls.Add(pb);
+            pbForm.Show();
+            Application.DoEvents();
+        }
+
+        public void SetProgress(string text)
+        {
+            if (pbForm == null) return;
+            pbLabel.Text = text;
+            pb.Value = Math.Min(pb.Maximum, pb.Value + 20);
+            Application.DoEvents();
+        }
+
+        public void FinishAutoPB(bool ok)
+        {
+            if (pbForm == null) return;
+            pbForm.Close();
+            pbForm.Dispose();
+            pbForm = null;
+        }
+
+        /// <summary>
+        /// Elimina el informe mensual del mes y año, y deja sin reportar los registros de la
+        /// bitácora de ese mes.
+        /// </summary>
+        public bool EliminarInformeMensual(int mes, int anio, OleDbTransaction trans, bool preguntar)
+        {
+            try
+            {
+                if (preguntar && MessageBox.Show("¿Desea eliminar el informe mensual seleccionado?", applicationName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No) return false;
+                OleDbCommand cmd = connection.CreateCommand();
+                cmd.Transaction = trans;
+                cmd.CommandText = "DELETE FROM ut_CFDInforme WHERE uf_Mes=? AND uf_Anio=?";
+                cmd.Parameters.AddWithValue("?", mes);
+                cmd.Parameters.AddWithValue("?", anio);
+                cmd.ExecuteNonQuery();
+                cmd.CommandText = "UPDATE ut_CFDBitacora SET uf_Reportado=0 WHERE uf_CFD IN (SELECT ut_CFD.Sys_PK FROM ut_CFD INNER JOIN Comprobante ON ut_CFD.uf_IVenta=Comprobante.Sys_PK WHERE Month(Comprobante.FechaHora)=? AND Year(Comprobante.FechaHora)=?)";
+                cmd.ExecuteNonQuery();
+                return true;
+            }
+            catch (Exception e)
+            {
+                showMsg("Error al eliminar el informe mensual. " + e.Message, MessageBoxIcon.Warning);
+                return false;
+            }
+        }
+
+        /// <summary>Abre el informe mensual del mes y año (0 para elegirlos); bloquear los fija.</summary>
+        public void GenerarInformeMensual(int mes, int anio, bool bloquear)
+        {
+            dlgInforme dlg = new dlgInforme();
+            dlg.cM = this;
+            dlg.load(mes, anio, bloquear);
+            dlg.ShowDialog();
+            dlg.Dispose();
+        }
+
+        /// <summary>Muestra los informes mensuales guardados; puedeEliminar y puedeExportar habilitan esos botones.</summary>
+        public void VerInformesMensuales(bool puedeEliminar, bool puedeExportar)
+        {
+            frmInformesMensuales frm = new frmInformesMensuales();
+            frm.cM = this;
+            frm.setOptions(puedeEliminar, puedeExportar);
+            frm.ShowDialog();
+            frm.Dispose();
+        }
+
+        /// <summary>Copia los XML generados de la empresa a la carpeta que el usuario elija.</summary>
+        public int exportarCFD()
+        {
+            FolderBrowserDialog dlg = new FolderBrowserDialog();
+            dlg.Description = "Carpeta a la que se copian los comprobantes (XML).";
+            if (dlg.ShowDialog() != DialogResult.OK) return 0;
+            int n = 0;
+            try
+            {
+                foreach (string carpeta in new string[] { "Factura", "NCredito", "Recibo" })
+                {
+                    string origen = Path.Combine(companyPath, carpeta);
+                    if (!Directory.Exists(origen)) continue;
+                    foreach (string archivo in Directory.GetFiles(origen, "*.xml"))
+                    {
+                        File.Copy(archivo, Path.Combine(dlg.SelectedPath, Path.GetFileName(archivo)), true);
+                        n++;
+                    }
+                }
+                showMsg("Se exportaron " + n + " archivos.", MessageBoxIcon.Information);
+            }
+            catch (Exception e)
+            {
+                showMsg("Error al exportar los comprobantes. " + e.Message, MessageBoxIcon.Warning);
+            }
+            return n;
+        }
     }
 }
