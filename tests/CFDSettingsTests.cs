@@ -193,9 +193,19 @@ public class CFDSettingsTests : IDisposable
         Assert.Equal(1L, Convert.ToInt64(Support.Scalar(c, "SELECT COUNT(*) FROM ut_CFDBitacora WHERE uf_Reportado<>0")));
         Assert.Equal(1L, Convert.ToInt64(Support.Scalar(c, "SELECT COUNT(*) FROM ut_CFDInforme WHERE uf_Mes=3 AND uf_Anio=2026")));
 
-        // Deleting it from the stored reports un-marks the log.
-        using (new ModalAnswer(DialogResult.Yes))
-            Assert.True(main.EliminarInformeMensual(3, 2026, null, true));
+        // The stored reports show it; deleting it there un-marks the log.
+        string shown = null;
+        using (new ModalAnswer(DialogResult.Yes, f =>
+        {
+            if (!(f is frmInformesMensuales)) return false;
+            shown = ((TextBox)Support.Get(f, "txtContenido")).Text;
+            ((Button)Support.Get(f, "btnEliminar")).PerformClick();
+            f.Close();
+            return true;
+        }))
+            main.VerInformesMensuales(true, true);
+        Assert.Contains("|XAXX010101000|F|7|", shown);
+        Assert.Equal(0L, Convert.ToInt64(Support.Scalar(c, "SELECT COUNT(*) FROM ut_CFDInforme")));
         Assert.Equal(0L, Convert.ToInt64(Support.Scalar(c, "SELECT COUNT(*) FROM ut_CFDBitacora WHERE uf_Reportado<>0")));
 
         File.WriteAllText(Path.Combine(company, "Factura", "F000007.xml"), "<x/>");
@@ -209,5 +219,35 @@ public class CFDSettingsTests : IDisposable
         }))
             Assert.Equal(1, main.exportarCFD());
         Assert.True(File.Exists(Path.Combine(export, "F000007.xml")));
+    }
+
+    [Fact]
+    public void ACfdIsSealedWithTheApprovalOfItsFolioRangeAndLogged()
+    {
+        main.tipoComprobanteAGenerar = cMain.tipoComprobante.cCFD;
+        long cer = 0;
+        using (new ModalAnswer(DialogResult.OK, certificate(password)))
+            cer = main.agregarCertificado();
+        cGenCFD gen = new cGenCFD(main);
+        long doc = Support.InsertDocument(c, 1);
+        ModalAnswer refused;
+        using (refused = new ModalAnswer(DialogResult.OK))
+            Assert.Equal(0, gen.obtenerFacturaElectronica(doc));
+        Assert.Equal(new[] { "Facturación: El folio del documento no pertenece a un rango de folios aprobado para CFD." }, refused.Seen);
+
+        Support.Insert(c, "ut_CFDFolio", "uf_Serie", "F", "uf_FolioInicial", 1L, "uf_FolioFinal", 100L, "uf_noAprobacion", 12345L, "uf_anoAprobacion", 2012L, "uf_CFDInfo", cer);
+        long id = 0;
+        using (new ModalAnswer(DialogResult.OK))
+            id = gen.obtenerFacturaElectronica(doc);
+        Assert.True(id > 0);
+        System.Xml.XmlDocument xml = new System.Xml.XmlDocument();
+        xml.Load(main.getCFDFileName(doc) + ".xml");
+        Assert.Equal("2.2", xml.DocumentElement.GetAttribute("version"));
+        Assert.Equal("12345", xml.DocumentElement.GetAttribute("noAprobacion"));
+        string cadena = (string)Support.Scalar(c, "SELECT uf_CadenaOriginal FROM ut_CFD WHERE Sys_PK=? AND uf_Tipo=2", id);
+        Assert.StartsWith("||2.2|F|7|2026-03-15T10:30:00|12345|2012|ingreso|", cadena);
+        var cert = new System.Security.Cryptography.X509Certificates.X509Certificate2(Path.Combine(certificates, "aaa010101aaa_CSD_01.cer"));
+        Assert.True(((System.Security.Cryptography.RSACryptoServiceProvider)cert.PublicKey.Key).VerifyData(System.Text.Encoding.UTF8.GetBytes(cadena), "SHA1", Convert.FromBase64String(xml.DocumentElement.GetAttribute("sello"))));
+        Assert.Equal("|XAXX010101000|F|7|201212345|15/03/2026 10:30:00|1740.00|240.00|1|I||||", Support.Scalar(c, "SELECT uf_Datos FROM ut_CFDBitacora WHERE uf_CFD=?", id));
     }
 }

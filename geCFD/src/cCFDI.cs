@@ -74,6 +74,8 @@ namespace geCFD
         public double version = 3.2;
         public string serie = "", sello = "", formaDePago = "", noCertificado = "", certificado = "", condicionesDePago = "", motivoDescuento = "";
         public long folio;
+        /// <summary>Número y año de aprobación del rango de folios (CFD, versión 2.2).</summary>
+        public long noAprobacion, anoAprobacion;
         public DateTime fecha;
         public double subTotal, descuento, total;
         public string TipoCambio = "", Moneda = "", tipoDeComprobante = "", metodoDePago = "", LugarExpedicion = "", NumCtaPago = "";
@@ -108,9 +110,12 @@ namespace geCFD
             if (required || !string.IsNullOrEmpty(value != null ? value.Trim() : null)) e.SetAttribute(name, value != null ? value.Trim() : "");
         }
 
+        /// <summary>Un CFD (versión 2.2) va en el espacio de nombres cfd/2, sin prefijo.</summary>
+        private bool cfd2 { get { return version < 3; } }
+
         private XmlElement element(XmlNode parent, string name)
         {
-            XmlElement e = cfdXmlDocument.CreateElement("cfdi", name, ns);
+            XmlElement e = cfd2 ? cfdXmlDocument.CreateElement(name, "http://www.sat.gob.mx/cfd/2") : cfdXmlDocument.CreateElement("cfdi", name, ns);
             parent.AppendChild(e);
             return e;
         }
@@ -146,7 +151,8 @@ namespace geCFD
                 XmlElement c = element(doc, "Comprobante");
                 c.SetAttribute("xmlns:xsi", "http://www.w3.org/2001/XMLSchema-instance");
                 foreach (string[] x in xmlns) c.SetAttribute(x[0], x[1]);
-                List<string> locations = new List<string> { ns, "http://www.sat.gob.mx/sitio_internet/cfd/3/cfdv32.xsd" };
+                List<string> locations = cfd2 ? new List<string> { "http://www.sat.gob.mx/cfd/2", "http://www.sat.gob.mx/sitio_internet/cfd/2/cfdv22.xsd" }
+                    : new List<string> { ns, "http://www.sat.gob.mx/sitio_internet/cfd/3/cfdv32.xsd" };
                 locations.AddRange(schemaLocation);
                 c.SetAttribute("schemaLocation", "http://www.w3.org/2001/XMLSchema-instance", string.Join(" ", locations.ToArray()));
                 attr(c, "version", version.ToString("0.0", CultureInfo.InvariantCulture), true);
@@ -154,6 +160,8 @@ namespace geCFD
                 attr(c, "folio", folio.ToString(), true);
                 attr(c, "fecha", fecha.ToString("yyyy-MM-ddTHH:mm:ss"), true);
                 if (!sinSello) attr(c, "sello", sello, true);
+                if (cfd2) attr(c, "noAprobacion", noAprobacion.ToString(), true);
+                if (cfd2) attr(c, "anoAprobacion", anoAprobacion.ToString(), true);
                 attr(c, "formaDePago", formaDePago, true);
                 attr(c, "noCertificado", noCertificado, true);
                 attr(c, "certificado", certificado, true);
