@@ -537,7 +537,7 @@ namespace geAppCFD
 
         public enum enumSystemAccounType
         {
-            JustFactuDesk, FV_Free, FV_Premium
+            JustFactuDesk, FV_Free, FV_Premium, FV_Without_Account
         }
 
 
@@ -932,7 +932,7 @@ namespace geAppCFD
                 try
                 {
                     MemoryStream streamer = new MemoryStream((byte[])data);
-                    Image imagen = Image.FromStream(streamer);
+                    System.Drawing.Image imagen = System.Drawing.Image.FromStream(streamer);
                     sLogo.Image = imagen;
                     streamer.Dispose();
                 }
@@ -958,7 +958,7 @@ namespace geAppCFD
 
             if (!RetencionesYPagos.Retenciones(this))
             {
-                MessageBox.Show(this, RetencionesYPagos.LastError, MyAppName, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(this, RetencionesYPagos.LastError, applicationName, MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             
         }

@@ -1,0 +1,58 @@
+// What the next issues write (the record editors and document actions, and the remaining
+// dialogs): declared here so that geAppCFD compiles; each body throws until it is written.
+using System;
+using System.Data.OleDb;
+using System.Windows.Forms;
+
+namespace geAppCFD
+{
+    public partial class frmMain
+    {
+        internal enumSystemAccounType systemAccountType;
+        internal string accountUserNameFV = "";
+        private string accountUserPwdFV = "";
+        private EDAS.eMSAccess.eTable currUser;
+
+        private bool add(int variant, enumModule module) { throw new NotImplementedException(); }
+        private bool edit() { throw new NotImplementedException(); }
+        private bool edit(long sysPK, enumModule module) { throw new NotImplementedException(); }
+        private bool delete() { throw new NotImplementedException(); }
+        private bool delete(long sysPK, enumModule module) { throw new NotImplementedException(); }
+        private bool createCFD(long sysPK, bool interactive) { throw new NotImplementedException(); }
+        private void createTFD() { throw new NotImplementedException(); }
+        private void sendeMail() { throw new NotImplementedException(); }
+        private void showOptions() { throw new NotImplementedException(); }
+        private bool updateSystemAccountType(string user, string pwd, enumSystemAccounType type) { throw new NotImplementedException(); }
+        private void setDefaultPACinfo(bool flag) { throw new NotImplementedException(); }
+        public string getAccountTypeName(enumSystemAccounType type) { throw new NotImplementedException(); }
+        private void ConfigEmisor() { throw new NotImplementedException(); }
+        private void showBrwDivisa() { throw new NotImplementedException(); }
+        private void showWizardMainConfig() { throw new NotImplementedException(); }
+    }
+
+    public class frmDataBase : Form
+    {
+        public OleDbConnection connection;
+        public frmDataBase() { throw new NotImplementedException(); }
+    }
+
+    public class dlgUserProp : Form
+    {
+        public bool buttonOk;
+        public EDAS.eMSAccess.eTable user;
+        public void setUser(long userPK, OleDbConnection cn) { throw new NotImplementedException(); }
+    }
+
+    public class dlgChgBlok : Form
+    {
+        public string rootPath, mainFolder;
+        public OleDbConnection connection;
+        public dlgChgBlok() { throw new NotImplementedException(); }
+    }
+
+    public static class RetencionesYPagos
+    {
+        public static string LastError = "";
+        public static bool Retenciones(Form owner) { throw new NotImplementedException(); }
+    }
+}
