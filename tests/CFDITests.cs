@@ -41,8 +41,9 @@ public class CFDITests : IDisposable
     public void Dispose() { c.Close(); }
 
     /// <summary>The certificate and key as a PFX (Base64) with the key's password.</summary>
-    private string pfx(string password)
+    public static string pfx(string password)
     {
+        string certificates = Path.Combine(Path.GetDirectoryName(Support.SampleDatabase), "cer_digital_ejemplo_SAT");
         Pkcs12Store store = new Pkcs12StoreBuilder().Build();
         var cert = new Org.BouncyCastle.X509.X509CertificateParser().ReadCertificate(File.ReadAllBytes(Path.Combine(certificates, "aaa010101aaa_CSD_01.cer")));
         var key = PrivateKeyFactory.DecryptKey(password.ToCharArray(), File.ReadAllBytes(Path.Combine(certificates, "aaa010101aaa_CSD_01.key")));

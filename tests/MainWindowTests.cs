@@ -26,6 +26,13 @@ public class MainWindowTests : IDisposable
         foreach (string f in Directory.GetFiles(Path.Combine(sample, "Templates"))) File.Copy(f, Path.Combine(company, "Templates", Path.GetFileName(f)));
         File.Copy(Support.SampleDatabase, Path.Combine(company, "database.dge"));
         File.Copy(Path.Combine(Support.Resources, "appcfg.sys"), Path.Combine(data, "appcfg.sys"));
+        // The folders every company shares, as the install command copies them.
+        foreach (string x in Directory.GetFiles(Support.Resources, "*.xslt", SearchOption.AllDirectories))
+        {
+            string to = Path.Combine(data, x.Substring(Support.Resources.Length + 1));
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            File.Copy(x, to);
+        }
         c = Support.Open(Path.Combine(company, "database.dge"));
         uno = Support.InsertDocument(c, 1);
         nota = Support.InsertDocument(c, 2);
@@ -193,5 +200,128 @@ public class MainWindowTests : IDisposable
         Assert.Equal(new[] { "Ingresos por día", "Ingresos por cliente", "Consecutivo de documentos", "Block de documentos", "Catálogo de ciudades",
             "Configuración de comprobantes fiscales digitales", "Rangos de folios para CBB", "Informe mensual al SAT", "Informes mensuales", "Browse For Folder" },
             seen.Select(s => s.Substring(s.IndexOf(' ') + 1)));
+    }
+
+    /// <summary>Fills an editor's text boxes (by field name) and accepts it; a refused one is cancelled.</summary>
+    private static Func<Form, bool> editor<T>(Dictionary<string, string> values) where T : Form
+    {
+        return f =>
+        {
+            if (!(f is T)) return false;
+            foreach (var v in values) ((TextBox)Support.Get(f, v.Key)).Text = v.Value;
+            ((Button)Support.Get(f, "btnAceptar")).PerformClick();
+            if (f.Visible) ((Button)Support.Get(f, "btnCancelar")).PerformClick();
+            return true;
+        };
+    }
+
+    [Fact]
+    public void CustomersAndProductsAreAddedEditedAndKeptWhileUsed()
+    {
+        click("tsClientes_Click");
+        using (ModalAnswer m = new ModalAnswer(DialogResult.OK, editor<geAppCFD.dlgCliente>(new Dictionary<string, string> { { "txtCodigo", "NUEVO" }, { "txtNombreFiscal", "Cliente Nuevo SA" }, { "txtRFC", "xaxx010101000" }, { "txteMail", "nuevo@ejemplo.mx" } })))
+            Support.Call(frm, "tsAdd_Click", frm, EventArgs.Empty);
+        Assert.Equal("XAXX010101000", Support.Scalar(c, "SELECT RFC FROM Cliente WHERE Codigo=?", "NUEVO"));
+        Assert.Equal(1L, Convert.ToInt64(Support.Scalar(c, "SELECT ICiudad FROM Domicilio WHERE Sys_PK=(SELECT Domicilio1 FROM Cliente WHERE Codigo=?)", "NUEVO")));
+        Assert.Contains("Cliente Nuevo SA", rows("lvwRecords", 2).Select(r => r.Split('|')[1]));
+
+        ModalAnswer duplicate;
+        using (duplicate = new ModalAnswer(DialogResult.OK, editor<geAppCFD.dlgCliente>(new Dictionary<string, string> { { "txtCodigo", "NUEVO" }, { "txtNombreFiscal", "Otro" } })))
+            Support.Call(frm, "tsAdd_Click", frm, EventArgs.Empty);
+        Assert.Contains("Comprobantes fiscales digitales: Ya existe un cliente con el código NUEVO.", duplicate.Seen);
+
+        // A customer with documents is kept; one without is deleted.
+        ListView list = get<ListView>("lvwRecords");
+        long conDocumentos = Convert.ToInt64(Support.Scalar(c, "SELECT Cliente FROM Comprobante WHERE Sys_PK=?", uno));
+        using (ModalAnswer kept = new ModalAnswer(DialogResult.Yes))
+        {
+            Assert.False((bool)Support.Call(frm, "delete", conDocumentos, Support.Get(frm, "currModule")));
+            Assert.Equal(new[] { "Comprobantes fiscales digitales: No se puede eliminar el cliente porque tiene comprobantes relacionados." }, kept.Seen);
+        }
+        long nuevo = Convert.ToInt64(Support.Scalar(c, "SELECT Sys_PK FROM Cliente WHERE Codigo=?", "NUEVO"));
+        using (ModalAnswer yes = new ModalAnswer(DialogResult.Yes))
+            Assert.True((bool)Support.Call(frm, "delete", nuevo, Support.Get(frm, "currModule")), string.Join("/", yes.Seen));
+        Assert.Equal(0L, Convert.ToInt64(Support.Scalar(c, "SELECT COUNT(*) FROM Cliente WHERE Codigo=?", "NUEVO")));
+
+        click("tsConceptos_Click");
+        using (new ModalAnswer(DialogResult.OK, editor<geAppCFD.dlgProducto>(new Dictionary<string, string> { { "txtCodigo", "SERV" }, { "txtDescripcion", "Servicio nuevo" }, { "txtPrecio", "250.5" } })))
+            Support.Call(frm, "tsAdd_Click", frm, EventArgs.Empty);
+        Assert.Equal(16.0, Convert.ToDouble(Support.Scalar(c, "SELECT Impuesto1 FROM Producto WHERE Codigo=?", "SERV")));
+        Assert.Equal("Pieza", Support.Scalar(c, "SELECT Unidad FROM Producto WHERE Codigo=?", "SERV"));
+        long usado = Convert.ToInt64(Support.Scalar(c, "SELECT IProducto FROM DComprobante WHERE FKComprobante=?", uno));
+        using (ModalAnswer kept = new ModalAnswer(DialogResult.Yes))
+        {
+            Assert.False((bool)Support.Call(frm, "delete", usado, Support.Get(frm, "currModule")));
+            Assert.Equal(new[] { "Comprobantes fiscales digitales: No se puede eliminar el concepto porque está en comprobantes." }, kept.Seen);
+        }
+    }
+
+    [Fact]
+    public void DocumentsAreSealedStampedMailedAndCancelled()
+    {
+        string certificates = Path.Combine(Path.GetDirectoryName(Support.SampleDatabase), "cer_digital_ejemplo_SAT");
+        string password = File.ReadAllText(Path.Combine(certificates, "Contraseña de Clave Privada.txt"));
+        CFDFunctions.cMain cfd = (CFDFunctions.cMain)Support.Get(frm, "CFDFunct");
+        Support.Scalar(c, "UPDATE ut_CFDInfo SET uf_Certificado=?, uf_LLavePrivada=?, uf_Clave=?, uf_PFX=?", Path.Combine(certificates, "aaa010101aaa_CSD_01.cer"), Path.Combine(certificates, "aaa010101aaa_CSD_01.key"), cfd.EncrytString(password), CFDITests.pfx(password));
+        cfd.arrVars.Find(v => v.Nombre == CFDFunctions.cVars.varTimbresGeneracionAutomatica()).Valor = "0";
+        click("tsComprobantes_Click");
+        march2026();
+        get<ListView>("lvwRecords").Items[0].Selected = true;
+        click("tsCreateCFD_Click");
+        Assert.Contains("Comprobantes fiscales digitales: Comprobante guardado correctamente. PENDIENTE TIMBRE FISCAL DIGITAL", seen);
+        get<ListView>("lvwRecords").Items[0].Selected = true;
+        click("tsCreateTFD_Click");
+        Assert.Contains("Comprobantes fiscales digitales: Comprobante CFDI generado correctamente", seen);
+        Assert.NotEqual(DBNull.Value, Support.Scalar(c, "SELECT uf_FolioSAT FROM ut_CFD WHERE uf_IVenta=?", uno));
+
+        // Mailed to the customer over the SMTP server of the settings, here a listener on this machine.
+        System.Net.Sockets.TcpListener server = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        server.Start();
+        int port = ((System.Net.IPEndPoint)server.LocalEndpoint).Port;
+        string received = null;
+        System.Threading.Thread smtp = new System.Threading.Thread(() => received = Support.SmtpReceive(server));
+        smtp.Start();
+        Support.Scalar(c, "UPDATE Cliente SET eMail=? WHERE Sys_PK=(SELECT Cliente FROM Comprobante WHERE Sys_PK=?)", "cliente@ejemplo.mx", uno);
+        foreach (var v in new Dictionary<string, string> { { CFDFunctions.cVars.varMail(), "facturas@ejemplo.mx" }, { CFDFunctions.cVars.varMailSMPT(), "127.0.0.1" }, { CFDFunctions.cVars.varMailPort(), port.ToString() }, { CFDFunctions.cVars.varMailAsunto(), "Su factura" } })
+            cfd.arrVars.Find(x => x.Nombre == v.Key).Valor = v.Value;
+        get<ListView>("lvwRecords").Items[0].Selected = true;
+        click("tsSendMail_Click");
+        smtp.Join(10000);
+        server.Stop();
+        Assert.Contains("RCPT TO:<cliente@ejemplo.mx>", received);
+        Assert.Contains("Subject: Su factura", received);
+        Assert.Contains(".cfdi.xml", received);
+
+        // Deleting a stamped document cancels it at the provider and marks it cancelled.
+        using (ModalAnswer cancel = new ModalAnswer(DialogResult.Yes))
+            Assert.True((bool)Support.Call(frm, "delete", uno, Support.Get(frm, "currModule")), string.Join("/", cancel.Seen));
+        Assert.Equal(99L, Convert.ToInt64(Support.Scalar(c, "SELECT Status FROM Comprobante WHERE Sys_PK=?", uno)));
+        Assert.Equal(1L, Convert.ToInt64(Support.Scalar(c, "SELECT uf_CanceladoSAT FROM ut_CFD WHERE uf_IVenta=?", uno)));
+        // An unsealed document goes away with its lines.
+        using (new ModalAnswer(DialogResult.Yes))
+            Assert.True((bool)Support.Call(frm, "delete", nota, Support.Get(frm, "currModule")));
+        Assert.Equal(0L, Convert.ToInt64(Support.Scalar(c, "SELECT COUNT(*) FROM DComprobante WHERE FKComprobante=?", nota)));
+    }
+
+    [Fact]
+    public void TemplatesAreOpenedInTheDesignerAndDeletedWithTheirSources()
+    {
+        click("tsPlantillas_Click");
+        ListView list = get<ListView>("lvwRecords");
+        list.Items[0].Selected = true;
+        long pk = Convert.ToInt64(list.Items[0].Tag);
+        using (ModalAnswer m = new ModalAnswer(DialogResult.No, f =>
+        {
+            if (!(f is dsgnTemplateTXTC.dlgTemplate)) return false;
+            Support.Call(f, "dlgTemplate_FormClosing", f, new FormClosingEventArgs(CloseReason.UserClosing, false));
+            f.Dispose();
+            return true;
+        }))
+            Support.Call(frm, "tsEdit_Click", frm, EventArgs.Empty);
+        list.Items[0].Selected = true;
+        using (new ModalAnswer(DialogResult.Yes))
+            Support.Call(frm, "tsDel_Click", frm, EventArgs.Empty);
+        Assert.Equal(0L, Convert.ToInt64(Support.Scalar(c, "SELECT COUNT(*) FROM DPlantilla WHERE IPlantilla=?", pk)));
+        Assert.Equal(14, list.Items.Count);
     }
 }

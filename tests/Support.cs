@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.OleDb;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 
@@ -80,6 +81,31 @@ static class Support
         return t.sys_PK;
     }
 
+    /// <summary>A minimal SMTP server for one message: returns the commands and data it got.</summary>
+    public static string SmtpReceive(System.Net.Sockets.TcpListener server)
+    {
+        using (System.Net.Sockets.TcpClient client = server.AcceptTcpClient())
+        using (StreamReader r = new StreamReader(client.GetStream()))
+        using (StreamWriter w = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
+        {
+            System.Text.StringBuilder got = new System.Text.StringBuilder();
+            w.WriteLine("220 localhost");
+            bool data = false;
+            string line;
+            while ((line = r.ReadLine()) != null)
+            {
+                got.AppendLine(line);
+                if (data) { if (line == ".") { data = false; w.WriteLine("250 OK"); } continue; }
+                string cmd = line.ToUpperInvariant();
+                if (cmd.StartsWith("EHLO")) w.WriteLine("250 localhost");
+                else if (cmd.StartsWith("DATA")) { data = true; w.WriteLine("354 go"); }
+                else if (cmd.StartsWith("QUIT")) { w.WriteLine("221 bye"); break; }
+                else w.WriteLine("250 OK");
+            }
+            return got.ToString();
+        }
+    }
+
     public static object Get(object o, string name) { return field(o, name).GetValue(o); }
 
     public static void Set(object o, string name, object value) { field(o, name).SetValue(o, value); }
@@ -96,9 +122,11 @@ static class Support
 
     public static object Call(object o, string name, params object[] args)
     {
-        Type t = o.GetType();
-        while (t.GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly) == null) t = t.BaseType;
-        try { return t.GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly).Invoke(o, args); }
+        MethodInfo m = null;
+        for (Type t = o.GetType(); m == null; t = t.BaseType)
+            m = t.GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly)
+                .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Length);
+        try { return m.Invoke(o, args); }
         catch (TargetInvocationException e) { throw e.InnerException; }
     }
 }

@@ -60,8 +60,6 @@ namespace CFDFunctions
                     c.connection = connection;
                     if (c.loadBySys_PK(Convert.ToInt64(row["Sys_PK"]))) arrVars.Add(c);
                 }
-                int tipo;
-                if (int.TryParse(getVarStrValue(cVars.varTipoComprobante()), out tipo)) tipoComprobanteAGenerar = (tipoComprobante)tipo;
                 if (!infoEmisor.load(connection))
                 {
                     showMsg("Error al cargar la información del emisor. " + infoEmisor.lastError, MessageBoxIcon.Warning);

@@ -258,12 +258,5 @@ namespace CFDFunctions
 		{
 			return "VCFD0034";
 		}
-		/// <summary>
-		/// Tipo de comprobante que genera la empresa (cMain.tipoComprobante).
-		/// </summary>
-		public static String varTipoComprobante()
-		{
-			return "VCFD0035";
-		}
 	}
 }

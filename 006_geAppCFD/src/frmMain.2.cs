@@ -657,7 +657,7 @@ namespace geAppCFD
             showLVW_Invoice();
         }
 
-        enum enumModule { Facturas, Recibos, NotaCredito, Clientes, Productos,Constancias };
+        enum enumModule { Facturas, Recibos, NotaCredito, Clientes, Productos,Constancias, Plantillas };
 
         private void frmMain_KeyDown(object sender, KeyEventArgs e)
         {

@@ -115,6 +115,8 @@ namespace geAppCFD
                 CFDFunct.applicationName = applicationName;
                 if (!CFDFunct.setObjects(connection, dataFolder, folder)) return false;
                 infoEmisor = CFDFunct.infoEmisor;
+                int tipo;
+                if (int.TryParse(CFDFunct.getVarStrValue(cAppVars.varTipoComprobante()), out tipo)) CFDFunct.tipoComprobanteAGenerar = (CFDFunctions.cMain.tipoComprobante)tipo;
                 Informes.setObjects(connection);
                 Catalogos.connection = connection;
                 Catalogos.applicationName = applicationName;
@@ -256,6 +258,7 @@ namespace geAppCFD
             try
             {
                 if (loading) return false;
+                currModule = enumModule.Plantillas;
                 lblModule.Text = "Plantillas";
                 onModuleClick();
                 splitContainerMain.Panel2Collapsed = true;
@@ -290,6 +293,7 @@ namespace geAppCFD
             {
                 case enumModule.Clientes: showLVW_Customer(); break;
                 case enumModule.Productos: showLVW_Product(key); break;
+                case enumModule.Plantillas: showLVW_Template(); break;
                 default: showLVW_Invoice(key); break;
             }
         }

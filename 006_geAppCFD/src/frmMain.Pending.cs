@@ -13,14 +13,8 @@ namespace geAppCFD
         private string accountUserPwdFV = "";
         private EDAS.eMSAccess.eTable currUser;
 
-        private bool add(int variant, enumModule module) { throw new NotImplementedException(); }
-        private bool edit() { throw new NotImplementedException(); }
-        private bool edit(long sysPK, enumModule module) { throw new NotImplementedException(); }
-        private bool delete() { throw new NotImplementedException(); }
-        private bool delete(long sysPK, enumModule module) { throw new NotImplementedException(); }
-        private bool createCFD(long sysPK, bool interactive) { throw new NotImplementedException(); }
-        private void createTFD() { throw new NotImplementedException(); }
-        private void sendeMail() { throw new NotImplementedException(); }
+        /// <summary>The document editor: a new document of the kind (variant) or the document sysPK.</summary>
+        private bool editDocument(int variant, long sysPK, enumModule module) { throw new NotImplementedException(); }
         private void showOptions() { throw new NotImplementedException(); }
         private bool updateSystemAccountType(string user, string pwd, enumSystemAccounType type) { throw new NotImplementedException(); }
         private void setDefaultPACinfo(bool flag) { throw new NotImplementedException(); }
