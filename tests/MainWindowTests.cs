@@ -324,4 +324,69 @@ public class MainWindowTests : IDisposable
         Assert.Equal(0L, Convert.ToInt64(Support.Scalar(c, "SELECT COUNT(*) FROM DPlantilla WHERE IPlantilla=?", pk)));
         Assert.Equal(14, list.Items.Count);
     }
+
+    /// <summary>Fills the document editor: the first customer, the lines (product, quantity) and its extra fields.</summary>
+    private static Func<Form, bool> document(long[][] lines, Dictionary<string, string> fields, Func<Form, bool> locales = null)
+    {
+        return f =>
+        {
+            if (locales != null && locales(f)) return true;
+            if (!(f is UIInvoice.dlgComprobante)) return false;
+            DataGridView grid = (DataGridView)Support.Get(f, "dgLineas");
+            foreach (long[] l in lines)
+            {
+                int r = grid.Rows.Add();
+                grid.Rows[r].Cells[0].Value = l[0];
+                grid.Rows[r].Cells["Cantidad"].Value = l[1].ToString();
+            }
+            foreach (var v in fields) ((TextBox)Support.Get(f, v.Key)).Text = v.Value;
+            if (locales != null) ((Button)Support.Get(f, "btnLocales")).PerformClick();
+            ((Button)Support.Get(f, "btnAceptar")).PerformClick();
+            if (f.Visible) ((Button)Support.Get(f, "btnCancelar")).PerformClick();
+            return true;
+        };
+    }
+
+    [Fact]
+    public void DocumentsAreEnteredWithLinesTaxesAndFolio()
+    {
+        long p1 = Convert.ToInt64(Support.Scalar(c, "SELECT MIN(Sys_PK) FROM Producto"));
+        long p2 = Support.Insert(c, "Producto", "Codigo", "LIB", "Descripcion", "Libro", "Unidad", "Pieza", "Precio", 200.0, "Impuesto1", 0.0);
+        click("tsComprobantes_Click");
+        long before = Convert.ToInt64(Support.Scalar(c, "SELECT FUltimo FROM BlockDocumentos WHERE Sys_PK=1"));
+        Func<Form, bool> isn = f =>
+        {
+            if (!(f is UIInvoice.dlgOtrosImpuestosLocales)) return false;
+            DataGridView g = (DataGridView)Support.Get(f, "dGrid");
+            g.Rows[0].Cells["Nombre"].Value = "ISN";
+            g.Rows[0].Cells["Tasa"].Value = 2.0;
+            g.Rows[0].Cells["Importe"].Value = 20.0;
+            g.Rows[0].Cells["TipoImpuesto"].Value = "1. Retención";
+            Support.Call(f, "btnAceptar_Click", f, EventArgs.Empty);
+            return true;
+        };
+        using (new ModalAnswer(DialogResult.OK, document(new[] { new[] { p1, 2L }, new[] { p2, 1L } }, new Dictionary<string, string> { { "txtMetodoPago", "Efectivo" } }, isn)))
+            Support.Call(frm, "tsAddFacturaD_Click", frm, EventArgs.Empty);
+        long doc = Convert.ToInt64(Support.Scalar(c, "SELECT MAX(Sys_PK) FROM Comprobante"));
+        Assert.Equal(before + 1, Convert.ToInt64(Support.Scalar(c, "SELECT Folio FROM Comprobante WHERE Sys_PK=?", doc)));
+        Assert.Equal(before + 1, Convert.ToInt64(Support.Scalar(c, "SELECT FUltimo FROM BlockDocumentos WHERE Sys_PK=1")));
+        Assert.Equal(2200.0, Convert.ToDouble(Support.Scalar(c, "SELECT Subtotal FROM Comprobante WHERE Sys_PK=?", doc)));
+        Assert.Equal(320.0, Convert.ToDouble(Support.Scalar(c, "SELECT Impuesto1 FROM Comprobante WHERE Sys_PK=?", doc)));
+        Assert.Equal(0.0, Convert.ToDouble(Support.Scalar(c, "SELECT RetencionISR FROM Comprobante WHERE Sys_PK=?", doc)));
+        Assert.Equal(2L, Convert.ToInt64(Support.Scalar(c, "SELECT COUNT(*) FROM DComprobante WHERE FKComprobante=?", doc)));
+        Assert.Equal(-20.0, Convert.ToDouble(Support.Scalar(c, "SELECT Importe FROM OtrosImpuestosLocales WHERE FK_Comprobante=?", doc)));
+
+        // A rent receipt needs its predial account and carries the withholdings.
+        ModalAnswer refused;
+        using (refused = new ModalAnswer(DialogResult.OK, document(new[] { new[] { p2, 5L } }, new Dictionary<string, string>())))
+            Support.Call(frm, "tsAddReciboArrendamiento_Click", frm, EventArgs.Empty);
+        Assert.Contains("Comprobantes fiscales digitales: Escriba el número de cuenta predial del inmueble.", refused.Seen);
+        using (new ModalAnswer(DialogResult.OK, document(new[] { new[] { p2, 5L } }, new Dictionary<string, string> { { "txtPredial", "PRED-9" } })))
+            Support.Call(frm, "tsAddReciboArrendamiento_Click", frm, EventArgs.Empty);
+        long renta = Convert.ToInt64(Support.Scalar(c, "SELECT MAX(Sys_PK) FROM Comprobante"));
+        Assert.Equal(3L, Convert.ToInt64(Support.Scalar(c, "SELECT Documento FROM Comprobante WHERE Sys_PK=?", renta)));
+        Assert.Equal("PRED-9", Support.Scalar(c, "SELECT NumeroCuentaPredial FROM Comprobante WHERE Sys_PK=?", renta));
+        Assert.Equal(100.0, Convert.ToDouble(Support.Scalar(c, "SELECT RetencionISR FROM Comprobante WHERE Sys_PK=?", renta)));
+        Assert.Equal(106.67, Convert.ToDouble(Support.Scalar(c, "SELECT RetencionIVA FROM Comprobante WHERE Sys_PK=?", renta)));
+    }
 }

@@ -47,6 +47,29 @@ namespace geAppCFD
             return false;
         }
 
+        /// <summary>
+        /// The document editor on the document sysPK, or on a new one of the module's kind
+        /// (variant 1: with withholdings, or a rent receipt). Withholdings use the legal rates
+        /// when the options apply them.
+        /// </summary>
+        private bool editDocument(int variant, long sysPK, enumModule module)
+        {
+            UIInvoice.dlgComprobante dlg = new UIInvoice.dlgComprobante();
+            dlg.cM = Catalogos;
+            dlg.tasaRetencionIVA = CFDFunct.getVarBoolValue(cAppVars.varRetencionIVA()) ? 10.6667 : 0;
+            dlg.tasaRetencionISR = CFDFunct.getVarBoolValue(cAppVars.varRetencionISR()) ? 10 : 0;
+            if (sysPK > 0)
+            {
+                if (!dlg.load(sysPK)) return false;
+            }
+            else dlg.addNew(module == enumModule.Facturas ? 1 : module == enumModule.NotaCredito ? 2 : 3, variant);
+            dlg.ShowDialog();
+            bool ok = dlg.buttonOK;
+            dlg.Dispose();
+            if (ok) showLVW_Invoice(dlg.comprobante.sys_PK);
+            return ok;
+        }
+
         /// <summary>After an editor closes: the list is rebuilt when it saved.</summary>
         private bool afterEdit(CFDFunctions.dlgEdicion dlg, long sysPK)
         {

@@ -13,8 +13,6 @@ namespace geAppCFD
         private string accountUserPwdFV = "";
         private EDAS.eMSAccess.eTable currUser;
 
-        /// <summary>The document editor: a new document of the kind (variant) or the document sysPK.</summary>
-        private bool editDocument(int variant, long sysPK, enumModule module) { throw new NotImplementedException(); }
         private void showOptions() { throw new NotImplementedException(); }
         private bool updateSystemAccountType(string user, string pwd, enumSystemAccounType type) { throw new NotImplementedException(); }
         private void setDefaultPACinfo(bool flag) { throw new NotImplementedException(); }
