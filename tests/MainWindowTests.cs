@@ -389,4 +389,16 @@ public class MainWindowTests : IDisposable
         Assert.Equal(100.0, Convert.ToDouble(Support.Scalar(c, "SELECT RetencionISR FROM Comprobante WHERE Sys_PK=?", renta)));
         Assert.Equal(106.67, Convert.ToDouble(Support.Scalar(c, "SELECT RetencionIVA FROM Comprobante WHERE Sys_PK=?", renta)));
     }
+
+    [Fact]
+    public void TheDatabaseWindowListsTablesAndTheirRows()
+    {
+        click("mnuDataBase_Click");
+        geAppCFD.frmDataBase db = Application.OpenForms.Cast<Form>().OfType<geAppCFD.frmDataBase>().Single();
+        ComboBox tables = (ComboBox)Support.Get(db, "cmbTablas");
+        Assert.Contains("qrySumOtrosImpuestosLocales", tables.Items.Cast<object>().Select(t => t.ToString()));
+        tables.SelectedItem = "Cliente";
+        Assert.Equal("2 registros", ((Label)Support.Get(db, "lblRegistros")).Text);
+        db.Dispose();
+    }
 }

@@ -22,12 +22,6 @@ namespace geAppCFD
         private void showWizardMainConfig() { throw new NotImplementedException(); }
     }
 
-    public class frmDataBase : Form
-    {
-        public OleDbConnection connection;
-        public frmDataBase() { throw new NotImplementedException(); }
-    }
-
     public class dlgUserProp : Form
     {
         public bool buttonOk;

@@ -86,6 +86,22 @@ namespace System.Data.OleDb
 
         public override void ChangeDatabase(string databaseName) { throw new NotSupportedException(); }
 
+        /// <summary>The database's tables (TABLE_NAME, TABLE_TYPE "TABLE" or "VIEW"), as Jet lists them.</summary>
+        public DataTable GetOleDbSchemaTable(Guid schema, object[] restrictions)
+        {
+            if (schema != OleDbSchemaGuid.Tables) throw new NotSupportedException();
+            DataTable t = new DataTable("Tables");
+            t.Columns.Add("TABLE_NAME", typeof(string));
+            t.Columns.Add("TABLE_TYPE", typeof(string));
+            using (SqliteCommand cmd = inner.CreateCommand())
+            {
+                cmd.CommandText = "SELECT name, upper(type) FROM sqlite_master WHERE type IN ('table','view') AND name NOT LIKE 'sqlite_%' ORDER BY name";
+                using (SqliteDataReader r = cmd.ExecuteReader())
+                    while (r.Read()) t.Rows.Add(r.GetString(0), r.GetString(1));
+            }
+            return t;
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing) Close();
@@ -115,6 +131,11 @@ namespace System.Data.OleDb
         {
             if (connection != null && connection.pending == this) connection.pending = null;
         }
+    }
+
+    public static class OleDbSchemaGuid
+    {
+        public static readonly Guid Tables = new Guid("c8b52229-5cf3-11ce-ade5-00aa0044773d");
     }
 
     public enum OleDbType
