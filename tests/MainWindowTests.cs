@@ -401,4 +401,28 @@ public class MainWindowTests : IDisposable
         Assert.Equal("2 registros", ((Label)Support.Get(db, "lblRegistros")).Text);
         db.Dispose();
     }
+
+    [Fact]
+    public void CurrenciesAreAddedAndOneInUseIsKept()
+    {
+        List<string> listed = null;
+        ModalAnswer m;
+        using (m = new ModalAnswer(DialogResult.Yes, f =>
+        {
+            if (f is geAppCFD.dlgDivisa)
+                return editor<geAppCFD.dlgDivisa>(new Dictionary<string, string> { { "txtCodigo", "usd" }, { "txtDescripcion", "Dólar" }, { "txtTipoCambio", "17.5" } })(f);
+            if (!(f is geAppCFD.frmDivisas)) return false;
+            ((Button)f.Controls["btnAgregar"]).PerformClick();
+            ListView l = (ListView)Support.Get(f, "lvwDivisas");
+            listed = l.Items.Cast<ListViewItem>().Select(i => i.Text + "|" + i.SubItems[2].Text).ToList();
+            l.Items.Cast<ListViewItem>().First(i => i.Text == "MXN").Selected = true;
+            ((Button)f.Controls["btnEliminar"]).PerformClick();
+            f.Close();
+            return true;
+        }))
+            Support.Call(frm, "divisasToolStripMenuItem_Click", frm, EventArgs.Empty);
+        Assert.Equal(new[] { "MXN|1.0000", "USD|17.5000" }, listed);
+        Assert.Contains("Comprobantes fiscales digitales: No se puede eliminar la divisa porque hay comprobantes en ella.", m.Seen);
+        Assert.Equal(new[] { "MXN", "USD" }, get<ToolStripComboBox>("tsCmbDivisa").Items.Cast<object>().Select(o => o.ToString()));
+    }
 }

@@ -365,6 +365,16 @@ namespace geAppCFD
             frm.Dispose();
         }
 
+        /// <summary>The currency catalogue; the documents' filter then lists the currencies anew.</summary>
+        private void showBrwDivisa()
+        {
+            frmDivisas frm = new frmDivisas();
+            frm.cM = CFDFunct;
+            frm.ShowDialog();
+            frm.Dispose();
+            fillCombo(tsCmbDivisa, "SELECT Sys_PK, Codigo FROM Divisa ORDER BY Sys_PK");
+        }
+
         private void showCFDConfig()
         {
             CFDFunctions.dlgConfig dlg = new CFDFunctions.dlgConfig();

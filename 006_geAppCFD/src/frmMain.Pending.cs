@@ -18,7 +18,6 @@ namespace geAppCFD
         private void setDefaultPACinfo(bool flag) { throw new NotImplementedException(); }
         public string getAccountTypeName(enumSystemAccounType type) { throw new NotImplementedException(); }
         private void ConfigEmisor() { throw new NotImplementedException(); }
-        private void showBrwDivisa() { throw new NotImplementedException(); }
         private void showWizardMainConfig() { throw new NotImplementedException(); }
     }
 
