@@ -132,13 +132,22 @@ namespace UIInvoice
             dgLineas.CellValueChanged += (s, e) =>
             {
                 if (e.ColumnIndex != 0 || e.RowIndex < 0) return;
-                DataRow[] p = dt.Select("Sys_PK=" + Convert.ToInt64(dgLineas.Rows[e.RowIndex].Cells[0].Value));
-                if (p.Length == 0) return;
                 DataGridViewRow row = dgLineas.Rows[e.RowIndex];
+                // Mono's combo cell commits the item's text: the chosen item gives the key
+                ComboBox cb = dgLineas.EditingControl as ComboBox;
+                if (!(row.Cells[0].Value is long) && cb != null && cb.SelectedItem is DataRowView) { row.Cells[0].Value = ((DataRowView)cb.SelectedItem)["Sys_PK"]; return; }
+                DataRow[] p = dt.Select("Sys_PK=" + Convert.ToInt64(row.Cells[0].Value));
+                if (p.Length == 0) return;
                 if (row.Cells["Cantidad"].Value == null) row.Cells["Cantidad"].Value = "1";
                 row.Cells["Unidad"].Value = p[0]["Unidad"].ToString();
                 row.Cells["Precio"].Value = Convert.ToDouble(p[0]["Precio"]).ToString(CultureInfo.InvariantCulture);
                 row.Cells["IVA"].Value = Convert.ToDouble(p[0]["Impuesto1"]).ToString(CultureInfo.InvariantCulture);
+            };
+            dgLineas.CellFormatting += (s, e) =>
+            {
+                if (e.ColumnIndex != 0 || !(e.Value is long)) return;
+                DataRow[] p = dt.Select("Sys_PK=" + e.Value);
+                if (p.Length > 0) { e.Value = p[0]["Descripcion"]; e.FormattingApplied = true; }
             };
         }
 
