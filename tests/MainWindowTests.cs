@@ -391,6 +391,27 @@ public class MainWindowTests : IDisposable
     }
 
     [Fact]
+    public void ConstanciasTotalTheWithholdingsByCustomerAndCloseBackToTheMainView()
+    {
+        Support.Scalar(c, "UPDATE Comprobante SET RetencionISR=100, RetencionIVA=106.67 WHERE Sys_PK=?", uno);
+        long otro = Support.InsertDocument(c, 1);
+        Support.Scalar(c, "UPDATE Comprobante SET RetencionISR=50, RetencionIVA=0 WHERE Sys_PK=?", otro);
+        click("tsConstancias_Click");
+        Form child = frm.MdiChildren.Single();
+        ((DateTimePicker)child.Controls["dtDesde"]).Value = new DateTime(2026, 3, 1);
+        ((DateTimePicker)child.Controls["dtHasta"]).Value = new DateTime(2026, 3, 31);
+        ((Button)child.Controls["btnConsultar"]).PerformClick();
+        string money = get<string>("currencyFormat");
+        List<string> listed = ((ListView)child.Controls["lvwRetenciones"]).Items.Cast<ListViewItem>().Select(i => i.SubItems[2].Text + "|" + i.SubItems[4].Text + "|" + i.SubItems[5].Text).ToList();
+        Assert.Equal(new[] { "1|" + 100.0.ToString(money) + "|" + 106.67.ToString(money), "1|" + 50.0.ToString(money) + "|" + 0.0.ToString(money) }.OrderBy(x => x), listed.Take(2).OrderBy(x => x));
+        Assert.Equal("|" + 150.0.ToString(money) + "|" + 106.67.ToString(money), listed.Last());
+        Assert.False(get<Control>("panelPrincipal").Visible);
+        ((Button)child.Controls["btnCerrar"]).PerformClick();
+        Assert.True(get<Control>("panelPrincipal").Visible);
+        Assert.Empty(frm.MdiChildren);
+    }
+
+    [Fact]
     public void TheDatabaseWindowListsTablesAndTheirRows()
     {
         click("mnuDataBase_Click");

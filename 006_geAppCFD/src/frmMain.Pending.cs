@@ -34,10 +34,4 @@ namespace geAppCFD
         public OleDbConnection connection;
         public dlgChgBlok() { throw new NotImplementedException(); }
     }
-
-    public static class RetencionesYPagos
-    {
-        public static string LastError = "";
-        public static bool Retenciones(Form owner) { throw new NotImplementedException(); }
-    }
 }
