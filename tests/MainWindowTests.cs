@@ -412,6 +412,29 @@ public class MainWindowTests : IDisposable
     }
 
     [Fact]
+    public void ABlocksSeriesChangeRenamesItsDocumentsFiles()
+    {
+        Support.Insert(c, "BlockDocumentos", "Serie", "FB", "Documento", 1L, "FUltimo", 0L);
+        foreach (string x in new[] { ".xml", ".cfdi.xml" }) File.WriteAllText(Path.Combine(company, "Factura", "F000007" + x), "<x/>");
+        ModalAnswer m;
+        using (m = new ModalAnswer(DialogResult.OK, f =>
+        {
+            if (!(f is geAppCFD.dlgChgBlok)) return false;
+            ((Button)Support.Get(f, "btnAceptar")).PerformClick();
+            ((TextBox)Support.Get(f, "txtSerie")).Text = "fb";
+            ((Button)Support.Get(f, "btnAceptar")).PerformClick();
+            ((TextBox)Support.Get(f, "txtSerie")).Text = "g";
+            ((Button)Support.Get(f, "btnAceptar")).PerformClick();
+            return true;
+        }))
+            Support.Call(frm, "cambiarLaSerieDeBlockToolStripMenuItem_Click", frm, EventArgs.Empty);
+        Assert.Contains("Cambiar la serie de un block: Escriba una serie para este block.", m.Seen);
+        Assert.Contains("Cambiar la serie de un block: Serie incorrecta. Ya existe un registo para el documento seleccionado con la misma serie.", m.Seen);
+        Assert.Equal("G", Support.Scalar(c, "SELECT Serie FROM BlockDocumentos WHERE Sys_PK=1"));
+        Assert.Equal(new[] { "G000007.cfdi.xml", "G000007.xml" }, Directory.GetFiles(Path.Combine(company, "Factura"), "?0000*").Select(Path.GetFileName).OrderBy(x => x));
+    }
+
+    [Fact]
     public void TheDatabaseWindowListsTablesAndTheirRows()
     {
         click("mnuDataBase_Click");

@@ -27,11 +27,4 @@ namespace geAppCFD
         public EDAS.eMSAccess.eTable user;
         public void setUser(long userPK, OleDbConnection cn) { throw new NotImplementedException(); }
     }
-
-    public class dlgChgBlok : Form
-    {
-        public string rootPath, mainFolder;
-        public OleDbConnection connection;
-        public dlgChgBlok() { throw new NotImplementedException(); }
-    }
 }
