@@ -435,6 +435,27 @@ public class MainWindowTests : IDisposable
     }
 
     [Fact]
+    public void TheUsersDataIsEditedAndAnEmptyFieldRefused()
+    {
+        ModalAnswer m;
+        using (m = new ModalAnswer(DialogResult.OK, f =>
+        {
+            if (!(f is geAppCFD.dlgUserProp)) return false;
+            Button ok = f.Controls.OfType<Button>().First(b => b.Text == "&Aceptar");
+            ((TextBox)Support.Get(f, "txtNombre")).Text = " ";
+            ok.PerformClick();
+            ((TextBox)Support.Get(f, "txtCodigo")).Text = "ana";
+            ((TextBox)Support.Get(f, "txtNombre")).Text = "Ana López";
+            ok.PerformClick();
+            return true;
+        }))
+            Support.Call(frm, "tsDatosUsuario_Click", frm, EventArgs.Empty);
+        Assert.Contains("Datos del usuario: Escriba el código y el nombre del usuario.", m.Seen);
+        Assert.Equal("ANA|Ana López", Support.Scalar(c, "SELECT Codigo & '|' & Nombre FROM Usuario"));
+        Assert.Equal("ANA", get<EDAS.eMSAccess.eTable>("currUser").field("Codigo").value);
+    }
+
+    [Fact]
     public void TheDatabaseWindowListsTablesAndTheirRows()
     {
         click("mnuDataBase_Click");

@@ -28,6 +28,7 @@ namespace geAppCFD
         private string rootResourcePath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
         private string applicationFolderName = "FactuDesk";
         private string helpCHMFile = Path.Combine(Application.StartupPath, "ayuda.chm");
+        private EDAS.eMSAccess.eTable currUser;
         private string applicationName = "Comprobantes fiscales digitales";
         private Form fw = new Form();
         /// <summary>The open company's folder name, as appcfg.sys lists it.</summary>
@@ -123,6 +124,10 @@ namespace geAppCFD
                 Plantillas.connection = connection;
                 Plantillas.valueTemplatePath = Path.Combine(folder, "Templates");
                 import.connection = connection;
+                // No log-in: the current user is the database's only user row.
+                currUser = new EDAS.eMSAccess.eTable("Usuario");
+                currUser.connection = connection;
+                currUser.load("1=1");
                 fillFilters();
                 this.Text = applicationName + " - " + name;
                 loading = false;

@@ -11,7 +11,6 @@ namespace geAppCFD
         internal enumSystemAccounType systemAccountType;
         internal string accountUserNameFV = "";
         private string accountUserPwdFV = "";
-        private EDAS.eMSAccess.eTable currUser;
 
         private void showOptions() { throw new NotImplementedException(); }
         private bool updateSystemAccountType(string user, string pwd, enumSystemAccounType type) { throw new NotImplementedException(); }
@@ -19,12 +18,5 @@ namespace geAppCFD
         public string getAccountTypeName(enumSystemAccounType type) { throw new NotImplementedException(); }
         private void ConfigEmisor() { throw new NotImplementedException(); }
         private void showWizardMainConfig() { throw new NotImplementedException(); }
-    }
-
-    public class dlgUserProp : Form
-    {
-        public bool buttonOk;
-        public EDAS.eMSAccess.eTable user;
-        public void setUser(long userPK, OleDbConnection cn) { throw new NotImplementedException(); }
     }
 }

@@ -29,6 +29,7 @@ CREATE TABLE Producto (Sys_PK INTEGER PRIMARY KEY AUTOINCREMENT, Sys_TimeStamp D
   CA1 VARCHAR(255) COLLATE NOCASE, CA2 VARCHAR(255) COLLATE NOCASE, CA3 VARCHAR(255) COLLATE NOCASE, Uf_Complemento BIT NOT NULL DEFAULT 0);
 
 CREATE TABLE Divisa (Sys_PK INTEGER PRIMARY KEY AUTOINCREMENT, Sys_TimeStamp DATETIME NOT NULL, Codigo VARCHAR(10) COLLATE NOCASE NOT NULL UNIQUE, Descripcion VARCHAR(50) COLLATE NOCASE NOT NULL, TipoCambio DOUBLE NOT NULL);
+CREATE TABLE Usuario (Sys_PK INTEGER PRIMARY KEY AUTOINCREMENT, Sys_TimeStamp DATETIME NOT NULL, Codigo VARCHAR(5) COLLATE NOCASE NOT NULL UNIQUE, Nombre VARCHAR(100) COLLATE NOCASE NOT NULL);
 
 CREATE TABLE ut_CFDInfo (Sys_PK INTEGER PRIMARY KEY AUTOINCREMENT, Sys_TimeStamp DATETIME NOT NULL, Sys_GUID VARCHAR(32) NOT NULL UNIQUE, Sys_DTCreated DATETIME, Sys_User VARCHAR(5), Sys_LastUser VARCHAR(5), Sys_Exported BIT, Sys_DTExported DATETIME, Sys_Info VARCHAR(32),
   uf_noCertificado VARCHAR(20) COLLATE NOCASE, uf_Certificado MEMO COLLATE NOCASE, uf_LLavePrivada MEMO COLLATE NOCASE, uf_Clave MEMO, uf_PFX MEMO);
@@ -71,6 +72,7 @@ CREATE TABLE DPlantilla (Sys_PK INTEGER PRIMARY KEY AUTOINCREMENT, Sys_TimeStamp
 INSERT INTO cStatus VALUES (1, 'Pagado'), (2, 'Pendiente'), (99, 'Cancelado');
 INSERT INTO cDocumento VALUES (1, 'Factura'), (2, 'Nota de crédito'), (3, 'Recibo');
 INSERT INTO Divisa (Sys_PK, Sys_TimeStamp, Codigo, Descripcion, TipoCambio) VALUES (1, '2012-01-01 09:00:00', 'MXN', 'Pesos Mexicanos', 1);
+INSERT INTO Usuario (Sys_PK, Sys_TimeStamp, Codigo, Nombre) VALUES (1, '2012-01-01 09:00:00', 'ADMIN', 'Administrador');
 
 -- The sample issuer: the test RFC of the sample certificate, its address and tax regime.
 INSERT INTO Pais (Sys_PK, Sys_TimeStamp, Sys_GUID, Nombre, CodigoTel) VALUES (1, '2012-01-01 09:00:00', '0A1B2C3D4E5F60718293A4B5C6D7E801', 'México', '52');
