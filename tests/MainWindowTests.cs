@@ -456,6 +456,30 @@ public class MainWindowTests : IDisposable
     }
 
     [Fact]
+    public void TheAccountIsReadFromItsSettingAndTheServiceRefusesTheCheck()
+    {
+        click("tsInformacion_Click");
+        Assert.Contains(seen, s => s.Contains("Versión del ejecutable"));
+        Support.Scalar(c, "UPDATE Configuracion SET Valor='1' WHERE Nombre='VEXE0015'");
+        Support.Call(frm, "openCompany", Path.GetFileName(company));
+        ModalAnswer m;
+        using (m = new ModalAnswer(DialogResult.OK, f =>
+        {
+            if (!(f is geAppCFD.dlgInitAccount)) return false;
+            ((Button)Support.Get(f, "btnCheckAcc")).PerformClick();
+            ((TextBox)Support.Get(f, "txtUser")).Text = "ana";
+            ((TextBox)Support.Get(f, "txtPWD")).Text = "secreta";
+            ((Button)Support.Get(f, "btnCheckAcc")).PerformClick();
+            ((Button)Support.Get(f, "btnCancel")).PerformClick();
+            return true;
+        }))
+            Support.Call(frm, "tsInformacion_Click", frm, EventArgs.Empty);
+        Assert.Contains(m.Seen, s => s.EndsWith(": Escriba el nombre de usuario."));
+        Assert.Contains(m.Seen, s => s.EndsWith(": No fue posible verificar la cuenta: el servicio de cuentas no está disponible."));
+        Assert.Equal("1", Support.Scalar(c, "SELECT Valor FROM Configuracion WHERE Nombre='VEXE0015'"));
+    }
+
+    [Fact]
     public void TheDatabaseWindowListsTablesAndTheirRows()
     {
         click("mnuDataBase_Click");

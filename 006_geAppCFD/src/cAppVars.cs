@@ -107,5 +107,26 @@ namespace geAppCFD
 		{
 			return "VEXE0014";
 		}
+		/// <summary>
+		/// Tipo de cuenta del sistema (frmMain.enumSystemAccounType).
+		/// </summary>
+		public static String varTipoCuenta()
+		{
+			return "VEXE0015";
+		}
+		/// <summary>
+		/// Usuario de la cuenta del sistema.
+		/// </summary>
+		public static String varUsuarioCuenta()
+		{
+			return "VEXE0016";
+		}
+		/// <summary>
+		/// Contraseña cifrada de la cuenta del sistema.
+		/// </summary>
+		public static String varPwdCuenta()
+		{
+			return "VEXE0017";
+		}
 	}
 }

@@ -116,6 +116,7 @@ namespace geAppCFD
                 CFDFunct.applicationName = applicationName;
                 if (!CFDFunct.setObjects(connection, dataFolder, folder)) return false;
                 infoEmisor = CFDFunct.infoEmisor;
+                loadSystemAccount();
                 int tipo;
                 if (int.TryParse(CFDFunct.getVarStrValue(cAppVars.varTipoComprobante()), out tipo)) CFDFunct.tipoComprobanteAGenerar = (CFDFunctions.cMain.tipoComprobante)tipo;
                 Informes.setObjects(connection);

@@ -8,14 +8,7 @@ namespace geAppCFD
 {
     public partial class frmMain
     {
-        internal enumSystemAccounType systemAccountType;
-        internal string accountUserNameFV = "";
-        private string accountUserPwdFV = "";
-
         private void showOptions() { throw new NotImplementedException(); }
-        private bool updateSystemAccountType(string user, string pwd, enumSystemAccounType type) { throw new NotImplementedException(); }
-        private void setDefaultPACinfo(bool flag) { throw new NotImplementedException(); }
-        public string getAccountTypeName(enumSystemAccounType type) { throw new NotImplementedException(); }
         private void ConfigEmisor() { throw new NotImplementedException(); }
         private void showWizardMainConfig() { throw new NotImplementedException(); }
     }
