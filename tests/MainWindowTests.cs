@@ -480,6 +480,35 @@ public class MainWindowTests : IDisposable
     }
 
     [Fact]
+    public void TheIssuersDataIsSavedWithItsExpeditionAddressRegimesAndLogo()
+    {
+        string logo = Path.Combine(company, "logo.png");
+        using (System.Drawing.Bitmap b = new System.Drawing.Bitmap(20, 10)) b.Save(logo, System.Drawing.Imaging.ImageFormat.Png);
+        ModalAnswer m;
+        using (m = new ModalAnswer(DialogResult.OK, f =>
+        {
+            if (!(f is geAppCFD.dlgEmisor)) return false;
+            Button ok = f.Controls.OfType<Button>().First(b => b.Text == "&Aceptar");
+            ((TextBox)Support.Get(f, "txtRFC")).Text = "";
+            ok.PerformClick();
+            ((TextBox)Support.Get(f, "txtRFC")).Text = "bbb020202bbb";
+            ((CheckBox)Support.Get(f, "chkMismoDomicilio")).Checked = false;
+            ((TextBox[])Support.Get(f, "dirExpedicion"))[0].Text = "Sucursal Norte";
+            ((TextBox)Support.Get(f, "txtRegimenes")).Text = "Régimen A\r\nRégimen B";
+            ((TextBox)Support.Get(f, "txtLogo")).Text = logo;
+            ok.PerformClick();
+            return true;
+        }))
+            Support.Call(frm, "tsInformacionEmpresa_Click", frm, EventArgs.Empty);
+        Assert.Contains(m.Seen, s => s.EndsWith(": Escriba el nombre fiscal y el RFC del emisor."));
+        Assert.Equal("BBB020202BBB|0|Sucursal Norte", Support.Scalar(c, "SELECT Emisor.RFC & '|' & Emisor.DFiscalComoDExpedicion & '|' & Domicilio.DirCalle FROM Emisor INNER JOIN Domicilio ON Emisor.DomicilioExpedicion=Domicilio.Sys_PK"));
+        Assert.Equal(2L, Convert.ToInt64(Support.Scalar(c, "SELECT COUNT(*) FROM RegimenEmisor")));
+        Assert.Equal(File.ReadAllBytes(logo), (byte[])Support.Scalar(c, "SELECT uf_Logo FROM Emisor"));
+        Assert.NotNull(get<PictureBox>("sLogo").Image);
+        Assert.Equal("BBB020202BBB", get<CFDFunctions.cMain>("CFDFunct").infoEmisor.Emisor.RFC);
+    }
+
+    [Fact]
     public void TheDatabaseWindowListsTablesAndTheirRows()
     {
         click("mnuDataBase_Click");

@@ -57,5 +57,15 @@ namespace geAppCFD
             msg("Error al guardar. " + var.lastError, MessageBoxIcon.Exclamation);
             return false;
         }
+
+        /// <summary>The issuer's data; once saved, the program reads it again.</summary>
+        private void ConfigEmisor()
+        {
+            dlgEmisor d = new dlgEmisor();
+            d.cM = CFDFunct;
+            if (d.load()) d.ShowDialog();
+            if (d.buttonOK && !CFDFunct.infoEmisor.load(connection)) msg("Error al cargar la información del emisor. " + CFDFunct.infoEmisor.lastError, MessageBoxIcon.Exclamation);
+            d.Dispose();
+        }
     }
 }

@@ -9,7 +9,6 @@ namespace geAppCFD
     public partial class frmMain
     {
         private void showOptions() { throw new NotImplementedException(); }
-        private void ConfigEmisor() { throw new NotImplementedException(); }
         private void showWizardMainConfig() { throw new NotImplementedException(); }
     }
 }
