@@ -509,6 +509,30 @@ public class MainWindowTests : IDisposable
     }
 
     [Fact]
+    public void AnOptionChangesTheListsDateFormatAndABadNumberIsRefused()
+    {
+        ModalAnswer m;
+        using (m = new ModalAnswer(DialogResult.OK, f =>
+        {
+            if (!(f is geAppCFD.dlgOpciones)) return false;
+            Dictionary<string, Control> v = (Dictionary<string, Control>)Support.Get(f, "valores");
+            Button ok = f.Controls.OfType<Button>().First(b => b.Text == "&Aceptar");
+            v["VEXE0007"].Text = "x";
+            ok.PerformClick();
+            v["VEXE0007"].Text = "8";
+            v["VEXE0004"].Text = "yyyy-MM-dd";
+            ok.PerformClick();
+            return true;
+        }))
+            Support.Call(frm, "tsOpciones_Click", frm, EventArgs.Empty);
+        Assert.Contains(m.Seen, s => s.EndsWith(": Escriba un número mayor o igual a cero."));
+        Assert.Equal("8", Support.Scalar(c, "SELECT Valor FROM Configuracion WHERE Nombre='VEXE0007'"));
+        click("tsComprobantes_Click");
+        march2026();
+        Assert.Equal("Factura|F000007|2026-03-15", rows("lvwRecords", 3)[0]);
+    }
+
+    [Fact]
     public void TheDatabaseWindowListsTablesAndTheirRows()
     {
         click("mnuDataBase_Click");

@@ -90,6 +90,17 @@ namespace CFDFunctions
             return getVarStrValue(varName) == "1";
         }
 
+        /// <summary>Guarda el valor de la variable de configuración; si falla, lo avisa.</summary>
+        public bool setVarValue(string varName, string value)
+        {
+            Configuracion c = arrVars.Find(v => v.Nombre == varName);
+            if (c == null) return false;
+            c.Valor = value;
+            if (c.update()) return true;
+            showMsg("Error al guardar. " + c.lastError, MessageBoxIcon.Exclamation);
+            return false;
+        }
+
         public string DecryptString(string text)
         {
             return new HiddenKey.cHKey(hiddenKey).Decrypt(text);

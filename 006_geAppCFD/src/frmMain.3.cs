@@ -117,8 +117,7 @@ namespace geAppCFD
                 if (!CFDFunct.setObjects(connection, dataFolder, folder)) return false;
                 infoEmisor = CFDFunct.infoEmisor;
                 loadSystemAccount();
-                int tipo;
-                if (int.TryParse(CFDFunct.getVarStrValue(cAppVars.varTipoComprobante()), out tipo)) CFDFunct.tipoComprobanteAGenerar = (CFDFunctions.cMain.tipoComprobante)tipo;
+                loadAppVars();
                 Informes.setObjects(connection);
                 Catalogos.connection = connection;
                 Catalogos.applicationName = applicationName;

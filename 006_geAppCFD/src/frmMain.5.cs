@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using EDOInvoice;
 
 namespace geAppCFD
 {
@@ -34,9 +33,9 @@ namespace geAppCFD
         /// <summary>Stores the verified account; it applies when the program starts again.</summary>
         private bool updateSystemAccountType(string user, string pwd, enumSystemAccounType type)
         {
-            return setVar(cAppVars.varTipoCuenta(), ((int)type).ToString())
-                && setVar(cAppVars.varUsuarioCuenta(), user.Trim())
-                && setVar(cAppVars.varPwdCuenta(), CFDFunct.EncrytString(pwd));
+            return CFDFunct.setVarValue(cAppVars.varTipoCuenta(), ((int)type).ToString())
+                && CFDFunct.setVarValue(cAppVars.varUsuarioCuenta(), user.Trim())
+                && CFDFunct.setVarValue(cAppVars.varPwdCuenta(), CFDFunct.EncrytString(pwd));
         }
 
         /// <summary>The stamping provider's user and password become the account's.</summary>
@@ -44,18 +43,8 @@ namespace geAppCFD
         {
             if (!flag) return;
             string pwd = CFDFunct.getVarStrValue(cAppVars.varPwdCuenta());
-            setVar(CFDFunctions.cVars.varTimbresUsuario(), CFDFunct.getVarStrValue(cAppVars.varUsuarioCuenta()));
-            setVar(CFDFunctions.cVars.varTimbresPWD(), CFDFunct.proccess.getMD5(pwd == "" ? "" : CFDFunct.DecryptString(pwd)));
-        }
-
-        private bool setVar(string name, string value)
-        {
-            Configuracion var = CFDFunct.arrVars.Find(v => v.Nombre == name);
-            if (var == null) return false;
-            var.Valor = value;
-            if (var.update()) return true;
-            msg("Error al guardar. " + var.lastError, MessageBoxIcon.Exclamation);
-            return false;
+            CFDFunct.setVarValue(CFDFunctions.cVars.varTimbresUsuario(), CFDFunct.getVarStrValue(cAppVars.varUsuarioCuenta()));
+            CFDFunct.setVarValue(CFDFunctions.cVars.varTimbresPWD(), CFDFunct.proccess.getMD5(pwd == "" ? "" : CFDFunct.DecryptString(pwd)));
         }
 
         /// <summary>The issuer's data; once saved, the program reads it again.</summary>
@@ -65,6 +54,25 @@ namespace geAppCFD
             d.cM = CFDFunct;
             if (d.load()) d.ShowDialog();
             if (d.buttonOK && !CFDFunct.infoEmisor.load(connection)) msg("Error al cargar la información del emisor. " + CFDFunct.infoEmisor.lastError, MessageBoxIcon.Exclamation);
+            d.Dispose();
+        }
+
+        /// <summary>The settings the lists and the documents read: the kind of document and the date and currency formats.</summary>
+        private void loadAppVars()
+        {
+            int tipo;
+            if (int.TryParse(CFDFunct.getVarStrValue(cAppVars.varTipoComprobante()), out tipo)) CFDFunct.tipoComprobanteAGenerar = (CFDFunctions.cMain.tipoComprobante)tipo;
+            if (CFDFunct.getVarStrValue(cAppVars.varFmtFecha()) != "") dateFormat = CFDFunct.getVarStrValue(cAppVars.varFmtFecha());
+            if (CFDFunct.getVarStrValue(cAppVars.varFmtMoneda()) != "") currencyFormat = CFDFunct.getVarStrValue(cAppVars.varFmtMoneda());
+        }
+
+        private void showOptions()
+        {
+            dlgOpciones d = new dlgOpciones();
+            d.cM = CFDFunct;
+            d.load();
+            d.ShowDialog();
+            if (d.buttonOK) loadAppVars();
             d.Dispose();
         }
     }

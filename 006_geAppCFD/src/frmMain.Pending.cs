@@ -8,7 +8,6 @@ namespace geAppCFD
 {
     public partial class frmMain
     {
-        private void showOptions() { throw new NotImplementedException(); }
         private void showWizardMainConfig() { throw new NotImplementedException(); }
     }
 }
