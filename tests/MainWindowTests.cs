@@ -533,6 +533,24 @@ public class MainWindowTests : IDisposable
     }
 
     [Fact]
+    public void TheWizardStoresTheKindOfDocumentAndGoesThroughTheSetUpDialogs()
+    {
+        List<Type> opened = new List<Type>();
+        using (new ModalAnswer(DialogResult.Cancel, f =>
+        {
+            opened.Add(f.GetType());
+            if (f.Text != "Asistente de configuración") return false;
+            ((ComboBox)f.Controls["cmbTipo"]).SelectedIndex = 2;
+            ((Button)f.Controls["btnSiguiente"]).PerformClick();
+            return true;
+        }))
+            Support.Call(frm, "btnAsistente_Click", frm, EventArgs.Empty);
+        Assert.Equal("2", Support.Scalar(c, "SELECT Valor FROM Configuracion WHERE Nombre='VEXE0012'"));
+        Assert.Equal(CFDFunctions.cMain.tipoComprobante.cCFDI_CBB, get<CFDFunctions.cMain>("CFDFunct").tipoComprobanteAGenerar);
+        Assert.Equal(new[] { typeof(Form), typeof(geAppCFD.dlgEmisor), typeof(CFDFunctions.dlgConfig), typeof(CFDFunctions.frmFoliosCBB), typeof(UIInvoice.frmBlockDocumentos) }, opened.Distinct());
+    }
+
+    [Fact]
     public void TheDatabaseWindowListsTablesAndTheirRows()
     {
         click("mnuDataBase_Click");

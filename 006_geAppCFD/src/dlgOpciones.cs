@@ -11,6 +11,7 @@ namespace geAppCFD
 	/// </summary>
 	public class dlgOpciones : CFDFunctions.dlgEdicion
 	{
+		internal static readonly object[] tiposComprobante = { "CFD", "CFDI", "CFDI con CBB" };
 		private Dictionary<string, Control> valores = new Dictionary<string, Control>();
 		private static readonly string[] numericas = { cAppVars.varNoDecimales(), cAppVars.varDefaultIVA(), cAppVars.varDefaultIEPS(), cAppVars.varDefaultISH() };
 
@@ -28,7 +29,7 @@ namespace geAppCFD
 			texto("IEPS (%):", cAppVars.varDefaultIEPS(), 50);
 			texto("ISH (%):", cAppVars.varDefaultISH(), 50);
 			ComboBox tipo = row("Tipo de comprobante:", new ComboBox() { DropDownStyle = ComboBoxStyle.DropDownList }, 200, 21);
-			tipo.Items.AddRange(new object[] { "CFD", "CFDI", "CFDI con CBB" });
+			tipo.Items.AddRange(tiposComprobante);
 			valores[cAppVars.varTipoComprobante()] = tipo;
 			texto("Unidad en recibos:", cAppVars.varUnidadPredRecibo(), 120);
 			texto("Unidad en facturas:", cAppVars.varUnidadPredFacturaNCredito(), 120);

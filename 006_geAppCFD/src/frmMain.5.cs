@@ -75,5 +75,32 @@ namespace geAppCFD
             if (d.buttonOK) loadAppVars();
             d.Dispose();
         }
+
+        /// <summary>
+        /// The set-up wizard: the kind of document the company issues, then its issuer data, its
+        /// certificate (the CFD settings), its CBB ranges when it issues CFDI with CBB, and its blocks.
+        /// </summary>
+        private void showWizardMainConfig()
+        {
+            Form f = new Form() { Text = "Asistente de configuración", FormBorderStyle = FormBorderStyle.FixedDialog, MaximizeBox = false, MinimizeBox = false, StartPosition = FormStartPosition.CenterParent, ClientSize = new System.Drawing.Size(360, 110) };
+            ComboBox cmbTipo = new ComboBox() { Name = "cmbTipo", DropDownStyle = ComboBoxStyle.DropDownList, Location = new System.Drawing.Point(12, 40), Width = 200 };
+            cmbTipo.Items.AddRange(dlgOpciones.tiposComprobante);
+            cmbTipo.SelectedIndex = (int)CFDFunct.tipoComprobanteAGenerar < cmbTipo.Items.Count ? (int)CFDFunct.tipoComprobanteAGenerar : 1;
+            Button btnSiguiente = new Button() { Name = "btnSiguiente", Text = "&Siguiente", DialogResult = DialogResult.OK, Location = new System.Drawing.Point(192, 76) };
+            Button btnCancelar = new Button() { Text = "&Cancelar", DialogResult = DialogResult.Cancel, Location = new System.Drawing.Point(273, 76) };
+            f.Controls.AddRange(new Control[] { new Label() { Text = "¿Qué comprobantes emite la empresa?", Location = new System.Drawing.Point(12, 15), AutoSize = true }, cmbTipo, btnSiguiente, btnCancelar });
+            f.AcceptButton = btnSiguiente;
+            f.CancelButton = btnCancelar;
+            bool siguiente = f.ShowDialog(this) == DialogResult.OK;
+            int tipo = cmbTipo.SelectedIndex;
+            f.Dispose();
+            if (!siguiente || !CFDFunct.setVarValue(cAppVars.varTipoComprobante(), tipo.ToString())) return;
+            loadAppVars();
+            ConfigEmisor();
+            loadsLogo();
+            showCFDConfig();
+            if (CFDFunct.tipoComprobanteAGenerar == CFDFunctions.cMain.tipoComprobante.cCFDI_CBB) showCBBConfig();
+            showBrwBlocks();
+        }
     }
 }
