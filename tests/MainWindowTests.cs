@@ -585,4 +585,26 @@ public class MainWindowTests : IDisposable
         Assert.Contains("Comprobantes fiscales digitales: No se puede eliminar la divisa porque hay comprobantes en ella.", m.Seen);
         Assert.Equal(new[] { "MXN", "USD" }, get<ToolStripComboBox>("tsCmbDivisa").Items.Cast<object>().Select(o => o.ToString()));
     }
+    [Fact]
+    public void F1AndTheHelpButtonsHandTheProgramFoldersHelpFileToTheSystem()
+    {
+        // Mono's shell-execute opens no documents or addresses (it never reaches xdg-open), but it runs an
+        // executable file itself; so the help file here is a script that writes down each time it is opened.
+        string help = Path.Combine(Application.StartupPath, "ayuda.chm"), log = help + ".log";
+        File.WriteAllText(help, "#!/bin/sh\necho opened >> \"$0.log\"\n");
+        System.Diagnostics.Process.Start("chmod", "+x \"" + help + "\"").WaitForExit();
+        try
+        {
+            Support.Call(frm, "frmMain_KeyDown", frm, new KeyEventArgs(Keys.F1));
+            click("tsUIAyuda_Click");
+            click("btnAyuda_Click");
+            for (int i = 0; i < 50 && (!File.Exists(log) || File.ReadAllLines(log).Length < 3); i++) System.Threading.Thread.Sleep(100);
+            Assert.Equal(3, File.ReadAllLines(log).Length);
+        }
+        finally
+        {
+            File.Delete(help);
+            File.Delete(log);
+        }
+    }
 }
