@@ -588,23 +588,17 @@ public class MainWindowTests : IDisposable
     [Fact]
     public void F1AndTheHelpButtonsHandTheProgramFoldersHelpFileToTheSystem()
     {
+        Assert.Equal(Path.Combine(Application.StartupPath, "ayuda.chm"), get<string>("helpCHMFile"));
         // Mono's shell-execute opens no documents or addresses (it never reaches xdg-open), but it runs an
         // executable file itself; so the help file here is a script that writes down each time it is opened.
-        string help = Path.Combine(Application.StartupPath, "ayuda.chm"), log = help + ".log";
+        string help = Path.Combine(Support.TempFolder(), "ayuda.chm"), log = help + ".log";
+        Support.Set(frm, "helpCHMFile", help);
         File.WriteAllText(help, "#!/bin/sh\necho opened >> \"$0.log\"\n");
         System.Diagnostics.Process.Start("chmod", "+x \"" + help + "\"").WaitForExit();
-        try
-        {
-            Support.Call(frm, "frmMain_KeyDown", frm, new KeyEventArgs(Keys.F1));
-            click("tsUIAyuda_Click");
-            click("btnAyuda_Click");
-            for (int i = 0; i < 50 && (!File.Exists(log) || File.ReadAllLines(log).Length < 3); i++) System.Threading.Thread.Sleep(100);
-            Assert.Equal(3, File.ReadAllLines(log).Length);
-        }
-        finally
-        {
-            File.Delete(help);
-            File.Delete(log);
-        }
+        Support.Call(frm, "frmMain_KeyDown", frm, new KeyEventArgs(Keys.F1));
+        click("tsUIAyuda_Click");
+        click("btnAyuda_Click");
+        for (int i = 0; i < 50 && (!File.Exists(log) || File.ReadAllLines(log).Length < 3); i++) System.Threading.Thread.Sleep(100);
+        Assert.Equal(3, File.ReadAllLines(log).Length);
     }
 }
