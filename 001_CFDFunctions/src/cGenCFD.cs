@@ -167,7 +167,7 @@ namespace CFDFunctions
             }
             ut_CFD cfdRow = new ut_CFD();
             cfdRow.connection = connection;
-            if (cfdRow.load("uf_IVenta=" + pkVenta))
+            if (cfdRow.load("uf_IVenta=?", pkVenta))
             {
                 main.showMsg("Documento inválido. Elemento duplicado, ya existe un CFD para este documento.", MessageBoxIcon.Warning);
                 return 0;

@@ -136,11 +136,12 @@ namespace CFDFunctions
             }
         }
 
-        /// <summary>El campo fieldName del primer registro de sql, o null.</summary>
-        public object valorCampo(string sql, string fieldName)
+        /// <summary>El campo fieldName del primer registro de sql, cuyos ? toman values en orden, o null.</summary>
+        public object valorCampo(string sql, string fieldName, params object[] values)
         {
             OleDbCommand cmd = connection.CreateCommand();
             cmd.CommandText = sql;
+            foreach (object v in values) cmd.Parameters.AddWithValue("?", v);
             using (OleDbDataReader rd = cmd.ExecuteReader())
             {
                 return rd.Read() ? rd[fieldName] : null;
@@ -274,7 +275,7 @@ namespace CFDFunctions
         /// <summary>Elimina un rango de folios que ningún comprobante sellado usa.</summary>
         public bool eliminarRangoFolios(long pkCFDFolio)
         {
-            if (Convert.ToInt64(valorCampo("SELECT COUNT(*) AS n FROM ut_CFD WHERE uf_CFDFolio=" + pkCFDFolio, "n")) > 0)
+            if (Convert.ToInt64(valorCampo("SELECT COUNT(*) AS n FROM ut_CFD WHERE uf_CFDFolio=?", "n", pkCFDFolio)) > 0)
             {
                 showMsg("No se puede eliminar el rango de folios porque hay comprobantes sellados con él.", MessageBoxIcon.Exclamation);
                 return false;

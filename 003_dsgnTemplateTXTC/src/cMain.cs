@@ -64,7 +64,7 @@ namespace dsgnTemplateTXTC
             {
                 Plantilla p = new Plantilla();
                 p.connection = connection;
-                if (!p.load("Nombre='" + templateName.Replace("'", "''") + "'"))
+                if (!p.load("Nombre=?", templateName))
                 {
                     showMsg("No se encontró la plantilla " + templateName + ". " + p.lastError, MessageBoxIcon.Exclamation);
                     return false;
@@ -169,7 +169,7 @@ namespace dsgnTemplateTXTC
         {
             Plantilla p = new Plantilla();
             p.connection = connection;
-            if (!p.load("Nombre='" + templateName.Replace("'", "''") + "'"))
+            if (!p.load("Nombre=?", templateName))
             {
                 showMsg("No se encontró la plantilla " + templateName + ". " + p.lastError, MessageBoxIcon.Exclamation);
                 return false;

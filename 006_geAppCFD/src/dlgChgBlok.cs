@@ -71,7 +71,7 @@ namespace geAppCFD
 			if (!block.loadBySys_PK(Convert.ToInt64(((cFieldValue)cmbBlock.SelectedItem).key))) return false;
 			BlockDocumentos otro = new BlockDocumentos();
 			otro.connection = connection;
-			if (otro.load("Serie='" + serie.Replace("'", "''") + "' AND Documento=" + block.Documento))
+			if (otro.load("Serie=? AND Documento=?", serie, block.Documento))
 			{
 				MessageBox.Show("Serie incorrecta. Ya existe un registo para el documento seleccionado con la misma serie.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				return false;

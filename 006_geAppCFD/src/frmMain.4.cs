@@ -184,7 +184,7 @@ namespace geAppCFD
                 switch (module)
                 {
                     case enumModule.Clientes:
-                        object domicilio = CFDFunct.valorCampo("SELECT Domicilio1 FROM Cliente WHERE Sys_PK=" + sysPK, "Domicilio1");
+                        object domicilio = CFDFunct.valorCampo("SELECT Domicilio1 FROM Cliente WHERE Sys_PK=?", "Domicilio1", sysPK);
                         execute(trans, "DELETE FROM Cliente WHERE Sys_PK=?", sysPK);
                         if (domicilio != null && !Convert.IsDBNull(domicilio)) execute(trans, "DELETE FROM Domicilio WHERE Sys_PK=?", domicilio);
                         break;
@@ -256,7 +256,7 @@ namespace geAppCFD
                 msg("El comprobante seleccionado no tiene CFD.", MessageBoxIcon.Exclamation);
                 return;
             }
-            object correo = CFDFunct.valorCampo("SELECT Cliente.eMail FROM Cliente INNER JOIN Comprobante ON Comprobante.Cliente=Cliente.Sys_PK WHERE Comprobante.Sys_PK=" + sysPK, "eMail");
+            object correo = CFDFunct.valorCampo("SELECT Cliente.eMail FROM Cliente INNER JOIN Comprobante ON Comprobante.Cliente=Cliente.Sys_PK WHERE Comprobante.Sys_PK=?", "eMail", sysPK);
             string para = correo == null || Convert.IsDBNull(correo) ? "" : correo.ToString();
             if (para == "" || CFDFunct.getVarBoolValue(CFDFunctions.cVars.varMailSolicitarCorreo())) para = askMail(para);
             if (para == "") return;

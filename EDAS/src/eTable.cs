@@ -82,15 +82,16 @@ namespace EDAS.eMSAccess
 
         public bool loadBySys_PK(long pk)
         {
-            return load("Sys_PK=" + pk);
+            return load("Sys_PK=?", pk);
         }
 
-        /// <summary>Loads the first record that matches the condition; false when none does.</summary>
-        public bool load(string where)
+        /// <summary>Loads the first record that matches the condition, whose ? take values in turn; false when none does.</summary>
+        public bool load(string where, params object[] values)
         {
             try
             {
                 OleDbCommand cmd = command("SELECT * FROM [" + tableName + "] WHERE " + where);
+                foreach (object v in values) cmd.Parameters.AddWithValue("?", v);
                 using (OleDbDataReader r = cmd.ExecuteReader())
                 {
                     if (!r.Read()) return false;
