@@ -93,6 +93,7 @@ public class CatalogTests : IDisposable
     [Fact]
     public void CitiesAndStatesBelongToTheSelectedParentAndAreKeptWhileInUse()
     {
+        Support.Insert(c, "Pais", "Nombre", "Chile", "CodigoTel", "56");
         frmCiudades frm = new frmCiudades();
         frm.cM = cM;
         click(frm, "frmCiudades_Load");
@@ -125,6 +126,11 @@ public class CatalogTests : IDisposable
             click(frm, "button2_Click");
         Assert.Equal(0L, Convert.ToInt64(Support.Scalar(c, "SELECT COUNT(*) FROM Ciudad WHERE Codigo=?", "TOL")));
         Assert.Equal(new[] { "México(55)" }, cities.Items.Cast<object>().Select(i => cities.GetItemText(i)));
+
+        // A country without states lists no cities.
+        ComboBox countries = (ComboBox)Support.Get(frm, "cmbPais");
+        countries.SelectedIndex = countries.FindStringExact("(56)Chile");
+        Assert.Empty(cities.Items);
     }
 
     [Fact]
@@ -146,7 +152,10 @@ public class CatalogTests : IDisposable
         Assert.Equal(8, grid.Rows.Count);
         Assert.Equal("2. Traslado", grid.Rows[1].Cells["TipoImpuesto"].Value);
         grid.Rows[2].Cells["Nombre"].Value = "Cedular";
-        grid.Rows[2].Cells["Tasa"].Value = 1.0;
+        // A rate typed in is rounded to two places.
+        grid.CurrentCell = grid.Rows[2].Cells["Tasa"];
+        grid.CurrentCell.Value = "1.004";
+        Assert.Equal(1.0, grid.Rows[2].Cells["Tasa"].Value);
         grid.Rows[2].Cells["Importe"].Value = 15.0;
         grid.Rows[2].Cells["TipoImpuesto"].Value = "1. Retención";
         click(dlg, "btnAceptar_Click");

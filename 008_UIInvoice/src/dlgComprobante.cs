@@ -27,7 +27,7 @@ namespace UIInvoice
         private cOtrosImpuestosLocales locales = new cOtrosImpuestosLocales();
         private int documento, tipoRecibo;
         private bool retenciones;
-        private ComboBox cmbCliente = new ComboBox(), cmbBlock = new ComboBox(), cmbStatus = new ComboBox(), cmbDivisa = new ComboBox();
+        private ComboBox cmbCliente = new ComboBox(), cmbBlock = new ComboBox(), cmbStatus = new ComboBox(), cmbDivisa = new ComboBox(), cmbPago = new ComboBox();
         private DateTimePicker dtFecha = new DateTimePicker();
         private Label lblFolio = new Label(), lblTotales = new Label();
         private TextBox txtTipoCambio = new TextBox(), txtFormaPago = new TextBox(), txtMetodoPago = new TextBox(), txtCondiciones = new TextBox(), txtCuenta = new TextBox();
@@ -50,13 +50,15 @@ namespace UIInvoice
                 c.Width = width;
                 this.Controls.Add(c);
             };
-            foreach (ComboBox c in new ComboBox[] { cmbCliente, cmbBlock, cmbStatus, cmbDivisa }) c.DropDownStyle = ComboBoxStyle.DropDownList;
+            foreach (ComboBox c in new ComboBox[] { cmbCliente, cmbBlock, cmbStatus, cmbDivisa, cmbPago }) c.DropDownStyle = ComboBoxStyle.DropDownList;
+            cmbPago.Items.AddRange(new object[] { new cFieldValue(1, "Contado"), new cFieldValue(2, "Crédito") });
+            cmbPago.SelectedIndex = 0;
             campo("Cliente:", cmbCliente, 12, 270); campo("Block:", cmbBlock, 390, 120); lblFolio.Location = new Point(610, y + 3); lblFolio.AutoSize = true; this.Controls.Add(lblFolio); y += 28;
             campo("Fecha:", dtFecha, 12, 170); campo("Estatus:", cmbStatus, 390, 120); y += 28;
             campo("Divisa:", cmbDivisa, 12, 90); campo("Tipo de cambio:", txtTipoCambio, 390, 80); y += 28;
             campo("Forma de pago:", txtFormaPago, 12, 270); campo("Método de pago:", txtMetodoPago, 390, 250); y += 28;
             campo("Condiciones:", txtCondiciones, 12, 270); campo("Cuenta de pago:", txtCuenta, 390, 250); y += 28;
-            campo("Cuenta predial:", txtPredial, 12, 270); y += 32;
+            campo("Cuenta predial:", txtPredial, 12, 270); campo("Pago:", cmbPago, 390, 120); y += 32;
             dgLineas.Location = new Point(12, y);
             dgLineas.Size = new Size(736, 220);
             dgLineas.AllowUserToAddRows = true;
@@ -89,10 +91,11 @@ namespace UIInvoice
             this.CancelButton = btnCancelar;
         }
 
-        private void fill(ComboBox cmb, string sql)
+        private void fill(ComboBox cmb, string sql, params object[] values)
         {
             OleDbCommand cmd = cM.connection.CreateCommand();
             cmd.CommandText = sql;
+            foreach (object v in values) cmd.Parameters.AddWithValue("?", v);
             DataTable dt = new DataTable();
             new OleDbDataAdapter(cmd).Fill(dt);
             cmb.Items.Clear();
@@ -116,7 +119,7 @@ namespace UIInvoice
         private void listas()
         {
             fill(cmbCliente, "SELECT Sys_PK, NombreFiscal FROM Cliente ORDER BY NombreFiscal");
-            fill(cmbBlock, "SELECT Sys_PK, Serie FROM BlockDocumentos WHERE Documento=" + documento + " ORDER BY Serie");
+            fill(cmbBlock, "SELECT Sys_PK, Serie FROM BlockDocumentos WHERE Documento=? ORDER BY Serie", documento);
             fill(cmbStatus, "SELECT ID, Const FROM cStatus WHERE ID<>99 ORDER BY ID");
             fill(cmbDivisa, "SELECT Sys_PK, Codigo FROM Divisa ORDER BY Sys_PK");
             DataGridViewComboBoxColumn productos = (DataGridViewComboBoxColumn)dgLineas.Columns["Producto"];
@@ -133,9 +136,15 @@ namespace UIInvoice
             {
                 if (e.ColumnIndex != 0 || e.RowIndex < 0) return;
                 DataGridViewRow row = dgLineas.Rows[e.RowIndex];
-                // Mono's combo cell commits the item's text: the chosen item gives the key
+                // Mono's combo cell commits the item's text: the chosen item gives the key, which
+                // the new row takes once its edit has ended (until then it reads no value back)
                 ComboBox cb = dgLineas.EditingControl as ComboBox;
-                if (!(row.Cells[0].Value is long) && cb != null && cb.SelectedItem is DataRowView) { row.Cells[0].Value = ((DataRowView)cb.SelectedItem)["Sys_PK"]; return; }
+                if (!(row.Cells[0].Value is long) && cb != null && cb.SelectedItem is DataRowView)
+                {
+                    object pk = ((DataRowView)cb.SelectedItem)["Sys_PK"];
+                    if (row.IsNewRow) BeginInvoke(new Action(() => row.Cells[0].Value = pk)); else row.Cells[0].Value = pk;
+                    return;
+                }
                 DataRow[] p = dt.Select("Sys_PK=" + Convert.ToInt64(row.Cells[0].Value));
                 if (p.Length == 0) return;
                 if (row.Cells["Cantidad"].Value == null) row.Cells["Cantidad"].Value = "1";
@@ -143,12 +152,25 @@ namespace UIInvoice
                 row.Cells["Precio"].Value = Convert.ToDouble(p[0]["Precio"]).ToString(CultureInfo.InvariantCulture);
                 row.Cells["IVA"].Value = Convert.ToDouble(p[0]["Impuesto1"]).ToString(CultureInfo.InvariantCulture);
             };
+            dgLineas.EditingControlShowing += (s, e) =>
+            {
+                ComboBox cb = e.Control as ComboBox;
+                if (cb == null) return;
+                cb.SelectionChangeCommitted -= productoElegido;
+                cb.SelectionChangeCommitted += productoElegido;
+            };
             dgLineas.CellFormatting += (s, e) =>
             {
                 if (e.ColumnIndex != 0 || !(e.Value is long)) return;
                 DataRow[] p = dt.Select("Sys_PK=" + e.Value);
                 if (p.Length > 0) { e.Value = p[0]["Descripcion"]; e.FormattingApplied = true; }
             };
+        }
+
+        /// <summary>Mono's combo cell tells the grid of no change: the product chosen in a line's list is committed at once.</summary>
+        private void productoElegido(object sender, EventArgs e)
+        {
+            dgLineas.EndEdit();
         }
 
         private void folio()
@@ -192,6 +214,7 @@ namespace UIInvoice
             select(cmbBlock, comprobante.Block);
             select(cmbStatus, comprobante.Status);
             select(cmbDivisa, (long)num(comprobante.field("IDivisa").value));
+            select(cmbPago, (long)num(comprobante.field("FormaPago").value));
             lblFolio.Text = "Folio: " + comprobante.Folio;
             dtFecha.Value = comprobante.FechaHora;
             txtTipoCambio.Text = comprobante.field("TipoCambio").value.ToString();
@@ -245,16 +268,16 @@ namespace UIInvoice
         /// <summary>Los totales como las listas los calculan.</summary>
         private void totales()
         {
-            subtotal = iva = 0;
+            subtotal = iva = retIVA = retISR = 0;
             foreach (DataGridViewRow r in dgLineas.Rows)
             {
                 if (r.IsNewRow || r.Cells[0].Value == null) continue;
                 double importe = num(r.Cells["Cantidad"].Value) * num(r.Cells["Precio"].Value);
                 subtotal += importe;
                 iva += Math.Round(importe * num(r.Cells["IVA"].Value) / 100, 2);
+                retIVA += retenciones ? Math.Round(importe * tasaRetencionIVA / 100, 2) : 0;
+                retISR += retenciones ? Math.Round(importe * tasaRetencionISR / 100, 2) : 0;
             }
-            retIVA = retenciones ? Math.Round(subtotal * tasaRetencionIVA / 100, 2) : 0;
-            retISR = retenciones ? Math.Round(subtotal * tasaRetencionISR / 100, 2) : 0;
             total = subtotal - num(txtDescuento.Text) + iva + num(txtIEPS.Text) + num(txtISH.Text) - retIVA - retISR - locales.TotaldeRetenciones + locales.TotaldeTraslados;
             lblTotales.Text = "Subtotal: " + subtotal.ToString("#,0.00") + "   IVA: " + iva.ToString("#,0.00") + "   Ret. IVA: " + retIVA.ToString("#,0.00")
                 + "   Ret. ISR: " + retISR.ToString("#,0.00") + "   Impuestos locales: " + (locales.TotaldeTraslados - locales.TotaldeRetenciones).ToString("#,0.00") + "   Total: " + total.ToString("#,0.00");
@@ -301,6 +324,7 @@ namespace UIInvoice
                 comprobante.Status = (int)key(cmbStatus);
                 comprobante.FechaHora = dtFecha.Value;
                 comprobante.field("IDivisa").value = key(cmbDivisa);
+                comprobante.field("FormaPago").value = key(cmbPago);
                 comprobante.field("TipoCambio").value = num(txtTipoCambio.Text);
                 comprobante.field("XMLFormaPago").value = txtFormaPago.Text.Trim();
                 comprobante.field("XMLMetodoPago").value = txtMetodoPago.Text.Trim();

@@ -218,10 +218,11 @@ namespace UIInvoice
                         }
                     }
 
-                    // Setting the value raises CellValueChanged again; the second pass finds a
-                    // number, so it settles after one more round. A string left unparseable throws
-                    // and is swallowed, so the cell keeps what was typed.
-                    dGrid.CurrentCell.Value = Math.Round(Convert.ToDouble(valorLimpio), 2);
+                    // Setting the value raises CellValueChanged again (Mono raises it even for an
+                    // equal value), so it is set only when it changes. A string left unparseable
+                    // throws and is swallowed, so the cell keeps what was typed.
+                    double redondeado = Math.Round(Convert.ToDouble(valorLimpio), 2);
+                    if (!redondeado.Equals(dGrid.CurrentCell.Value)) dGrid.CurrentCell.Value = redondeado;
                 }
             }
             catch (Exception)

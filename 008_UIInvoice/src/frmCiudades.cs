@@ -146,14 +146,15 @@ namespace UIInvoice {
         }
 
         /// <summary>
-        /// This drives the cascade: a country change reloads its states and selects the first. That
-        /// selection in turn reloads the cities through cmbEdo_SelectedIndexChanged.
+        /// This drives the cascade: a country change reloads its states and selects the first, then
+        /// the cities through cmbEdo_SelectedIndexChanged, which rebinding the states need not raise.
         /// </summary>
         private void cmbPais_SelectedIndexChanged(object sender, System.EventArgs e) {
             this.loadEstado();
             if (this.cmbEdo.Items.Count > 0) {
                 this.cmbEdo.SelectedIndex = 0;
             }
+            this.cmbEdo_SelectedIndexChanged(this.cmbEdo, e);
         }
 
         /// <summary>
