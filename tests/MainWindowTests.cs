@@ -79,9 +79,27 @@ public class MainWindowTests : IDisposable
     {
         Assert.EndsWith(" - " + Path.GetFileName(company), frm.Text);
         Assert.True(get<Panel>("panelPrincipal").Visible);
-        click("bnCambiarE_Click");
+        // A company opened (here the same one, its logo since removed) shows nothing of the one before.
+        System.IO.MemoryStream png = new System.IO.MemoryStream();
+        using (System.Drawing.Bitmap b = new System.Drawing.Bitmap(20, 10)) b.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+        Support.Scalar(c, "UPDATE Emisor SET uf_Logo=?", png.ToArray());
+        Support.Call(frm, "loadsLogo");
+        Assert.NotNull(get<PictureBox>("sLogo").Image);
+        click("tsClientes_Click");
+        Assert.NotEqual("", get<Label>("lblCustomerName").Text);
+        Support.Call(frm, "showPreview", uno, false);
+        Assert.NotEqual("", get<TXTextControl.TextControl>("textControl").Text);
+        Support.Scalar(c, "UPDATE Emisor SET uf_Logo=NULL");
+        using (ModalAnswer m = new ModalAnswer(DialogResult.OK))
+        {
+            get<ToolStripMenuItem>("toolStripMenuItem1").PerformClick();
+            seen.AddRange(m.Seen);
+        }
         Assert.Equal(new[] { "Seleccione la empresa: " }, seen);
         Assert.EndsWith(" - " + Path.GetFileName(company), frm.Text);
+        Assert.Null(get<PictureBox>("sLogo").Image);
+        Assert.Equal("", get<Label>("lblCustomerName").Text);
+        Assert.Equal("", get<TXTextControl.TextControl>("textControl").Text);
     }
 
     [Fact]
@@ -118,7 +136,13 @@ public class MainWindowTests : IDisposable
         using (new ModalAnswer(DialogResult.OK))
             get<ListView>("lvwRecords").Items[0].Selected = true;
         string customer = (string)Support.Scalar(c, "SELECT NombreFiscal FROM Cliente WHERE Sys_PK=(SELECT Cliente FROM Comprobante WHERE Sys_PK=?)", uno);
-        Assert.Contains("NombreFiscal: «" + customer + "»", get<TXTextControl.TextControl>("textControl").Text);
+        TXTextControl.TextControl preview = get<TXTextControl.TextControl>("textControl");
+        Assert.Contains("NombreFiscal: «" + customer + "»", preview.Text);
+        // The zoom scales what the preview shows.
+        float size = preview.Font.Size;
+        get<ToolStripComboBox>("tsZoom").Text = "200";
+        Support.Call(frm, "setTextControlZoom");
+        Assert.Equal(size * 2, preview.Font.Size);
     }
 
     [Fact]
@@ -335,8 +359,15 @@ public class MainWindowTests : IDisposable
             DataGridView grid = (DataGridView)Support.Get(f, "dgLineas");
             foreach (long[] l in lines)
             {
-                int r = grid.Rows.Add();
-                grid.Rows[r].Cells[0].Value = l[0];
+                // The product is picked in the new row's list, which fills the line.
+                int r = grid.NewRowIndex;
+                grid.CurrentCell = grid.Rows[r].Cells[0];
+                grid.BeginEdit(false);
+                ComboBox list = (ComboBox)grid.EditingControl;
+                list.SelectedIndex = list.Items.Cast<System.Data.DataRowView>().ToList().FindIndex(p => Convert.ToInt64(p["Sys_PK"]) == l[0]);
+                Support.Call(f, "productoElegido", list, EventArgs.Empty);
+                Application.DoEvents();
+                Assert.Equal("1", grid.Rows[r].Cells["Cantidad"].Value);
                 grid.Rows[r].Cells["Cantidad"].Value = l[1].ToString();
             }
             foreach (var v in fields) ((TextBox)Support.Get(f, v.Key)).Text = v.Value;
@@ -376,18 +407,32 @@ public class MainWindowTests : IDisposable
         Assert.Equal(2L, Convert.ToInt64(Support.Scalar(c, "SELECT COUNT(*) FROM DComprobante WHERE FKComprobante=?", doc)));
         Assert.Equal(-20.0, Convert.ToDouble(Support.Scalar(c, "SELECT Importe FROM OtrosImpuestosLocales WHERE FK_Comprobante=?", doc)));
 
-        // A rent receipt needs its predial account and carries the withholdings.
+        // The customer pane lists it, paid cash (the editor's first choice); moving from customer to customer asks nothing.
+        click("tsClientes_Click");
+        ListView customers = get<ListView>("lvwRecords");
+        ModalAnswer asked;
+        using (asked = new ModalAnswer(DialogResult.OK))
+        {
+            customers.Items[1].Selected = true;
+            long cliente = Convert.ToInt64(Support.Scalar(c, "SELECT Cliente FROM Comprobante WHERE Sys_PK=?", doc));
+            customers.Items.Cast<ListViewItem>().Single(i => Convert.ToInt64(i.Tag) == cliente).Selected = true;
+        }
+        Assert.Empty(asked.Seen);
+        Assert.EndsWith("|Contado", rows("lvwCustomerInfo", 12).Single());
+        click("tsComprobantes_Click");
+
+        // A rent receipt needs its predial account and carries the withholdings, the sum of its lines'.
         ModalAnswer refused;
         using (refused = new ModalAnswer(DialogResult.OK, document(new[] { new[] { p2, 5L } }, new Dictionary<string, string>())))
             Support.Call(frm, "tsAddReciboArrendamiento_Click", frm, EventArgs.Empty);
         Assert.Contains("Comprobantes fiscales digitales: Escriba el número de cuenta predial del inmueble.", refused.Seen);
-        using (new ModalAnswer(DialogResult.OK, document(new[] { new[] { p2, 5L } }, new Dictionary<string, string> { { "txtPredial", "PRED-9" } })))
+        using (new ModalAnswer(DialogResult.OK, document(new[] { new[] { p2, 5L }, new[] { p2, 5L } }, new Dictionary<string, string> { { "txtPredial", "PRED-9" } })))
             Support.Call(frm, "tsAddReciboArrendamiento_Click", frm, EventArgs.Empty);
         long renta = Convert.ToInt64(Support.Scalar(c, "SELECT MAX(Sys_PK) FROM Comprobante"));
         Assert.Equal(3L, Convert.ToInt64(Support.Scalar(c, "SELECT Documento FROM Comprobante WHERE Sys_PK=?", renta)));
         Assert.Equal("PRED-9", Support.Scalar(c, "SELECT NumeroCuentaPredial FROM Comprobante WHERE Sys_PK=?", renta));
-        Assert.Equal(100.0, Convert.ToDouble(Support.Scalar(c, "SELECT RetencionISR FROM Comprobante WHERE Sys_PK=?", renta)));
-        Assert.Equal(106.67, Convert.ToDouble(Support.Scalar(c, "SELECT RetencionIVA FROM Comprobante WHERE Sys_PK=?", renta)));
+        Assert.Equal(200.0, Convert.ToDouble(Support.Scalar(c, "SELECT RetencionISR FROM Comprobante WHERE Sys_PK=?", renta)));
+        Assert.Equal(213.34, Convert.ToDouble(Support.Scalar(c, "SELECT RetencionIVA FROM Comprobante WHERE Sys_PK=?", renta)));
     }
 
     [Fact]

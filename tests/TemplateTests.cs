@@ -170,15 +170,16 @@ public class TemplateTests : IDisposable
         {
             if (!(f is dlgInfoTemplate)) return false;
             ((TextBox)Support.Get(f, "txtNombre")).Text = "Factura propia";
+            ((TextBox)Support.Get(f, "txtArchivo")).Text = "$TemplatePath$\\Propia.tdf";
             click(f, "btnAceptar_Click");
             return true;
         }))
             click(dlg, "toolStripButton7_Click");
-        Assert.Equal("$TemplatePath$\\Factura.cfdi.tdf", Support.Scalar(c, "SELECT Archivo FROM Plantilla WHERE Nombre=?", "Factura propia"));
+        Assert.Equal("$TemplatePath$\\Propia.tdf", Support.Scalar(c, "SELECT Archivo FROM Plantilla WHERE Nombre=?", "Factura propia"));
 
-        // Closing asks to save; Yes writes the file.
+        // Closing asks to save; Yes writes the file the template now names.
         Assert.Equal(new[] { "Plantillas: ¿Desea guardar los cambios?" }, close(dlg, DialogResult.Yes));
-        string saved = File.ReadAllText(Path.Combine(cM.valueTemplatePath, "Factura.cfdi.tdf"));
+        string saved = File.ReadAllText(Path.Combine(cM.valueTemplatePath, "Propia.tdf"));
         Assert.StartsWith("[imagen name=Emisor@Logo]", saved);
         Assert.Contains("RFC: «Cliente@RFC&R.F.C.|R.F.C.»", saved);
     }

@@ -653,7 +653,7 @@ namespace dsgnTemplateTXTC
 
         private void toolStripButton7_Click(object sender, EventArgs e)
         {
-            cM.editInfoTemplate(template.Nombre);
+            if (cM.editInfoTemplate(template.Nombre)) template.loadBySys_PK(template.sys_PK);
         }
 
         private void toolStripButton5_Click(object sender, EventArgs e)

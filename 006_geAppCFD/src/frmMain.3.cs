@@ -130,6 +130,14 @@ namespace geAppCFD
                 currUser.load("1=1");
                 fillFilters();
                 this.Text = applicationName + " - " + name;
+                // Nothing of the company closed stays on screen.
+                sLogo.Image = null;
+                sLogo.Visible = true;
+                lblCustomerName.Text = "";
+                lvwCustomerInfo.Items.Clear();
+                lblCustomerSumInvoice.Text = "";
+                lblSumInvoice.Text = "";
+                textControl.Text = "";
                 loading = false;
                 showHome();
                 return true;
@@ -305,7 +313,8 @@ namespace geAppCFD
 
         private void onRecordsSelectedIndexChage()
         {
-            if (loading) return;
+            // The item being deselected raises it too.
+            if (loading || lvwRecords.SelectedItems.Count < 1) return;
             if (currModule == enumModule.Clientes) ShowInvoiceCustomer();
             else if (currModule == enumModule.Facturas || currModule == enumModule.NotaCredito || currModule == enumModule.Recibos) showPreview(false);
         }
@@ -341,7 +350,7 @@ namespace geAppCFD
         private void showPreview(long sysPK, bool newWindow)
         {
             if (sysPK < 1) return;
-            object documento = CFDFunct.valorCampo("SELECT Documento FROM Comprobante WHERE Sys_PK=" + sysPK, "Documento");
+            object documento = CFDFunct.valorCampo("SELECT Documento FROM Comprobante WHERE Sys_PK=?", "Documento", sysPK);
             if (documento == null || Convert.IsDBNull(documento)) return;
             bool cfd = CFDFunct.tipoComprobanteAGenerar == CFDFunctions.cMain.tipoComprobante.cCFD;
             string[] formatos = cfd

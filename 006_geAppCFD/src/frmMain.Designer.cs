@@ -169,7 +169,7 @@ namespace geAppCFD
             // 
             this.toolStripMenuItem1.Name = "toolStripMenuItem1";
             this.toolStripMenuItem1.Text = "Cambiar empresa";
-            this.toolStripMenuItem1.Click += new System.EventHandler(this.toolStripMenuItem1_Click);
+            this.toolStripMenuItem1.Click += new System.EventHandler(this.bnCambiarE_Click);
             // 
             // btnSalir
             // 

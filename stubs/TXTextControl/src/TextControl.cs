@@ -127,10 +127,20 @@ namespace TXTextControl
         public TableCollection Tables { get { return new TableCollection(this); } }
         public ImageCollection Images { get { return new ImageCollection(this); } }
 
+        private int zoom = 100;
+        private Font unzoomed;
+
+        /// <summary>The zoom in percent, shown by scaling the font (Mono's RichTextBox ignores its own zoom).</summary>
         public new int ZoomFactor
         {
-            get { return (int)Math.Round(base.ZoomFactor * 100); }
-            set { base.ZoomFactor = value / 100f; if (Zoomed != null) Zoomed(this, EventArgs.Empty); }
+            get { return zoom; }
+            set
+            {
+                if (unzoomed == null) unzoomed = Font;
+                Font = new Font(unzoomed.FontFamily, unzoomed.Size * value / 100f, unzoomed.Style);
+                zoom = value;
+                if (Zoomed != null) Zoomed(this, EventArgs.Empty);
+            }
         }
 
         public InputPosition InputPosition
