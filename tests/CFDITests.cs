@@ -203,5 +203,23 @@ public class CFDITests : IDisposable
         Assert.Equal(new[] { "Facturación: Comprobante CFDI generado correctamente" }, run(() => code = gen.timbrarSeleccionado(doc)));
         Assert.Equal(1, code);
         Assert.NotEqual(DBNull.Value, Support.Scalar(c, "SELECT uf_FolioSAT FROM ut_CFD WHERE uf_IVenta=?", doc));
+
+        // The stamped file beside it refuses a second stamp even when the row lost its folio.
+        Support.Scalar(c, "UPDATE ut_CFD SET uf_FolioSAT=NULL WHERE uf_IVenta=?", doc);
+        Assert.Equal(new[] { "Facturación: Imposible continuar. El comprobante seleccionado ya contiene el Timbre Fiscal Digital" }, run(() => gen.timbrarSeleccionado(doc)));
+    }
+
+    [Fact]
+    public void AStampedXmlThatCannotBeStoredBesideTheDocumentIsKept()
+    {
+        long doc = Support.InsertDocument(c, 1);
+        string name = main.getCFDFileName(doc);
+        File.WriteAllText(name + ".cfdi.xml", "<otro/>");
+        File.WriteAllText(name + ".cfdi.xml_2", "<otro/>");
+        string last = run(() => gen.obtenerFacturaElectronica(doc)).Last();
+        Assert.Contains("Se conserva en: ", last);
+        XmlDocument kept = load(last.Substring(last.IndexOf("Se conserva en: ") + 16));
+        Assert.Equal(1, kept.GetElementsByTagName("tfd:TimbreFiscalDigital").Count);
+        Assert.NotEqual(DBNull.Value, Support.Scalar(c, "SELECT uf_FolioSAT FROM ut_CFD WHERE uf_IVenta=?", doc));
     }
 }

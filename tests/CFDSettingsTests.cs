@@ -151,24 +151,39 @@ public class CFDSettingsTests : IDisposable
         frmFoliosCBB frm = new frmFoliosCBB();
         frm.cM = main;
         frm.Show();
-        using (new ModalAnswer(DialogResult.OK, f =>
+        dlgRangoFoliosCBB dlg = null;
+        Func<string, string, Func<Form, bool>> range = (inicial, final) => f =>
         {
             if (!(f is dlgRangoFoliosCBB)) return false;
+            dlg = (dlgRangoFoliosCBB)f;
             ComboBox blocks = (ComboBox)Support.Get(f, "cmbBlockDocumentos");
             blocks.SelectedIndex = blocks.Items.Cast<object>().ToList().FindIndex(b => b.ToString().EndsWith("-F"));
             ((TextBox)Support.Get(f, "txtSerie")).Text = "F";
             ((TextBox)Support.Get(f, "txtNoAprobacion")).Text = "777";
-            ((TextBox)Support.Get(f, "txtFInicial")).Text = "1";
-            ((TextBox)Support.Get(f, "txtFFinal")).Text = "500";
+            ((TextBox)Support.Get(f, "txtFInicial")).Text = inicial;
+            ((TextBox)Support.Get(f, "txtFFinal")).Text = final;
             ((TextBox)Support.Get(f, "txtImg")).Text = image;
             Support.Set(f, "edited", true);
             Support.Call(f, "btnAceptar_Click", f, EventArgs.Empty);
+            if (f.Visible) Support.Call(f, "btnCancelar_Click", f, EventArgs.Empty);
             return true;
-        }))
+        };
+        using (new ModalAnswer(DialogResult.OK, range("100", "500")))
             ((Button)Support.Get(frm, "btnAgregar")).PerformClick();
         ListView list = (ListView)Support.Get(frm, "lvwRangos");
-        Assert.Equal(new[] { "F|1|500|777" }, list.Items.Cast<ListViewItem>().Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Take(4).Select(s => s.Text))));
+        Assert.Equal(new[] { "F|100|500|777" }, list.Items.Cast<ListViewItem>().Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Take(4).Select(s => s.Text))));
         Assert.Equal(File.ReadAllBytes(image), (byte[])Support.Scalar(c, "SELECT uf_CBB FROM ut_FoliosCBB"));
+        Assert.True(dlg.buttonOK);
+
+        // A range that encloses the stored one is refused; cancelling then reports no acceptance.
+        ModalAnswer refused;
+        // Mono leaves the window disabled when its dialog hides; the program re-enables it when idle.
+        frm.Enabled = true;
+        using (refused = new ModalAnswer(DialogResult.OK, range("1", "1000")))
+            ((Button)Support.Get(frm, "btnAgregar")).PerformClick();
+        Assert.Contains(refused.Seen, s => s.StartsWith("Facturación CBB: El rango de folios coincide con el rango de otro registro"));
+        Assert.False(dlg.buttonOK);
+        Assert.Equal(1L, Convert.ToInt64(Support.Scalar(c, "SELECT COUNT(*) FROM ut_FoliosCBB")));
         frm.Dispose();
     }
 

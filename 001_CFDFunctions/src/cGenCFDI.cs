@@ -110,9 +110,9 @@ namespace CFDFunctions
 					main.showMsg( "Imposible continuar. El comprobante seleccionado ya contiene el Timbre Fiscal Digital", MessageBoxIcon.Warning );
 					return 0;
 				}
-				// Also refuses when a ".fdi.xml" file exists next to the invoice, even if the
-				// database row has no folio.
-				bTemp = File.Exists ( serieyfolio + ".fdi.xml" );
+				// Also refuses when the stamped ".cfdi.xml" file exists next to the invoice, even if
+				// the database row has no folio.
+				bTemp = File.Exists ( serieyfolio + ".cfdi.xml" );
 				if ( bTemp )
 				{
 					main.showMsg( "Imposible continuar. El comprobante seleccionado ya contiene el Timbre Fiscal Digital", MessageBoxIcon.Warning );
@@ -376,7 +376,12 @@ namespace CFDFunctions
 
 					bTemp = !ogCFD.esInvalido( xmlGenerado, "Error al generar xml. " + cfd.lastError, false, true );
 
-					if ( !bTemp ) return 0;
+					if ( !bTemp )
+					{
+						ogCFD.DeleteFile( tempFile );
+						ogCFD.DeleteFile( tempFileXML ); 
+						return 0;
+					}
 
 					cadenaoriginal = proccess.createOriginalString( tempFileXML, xsltfile );
 
@@ -421,6 +426,8 @@ namespace CFDFunctions
 					if ( !bTemp )
 					{
 						Log( "Error al leer archivo xml generado." );
+						ogCFD.DeleteFile( tempFile );
+						ogCFD.DeleteFile( tempFileXML ); 
 						return 0;
 					}
 
@@ -1466,10 +1473,11 @@ namespace CFDFunctions
                 // When the stamp info failed to load, only the stamped XML is saved, and the
                 // database fields stay empty.
                 bTemp = tfdInfo != null;
+				bool xmlGuardado;
 				
 				if ( bTemp ) 
 				{
-					guardarXMLCFDI( archivoxmltimbrado, ufcfd.uf_IVenta );
+					xmlGuardado = guardarXMLCFDI( archivoxmltimbrado, ufcfd.uf_IVenta );
 					
 					String tempFileQRImage;
 					
@@ -1487,9 +1495,8 @@ namespace CFDFunctions
 					ufcfd.uf_FolioSAT = tfdInfo.UUID;
 					ufcfd.uf_NoCertificadoSAT = tfdInfo.noCertificadoSAT;
 					ufcfd.uf_FechaHoraCerSAT = tfdInfo.FechaTimbrado;
-					// This throws if the QR file was not written, which sends control to the catch
-					// and returns 0 even though the document is stamped.
-					ufcfd.uf_CBB = File.ReadAllBytes( tempFileQRImage );
+					// The QR image is stored only when it was written; the stamp data is saved either way.
+					if ( bTemp ) ufcfd.uf_CBB = File.ReadAllBytes( tempFileQRImage );
 					
 					bTemp = ufcfd.update();
 
@@ -1507,14 +1514,19 @@ namespace CFDFunctions
 				}
 				else
 				{
-				    guardarXMLCFDI( archivoxmltimbrado, ufcfd.uf_IVenta );
+				    xmlGuardado = guardarXMLCFDI( archivoxmltimbrado, ufcfd.uf_IVenta );
 					retVal = 2;
 					Log ( "Se guardó únicamente el XML timbrado...Error al recuperar información del archivo.");
 				}
 				
 				    // The provider's temp file is deleted only after it has been copied by
-				    // guardarXMLCFDI.
-				    ogCFD.DeleteFile( archivoxmltimbrado);
+				    // guardarXMLCFDI; otherwise it is kept and the user is told where.
+				    if ( xmlGuardado ) ogCFD.DeleteFile( archivoxmltimbrado);
+				    else
+				    {
+				        retVal = 2;
+				        Log( "El comprobante fue timbrado pero no se pudo guardar el XML timbrado en la carpeta del comprobante. Se conserva en: " + archivoxmltimbrado );
+				    }
 
 				return retVal;
 			}

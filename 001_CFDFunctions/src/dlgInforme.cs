@@ -370,6 +370,7 @@ namespace CFDFunctions
                     trans.Rollback();
                     trans = null;
                 }
+                cM.FinishAutoPB(false);
 				cM.showMsg(e.Message,MessageBoxIcon.Warning);
 				return false;
 			}
@@ -513,6 +514,7 @@ namespace CFDFunctions
 			if(!this.save())
 			{
 				Show();
+				return;
 			}
 			this.buttonOK=true;
 		}

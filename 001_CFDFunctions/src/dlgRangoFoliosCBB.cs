@@ -103,12 +103,18 @@ public class dlgRangoFoliosCBB : System.Windows.Forms.Form
             //Cargar imag
             string temp = System.IO.Path.GetTempFileName();
             // The stored image is a byte array, and PictureBox.Load takes a path, so the bytes
-            // pass through a temporary file that is deleted right after loading.
-            File.WriteAllBytes(temp, (byte[])fcbb.uf_CBB);
-            this.picCBB.Load(temp);
+            // pass through a temporary file that is deleted right after loading, even when it fails.
+            try
+            {
+                File.WriteAllBytes(temp, (byte[])fcbb.uf_CBB);
+                this.picCBB.Load(temp);
+            }
+            finally
+            {
+                File.Delete(temp);
+            }
             this.btnQuitarImg.Enabled = true;
             this.btnExaminar.Enabled = false;
-            File.Delete(temp);
 
             return true;
         }
@@ -151,7 +157,7 @@ public class dlgRangoFoliosCBB : System.Windows.Forms.Form
 
 	private void btnCancelar_Click(object sender, System.EventArgs e)
 	{
-			this.buttonOK =true;
+			this.buttonOK =false;
 			this.Hide();
 	}
 
@@ -385,12 +391,16 @@ public class dlgRangoFoliosCBB : System.Windows.Forms.Form
             string folioFinal = System.Convert.ToInt64(this.txtFFinal.Text).ToString();
             // The query leaves out the record being edited (its own Sys_PK) so an edit never
             // collides with itself. It looks only within the same block and reports a clash when
-            // either new endpoint falls inside a stored range. For example, with 100–200 stored, a
-            // new 150–300 matches because 150 lies within it.
+            // either new endpoint falls inside a stored range, or the new range encloses a stored
+            // one. For example, with 100–200 stored, a new 150–300 matches because 150 lies within
+            // it, and so does a new 50–300.
             cmd.CommandText = "SELECT Sys_PK FROM ut_FoliosCBB WHERE Sys_PK<>" + this.fcbb.sys_PK + " AND uf_BlockDoc=" +
                 (this.cmbBlockDocumentos.SelectedItem as cFieldValue).key.ToString() +
                 " AND ((uf_FolioInicial<=" + folioInicial + " AND uf_FolioFinal>=" + folioInicial + ") " +
-                "OR (uf_FolioInicial<=" + folioFinal + " AND uf_FolioFinal>=" + folioFinal + "))";
+                "OR (uf_FolioInicial<=" + folioFinal + " AND uf_FolioFinal>=" + folioFinal + ") " +
+                "OR (uf_FolioInicial>=? AND uf_FolioFinal<=?))";
+            cmd.Parameters.AddWithValue("?", System.Convert.ToInt64(folioInicial));
+            cmd.Parameters.AddWithValue("?", System.Convert.ToInt64(folioFinal));
             
             // ExecuteScalar gives the first column of the first row, or null when no row matches.
             // Any returned Sys_PK above zero therefore means a clash.
