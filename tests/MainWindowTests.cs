@@ -143,6 +143,12 @@ public class MainWindowTests : IDisposable
         get<ToolStripComboBox>("tsZoom").Text = "200";
         Support.Call(frm, "setTextControlZoom");
         Assert.Equal(size * 2, preview.Font.Size);
+
+        // The CFD list hides the local-tax columns; totals and status show.
+        get<CFDFunctions.cMain>("CFDFunct").tipoComprobanteAGenerar = CFDFunctions.cMain.tipoComprobante.cCFD;
+        click("tsComprobantes_Click");
+        Assert.Equal(2, rows("lvwRecords", 1).Count);
+        Assert.Equal(new[] { "OtrosTralados", "OtrasRetenciones" }, get<ListView>("lvwRecords").Columns.Cast<ColumnHeader>().Where(h => h.Width == 0).Select(h => h.Text));
     }
 
     [Fact]
@@ -206,6 +212,11 @@ public class MainWindowTests : IDisposable
         Assert.StartsWith("Registros importados correctamente: 1", log);
         Assert.Contains("Error en línea:3. Error al obtener ciudad.", log);
         Assert.Contains("Importado Uno", rows("lvwRecords", 2).Select(r => r.Split('|')[1]));
+
+        // The same importer, later without its progress window, still imports.
+        File.WriteAllLines(data, new[] { "Codigo", "IMP3\tImportado Tres\t\tXAXX010101000\t\t\t\t\t\tCalle 3\t3\t\tCentro\t06000\t\tMEX-DF\t" });
+        get<geAppCFD.cImport>("import").importClient(data, false, false);
+        Assert.Equal(1L, Convert.ToInt64(Support.Scalar(c, "SELECT COUNT(*) FROM Cliente WHERE Codigo='IMP3'")));
     }
 
     [Fact]

@@ -69,7 +69,7 @@ namespace geAppCFD
 
 							cliente.Codigo = getColValue(columns, 0);
 
-							frmPB.next("Importando cliente: " + cliente.Codigo);
+							if (boShowProgress) frmPB.next("Importando cliente: " + cliente.Codigo);
 
 							if (exists("SELECT Sys_PK FROM Cliente WHERE Codigo=?", trans, cliente.Codigo) == false)
 							{
@@ -212,7 +212,7 @@ namespace geAppCFD
 
 							product.Codigo = getColValue(columns, 0);
 
-							frmPB.next("Importando producto: " + product.Codigo);
+							if (boShowProgress) frmPB.next("Importando producto: " + product.Codigo);
 
 							if (exists("SELECT Sys_PK FROM Producto WHERE Codigo=?", trans, product.Codigo) == false)
 							{
@@ -333,7 +333,7 @@ namespace geAppCFD
 			catch (Exception x)
 			{
 				lastError = x.Message;
-				return 0 ;
+				throw;
 			}
 		}
 
@@ -352,7 +352,7 @@ namespace geAppCFD
 				{
 					if (Convert.IsDBNull(obj)==false)
 					{
-						return valor = true;
+						valor = true;
 					}
 				}
 				cmd.Dispose();

@@ -452,11 +452,11 @@ namespace geAppCFD
                 sw.Close();
                 return true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Closes the partially written file on failure. The caller only gets false back,
-                // with no message.
+                // Closes the partially written file on failure and tells the user why.
                 if (sw != null) { sw.Close(); }
+                msg("Error al exportar. " + ex.Message, MessageBoxIcon.Exclamation);
                 return false;
             }
         }
@@ -557,6 +557,7 @@ namespace geAppCFD
                 }
 
                 d.Close();
+                d.Dispose();
                 d = null;
 
                 return true;
@@ -933,7 +934,11 @@ namespace geAppCFD
                 {
                     MemoryStream streamer = new MemoryStream((byte[])data);
                     System.Drawing.Image imagen = System.Drawing.Image.FromStream(streamer);
-                    sLogo.Image = imagen;
+                    // A copy that does not depend on the stream; the logo shown before is released.
+                    System.Drawing.Image anterior = sLogo.Image;
+                    sLogo.Image = new System.Drawing.Bitmap(imagen);
+                    if (anterior != null) anterior.Dispose();
+                    imagen.Dispose();
                     streamer.Dispose();
                 }
                 catch (Exception) {

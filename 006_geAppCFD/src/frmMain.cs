@@ -83,8 +83,8 @@ namespace geAppCFD
 				
 				if (CFDFunct.tipoComprobanteAGenerar != CFDFunctions.cMain.tipoComprobante.Contpaq_2015)
 				{
-					lvwRecords.Columns[13].Width = 0;
-					lvwRecords.Columns[14].Width = 0;
+					lvwRecords.Columns[9].Width = 0;
+					lvwRecords.Columns[12].Width = 0;
 				}
 				
 				if (Convert.ToInt32(((geAppCFD.cFieldValue)this.tsCmbStatus.SelectedItem).key) == 0)
