@@ -23,9 +23,7 @@ public class PostInstallTests
     {
         postInstallFD.frmMain f = new postInstallFD.frmMain();
         f.arg_update = update;
-        string root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), (string)Support.Get(f, "applicationFolderName"));
-        // The installer makes the data folder before it starts the program.
-        Directory.CreateDirectory(root);
+        // On the first run the data folder does not exist yet.
         Support.Set(f, "copyFolder", Support.Resources);
         using (ModalAnswer m = new ModalAnswer(answer))
         {

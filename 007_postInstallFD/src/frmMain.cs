@@ -57,7 +57,8 @@ namespace postInstallFD
             // between steps.
             Application.DoEvents();
             // The seed file is copied only when absent, so existing company registrations are
-            // never overwritten.
+            // never overwritten. On a first run the data folder is made for it first.
+            makeFolder(this.rootResourcePath);
             if (!File.Exists(join(this.rootResourcePath, "appcfg.sys")))
             {
                 //en caso de no existir hay que copiarlo desde el folder inicial                 
