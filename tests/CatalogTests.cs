@@ -70,6 +70,13 @@ public class CatalogTests : IDisposable
         Assert.Contains("Facturación: Serie incorrecta. Ya existe un registo para el documento seleccionado con la misma serie.", duplicate.Seen);
         Assert.Equal(new[] { "F|0", "FB|10" }, rows(list));
 
+        // A block edited with its own series is saved.
+        list.Items[0].Selected = false;
+        list.Items[1].Selected = true;
+        using (new ModalAnswer(DialogResult.OK, block("FB", "20")))
+            click(frm, "btnEdit_Click");
+        Assert.Equal(new[] { "F|0", "FB|20" }, rows(list));
+
         // A block that a document uses opens read-only and is not deleted.
         Support.InsertDocument(c, 1);
         list.Items[0].Selected = true;

@@ -294,8 +294,9 @@ namespace UIInvoice
                     documentos.connection = this.cM.connection;
                     BlockDocumentos documentos2 = documentos;
                     // Single quotes are doubled to keep the value inside the quoted literal. The
-                    // series is upper-cased to match the form save writes.
-                    flag15 = documentos2.load("Serie='" + this.txtSerie.Text.Trim().ToUpper().Replace("'", "''") + "' AND Documento=" + block.Documento);
+                    // series is upper-cased to match the form save writes. The block edited is
+                    // not its own duplicate.
+                    flag15 = documentos2.load("Serie='" + this.txtSerie.Text.Trim().ToUpper().Replace("'", "''") + "' AND Documento=" + block.Documento + " AND Sys_PK<>?", block.sys_PK);
                     if (flag15)
                     {
                         this.cM.showMsg("Serie incorrecta. Ya existe un registo para el documento seleccionado con la misma serie.", MessageBoxIcon.Asterisk);

@@ -210,8 +210,8 @@ namespace UIInvoice
                     for (int indice = 0; indice < valor.Length; indice++)
                     {
                         // Any character not in this set is dropped before parsing, so "$ 1,250.5"
-                        // becomes "$ 1250.5".
-                        string caracter = "$ 0123456789.";
+                        // becomes "1250.5".
+                        string caracter = "0123456789.";
                         if (caracter.Contains(valor[indice].ToString()))
                         {
                             valorLimpio = valorLimpio + valor[indice].ToString();
