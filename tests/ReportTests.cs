@@ -67,12 +67,12 @@ public class ReportTests : IDisposable
         List<string> rows = run(open<dlgInforme>());
         Assert.Equal(new[] {
             "UNO|Cliente Uno||||||",
-            day(15) + "|$ 900.00|$ .00|$ 144.00|$ 1,044.00|$ .00|$ .00|$ .00",
-            day(16) + "|$ 500.00|$ .00|$ 80.00|$ 580.00|$ 10.00|$ .00|$ 10.00",
+            day(15) + "|$ 900.00|$ 0.00|$ 144.00|$ 1,044.00|$ 0.00|$ 0.00|$ 0.00",
+            day(16) + "|$ 500.00|$ 0.00|$ 80.00|$ 580.00|$ 10.00|$ 0.00|$ 10.00",
             "DOS|Cliente Dos||||||",
-            day(15) + "|$ 200.00|$ .00|$ 32.00|$ 232.00|$ .00|$ 20.00|$ 20.00",
+            day(15) + "|$ 200.00|$ 0.00|$ 32.00|$ 232.00|$ 0.00|$ 20.00|$ 20.00",
             "|||||||",
-            "Totales|$ 1,600.00|$ .00|$ 256.00|$ 1,856.00|$ 10.00|$ 20.00|$ 30.00" }, rows);
+            "Totales|$ 1,600.00|$ 0.00|$ 256.00|$ 1,856.00|$ 10.00|$ 20.00|$ 30.00" }, rows);
     }
 
     [Fact]
@@ -81,18 +81,18 @@ public class ReportTests : IDisposable
         List<string> rows = run(open<dlgInformeCliente>());
         Assert.Equal(new[] {
             "UNO|Cliente Uno|||||||",
-            day(15) + "|F00000001|$ 1,000.00|$ .00|$ 160.00|$ 1,160.00|$ .00|$ .00|$ .00",
-            day(15) + "|NC00000001|-$ 100.00|$ .00|-$ 16.00|-$ 116.00|$ .00|$ .00|$ .00",
-            day(16) + "|F00000002|$ 500.00|$ .00|$ 80.00|$ 580.00|$ 10.00|$ .00|$ 10.00",
-            "|||||||",
-            "Total por cliente:||$ 1,400.00|$ .00|$ 224.00|$ 1,624.00|$ 10.00|$ .00|$ 10.00",
-            "|||||||",
+            day(15) + "|F00000001|$ 1,000.00|$ 0.00|$ 160.00|$ 1,160.00|$ 0.00|$ 0.00|$ 0.00",
+            day(15) + "|NC00000001|-$ 100.00|$ 0.00|-$ 16.00|-$ 116.00|$ 0.00|$ 0.00|$ 0.00",
+            day(16) + "|F00000002|$ 500.00|$ 0.00|$ 80.00|$ 580.00|$ 10.00|$ 0.00|$ 10.00",
+            "||||||||",
+            "Total por cliente:||$ 1,400.00|$ 0.00|$ 224.00|$ 1,624.00|$ 10.00|$ 0.00|$ 10.00",
+            "||||||||",
             "DOS|Cliente Dos|||||||",
-            day(15) + "|R00000001|$ 200.00|$ .00|$ 32.00|$ 232.00|$ .00|$ 20.00|$ 20.00",
-            "|||||||",
-            "Total por cliente:||$ 200.00|$ .00|$ 32.00|$ 232.00|$ .00|$ 20.00|$ 20.00",
-            "|||||||",
-            "Totales||$ 1,600.00|$ .00|$ 256.00|$ 1,856.00|$ 10.00|$ 20.00|$ 30.00" }, rows);
+            day(15) + "|R00000001|$ 200.00|$ 0.00|$ 32.00|$ 232.00|$ 0.00|$ 20.00|$ 20.00",
+            "||||||||",
+            "Total por cliente:||$ 200.00|$ 0.00|$ 32.00|$ 232.00|$ 0.00|$ 20.00|$ 20.00",
+            "||||||||",
+            "Totales||$ 1,600.00|$ 0.00|$ 256.00|$ 1,856.00|$ 10.00|$ 20.00|$ 30.00" }, rows);
     }
 
     [Fact]
@@ -100,13 +100,13 @@ public class ReportTests : IDisposable
     {
         List<string> rows = run(open<dlgInformeConsecutivo>());
         Assert.Equal(new[] {
-            day(15) + "|F00000001|UNO|$ 1,000.00|$ .00|$ 160.00|$ 1,160.00|$ .00|$ .00|Efectivo|Pagado",
-            day(16) + "|F00000002|UNO|$ 500.00|$ .00|$ 80.00|$ 580.00|$ 10.00|$ .00|Efectivo|Pagado",
-            day(16) + "|F00000003|UNO|$ 9,999.00|$ .00|$ .00|$ 9,999.00|$ .00|$ .00|Efectivo|Cancelado",
-            day(15) + "|NC00000001|UNO|-$ 100.00|$ .00|-$ 16.00|-$ 116.00|$ .00|$ .00|Efectivo|Pagado",
-            day(15) + "|R00000001|DOS|$ 200.00|$ .00|$ 32.00|$ 232.00|$ .00|$ 20.00|Efectivo|Pagado" },
+            day(15) + "|F00000001|UNO|$ 1,000.00|$ 0.00|$ 160.00|$ 1,160.00|$ 0.00|$ 0.00|Efectivo|Pagado",
+            day(16) + "|F00000002|UNO|$ 500.00|$ 0.00|$ 80.00|$ 580.00|$ 10.00|$ 0.00|Efectivo|Pagado",
+            day(16) + "|F00000003|UNO|$ 9,999.00|$ 0.00|$ 0.00|$ 9,999.00|$ 0.00|$ 0.00|Efectivo|Cancelado",
+            day(15) + "|NC00000001|UNO|-$ 100.00|$ 0.00|-$ 16.00|-$ 116.00|$ 0.00|$ 0.00|Efectivo|Pagado",
+            day(15) + "|R00000001|DOS|$ 200.00|$ 0.00|$ 32.00|$ 232.00|$ 0.00|$ 20.00|Efectivo|Pagado" },
             rows.Take(5));
-        Assert.Equal("Totales|||$ 11,599.00|$ .00|$ 256.00|$ 11,855.00|$ 10.00|$ 20.00||", rows.Last());
+        Assert.Equal("Totales|||$ 11,599.00|$ 0.00|$ 256.00|$ 11,855.00|$ 10.00|$ 20.00||", rows.Last());
     }
 
     [Fact]
@@ -128,7 +128,7 @@ public class ReportTests : IDisposable
         // Egreso keeps only the credit note; a serie with no documents in range finds nothing.
         dlgInforme dia = open<dlgInforme>();
         ((RadioButton)Support.Get(dia, "rbEgreso")).Checked = true;
-        Assert.Equal(day(15) + "|-$ 100.00|$ .00|-$ 16.00|-$ 116.00|$ .00|$ .00|$ .00", run(dia)[1]);
+        Assert.Equal(day(15) + "|-$ 100.00|$ 0.00|-$ 16.00|-$ 116.00|$ 0.00|$ 0.00|$ 0.00", run(dia)[1]);
         ((DateTimePicker)Support.Get(dia, "dtFInicial")).Value = new DateTime(2026, 4, 1);
         ((DateTimePicker)Support.Get(dia, "dtFFinal")).Value = new DateTime(2026, 4, 30);
         List<string> seen = new List<string>();
@@ -169,6 +169,6 @@ public class ReportTests : IDisposable
         Assert.Equal(7, lines.Length);
         Assert.StartsWith("Fecha\t", lines[0]);
         Assert.Equal("UNO\tCliente Uno\t\t\t\t\t\t", lines[1]);
-        Assert.Equal("Totales\t$ 1,600.00\t$ .00\t$ 256.00\t$ 1,856.00\t$ 10.00\t$ 20.00\t$ 30.00", lines[6]);
+        Assert.Equal("Totales\t$ 1,600.00\t$ 0.00\t$ 256.00\t$ 1,856.00\t$ 10.00\t$ 20.00\t$ 30.00", lines[6]);
     }
 }

@@ -68,9 +68,9 @@ namespace CustomFormat
                         + addString("", 100, " ")
                         + addString(row["Unidad"].ToString(), 14, " ",true)
                         + " "
-                        + addString(Convert.ToDouble(row["Precio"]).ToString("$ #,#.00"), 14, " ")
+                        + addString(Convert.ToDouble(row["Precio"]).ToString("$ #,0.00"), 14, " ")
                         + " "
-                        + addString(Convert.ToDouble(row["Importe"]).ToString("$ #,#.00"), 14, " ");
+                        + addString(Convert.ToDouble(row["Importe"]).ToString("$ #,0.00"), 14, " ");
                     str = str + "\r\n" + addString("", 145, "-");
                     str = str + "\r\n\r\n" + (row["Descripcion"]);
                 }

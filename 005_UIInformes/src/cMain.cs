@@ -22,7 +22,7 @@ namespace UIInformes
         #region "Atributos"
 
         public string dateFormat = "dd/MM/yyyy";
-        public string currencyFormat = "$ #,#.00";
+        public string currencyFormat = "$ #,0.00";
 
         private OleDbConnection conection;
 

@@ -122,7 +122,7 @@ namespace UIInformes
 			if (chkCliente.Checked && Convert.ToInt32(txtCliente.Tag) > 0)
 				sql += " AND comprobante.Cliente = " + Convert.ToInt64(txtCliente.Tag);
 
-			if (Convert.ToInt32(((cFieldValue)cmbSerie.SelectedItem).key) > 0)
+			if (cmbSerie.SelectedItem != null && Convert.ToInt32(((cFieldValue)cmbSerie.SelectedItem).key) > 0)
 			{
 				sql += " AND comprobante.block = " + Convert.ToInt32(((cFieldValue)cmbSerie.SelectedItem).key);
 			}

@@ -84,6 +84,7 @@ namespace UIInformes
                     lv.Items[row].SubItems.Add("");
                     lv.Items[row].SubItems.Add("");
                     lv.Items[row].SubItems.Add("");
+                    lv.Items[row].SubItems.Add("");
                 }
             }
             catch (Exception)

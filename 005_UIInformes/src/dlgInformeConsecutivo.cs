@@ -1159,7 +1159,7 @@ namespace UIInformes
                 }
 
                 // The order check only runs when either bound is nonzero. A non-numeric value
-                // makes Convert throw, and the catch returns false without a message.
+                // makes Convert throw, and the catch tells the user and returns false.
                 if (Convert.ToInt64(txtRInicial.Text) != 0 || Convert.ToInt64(txtRFinal.Text) != 0)
                 {
                     if (Convert.ToInt64(txtRInicial.Text) > Convert.ToInt64(txtRFinal.Text))
@@ -1174,8 +1174,9 @@ namespace UIInformes
 
                 return true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                msg("Rango inválido. " + ex.Message, MessageBoxIcon.Asterisk);
                 return false;
             }
         }
