@@ -207,6 +207,7 @@ namespace dsgnTemplateTXTC
                 ret = true;
             }
             dlg.Close();
+            dlg.Dispose();
             dlg = null;
             return ret;
         }
@@ -232,6 +233,7 @@ namespace dsgnTemplateTXTC
                 ret = true;
             }
             dlg.Close();
+            dlg.Dispose();
             dlg = null;
             return ret;
         }
@@ -419,8 +421,9 @@ namespace dsgnTemplateTXTC
                 textControl.TextFields.Add(f);
                 return true;
             }
-            catch (Exception)
+            catch (Exception err)
             {
+                cM.showMsg(err.Message, MessageBoxIcon.Warning);
                 return false;
             }
         }
@@ -479,6 +482,7 @@ namespace dsgnTemplateTXTC
                 textControl.Tables.Add(dlg.filas(), dlg.columnas());
             }
             dlg.Close();
+            dlg.Dispose();
             dlg = null;
         }
 
@@ -579,6 +583,7 @@ namespace dsgnTemplateTXTC
                     last_idTableRecordList++;
                 }
                 dlg.Close();
+                dlg.Dispose();
                 dlg = null;
 
             }
@@ -613,8 +618,9 @@ namespace dsgnTemplateTXTC
             {
                 textControl.Print(template.Nombre);
             }
-            catch (Exception)
+            catch (Exception err)
             {
+                cM.showMsg(err.Message, MessageBoxIcon.Warning);
             }
         }
 
