@@ -31,9 +31,12 @@ namespace CustomFormat
         }
         private object setDetailFormat(OleDbConnection connection, String format, object value)
         {
+            OleDbCommand cmd = null;
+            OleDbDataAdapter oda = null;
+            DataTable dt = null;
             try
             {
-                OleDbCommand cmd = connection.CreateCommand();
+                cmd = connection.CreateCommand();
                 cmd.CommandType = System.Data.CommandType.Text;
                 cmd.CommandText = "SELECT SqlInfo FROM DPlantilla WHERE Nombre='Detalle' AND IPlantilla=" + this.currentTemplate + "";
                 object obj = cmd.ExecuteScalar();
@@ -53,8 +56,8 @@ namespace CustomFormat
                 // occurrence; parts.Length - 1 equals that count, zero when the query has none.
                 for (int i = 1; i < parts.Length; i++)
                     cmd.Parameters.AddWithValue("?", value);
-                OleDbDataAdapter oda = new OleDbDataAdapter(cmd);
-                DataTable dt = new DataTable();
+                oda = new OleDbDataAdapter(cmd);
+                dt = new DataTable();
                 oda.Fill(dt);
                 String str = "";
                 foreach (DataRow row in dt.Rows)
@@ -82,6 +85,12 @@ namespace CustomFormat
             catch (Exception)
             {
                 throw;
+            }
+            finally
+            {
+                if (dt != null) dt.Dispose();
+                if (oda != null) oda.Dispose();
+                if (cmd != null) cmd.Dispose();
             }
         }
 
