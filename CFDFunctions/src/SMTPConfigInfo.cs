@@ -25,25 +25,25 @@ namespace CFDFunctions
                 // Null input, fewer than seven fields, or a non-numeric port or timeout returns
                 // false; fields assigned before the failure keep their new values.
                 string[] parts = config.Split('|');
-                this.Server = parts[0].ToString();
-                this.From = parts[1].ToString();
-                this.User = parts[2].ToString();
-                this.Pwd = parts[3].ToString();
+                this.Server = parts[0];
+                this.From = parts[1];
+                this.User = parts[2];
+                this.Pwd = parts[3];
                 this.Port = Convert.ToInt32(parts[4]);
                 this.TimeOver = Convert.ToInt32(parts[5]);
                 // Only exactly "1" enables the secure connection; "true" or " 1" leave it off.
-                this.Ssl = parts[6].ToString()=="1"?true:false;
+                this.Ssl = parts[6]=="1";
 				// The eighth field is optional: if absent, ExtMsgBody keeps its previous value,
 				// null on a new instance. Fields past the eighth are ignored.
 				try{
-                this.ExtMsgBody = parts[7].ToString();
+                this.ExtMsgBody = parts[7];
 				}
-				catch (Exception exc)
+				catch (Exception)
 				{
 				}
                 return true;
             }
-            catch(Exception exc)
+            catch(Exception)
             {
                 return false;
             }

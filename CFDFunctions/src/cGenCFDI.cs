@@ -76,15 +76,13 @@ namespace CFDFunctions
 			try
 			{								
 			    int sCodigoErr = 0;
-			    long lngCMD_id;
 			    string serieyfolio;
 			                    
 			    geCFD.cCFDI cfd = new geCFD.cCFDI();
 			    EDOInvoice.ut_CFD ufcfd = new EDOInvoice.ut_CFD();
 			    
-			    lngCMD_id = pkVenta;
 			    
-				if (lngCMD_id < 1)
+				if (pkVenta < 1)
 				{
 					Log( "clave del documento inválida." );
 					return 0;
@@ -327,12 +325,10 @@ namespace CFDFunctions
 		{
 			geCFD.cCFDI  cfd;
 			cInfoVenta objInfoVenta;
-			System.Collections.ArrayList arrXMLErrorList = new System.Collections.ArrayList();
 			string xmlsellodigital, cadenaoriginal, xmldocumento;
 			string xmlGenerado;
 			string tempFile = "";
 			string tempFileXML;
-			double porcentajeISH;
 			
 			long id = 0;
 			string xslt_TFD = "";
@@ -620,23 +616,18 @@ namespace CFDFunctions
 			long pkCFDInfo;
 			System.DateTime fecha;
 			string serie;
-			int lvCuenta;
-			long idThisDocumentType;
-			string llaveDelCertificado, numeroDelCertificado, certificado;
+			string numeroDelCertificado, certificado;
 			EDOInvoice.BlockDocumentos blockDocumentos;
-			string sTemp;
 			bool bTemp;
 			cOtrosImpuestosLocales objLocales = null;
 			EDOInvoice.Domicilio domicilioExp = null;
 			string ExpCiudad = null, ExpEstado = null, ExpPais = null;
 			geCFD.cRegimenFiscal regimen;
-			cInfoRegimenFiscal infoRegimen;
 
 			bTemp = !ogCFD.esInvalido( infoVenta, "No se ha indicado el documento de venta." );
 		
 			if ( !bTemp ) return null;
 			
-			long pkDocumento = ((EDAS.eMSAccess.eTable)infoVenta.Comprobante).sys_PK;
 				
 			cfd = null;
 			cfd = new geCFD.cCFDI();
@@ -645,7 +636,7 @@ namespace CFDFunctions
 			if ( !bTemp ) return null;
 			
 			geCFD.cConcepto concepto = null;
-			string empty, errorStr;
+			string idDivisa;
 			
 			try
 			{	
@@ -655,7 +646,6 @@ namespace CFDFunctions
 				
 				blockDocumentos.connection = connection;
 				
-				long thisBlock;
 				
 				// pkCFDInfo stays 0 when the block fails to load, and the next check rejects 0.
 				bTemp = !blockDocumentos.loadBySys_PK( infoVenta.Comprobante.Block );
@@ -735,13 +725,13 @@ namespace CFDFunctions
 				// A missing or non-numeric currency id is ignored, and Moneda stays empty.
 				try
 				{
-					empty = main.stringFieldValue( infoVenta.Comprobante, "IDivisa");
+					idDivisa = main.stringFieldValue( infoVenta.Comprobante, "IDivisa");
 
-					bTemp = empty != "";
+					bTemp = idDivisa != "";
 
 					if ( bTemp )
 					{
-						long id = Convert.ToInt64( empty );
+						long id = Convert.ToInt64( idDivisa );
 						cfd.Moneda = main.codigoDivisa( id );
 					}
 				}
@@ -754,7 +744,7 @@ namespace CFDFunctions
                 objLocales.connection = connection;
                 // Local taxes must load before the total, because the total adds local transfers
                 // and subtracts local withholdings.
-                bTemp = objLocales.load( ((EDAS.eMSAccess.eTable)infoVenta.Comprobante).sys_PK );
+                bTemp = objLocales.load( infoVenta.Comprobante.sys_PK );
 				
 				if ( !bTemp )
 				{
@@ -1022,7 +1012,6 @@ namespace CFDFunctions
 				double impuestoTasa = 0;
 				double impuestoImporte = 0;
 				bool impuestosEstanCalculados = false;
-				bool impuestosEstanCalculados2 = false;
 				
 				impuestoName = "";
 					
@@ -1040,14 +1029,13 @@ namespace CFDFunctions
 					if ( bTemp )
 					{ 
 						impuestosEstanCalculados = true;
-						impuestosEstanCalculados2 = false;
 						bTemp = impuestoName == "";
 						if ( bTemp ) impuestoName = "IVA";
 						
 						bTemp = impuestoTasa == 0;
-						if ( bTemp ) impuestoTasa = ((EDOInvoice.Producto)((EDAS.eMSAccess.eTable)dbcVenta).field("oTmpProducto").value).Impuesto1; 
+						if ( bTemp ) impuestoTasa = ((EDOInvoice.Producto)dbcVenta.field("oTmpProducto").value).Impuesto1; 
 						
-						bTemp = impuestoTasa == ((EDOInvoice.Producto)((EDAS.eMSAccess.eTable)dbcVenta).field("oTmpProducto").value).Impuesto1;
+						bTemp = impuestoTasa == ((EDOInvoice.Producto)dbcVenta.field("oTmpProducto").value).Impuesto1;
 						
 						if ( !bTemp )
 						{
@@ -1080,7 +1068,7 @@ namespace CFDFunctions
 								traslado		= null;
 							}
 							
-							impuestoTasa = ((EDOInvoice.Producto)((EDAS.eMSAccess.eTable)dbcVenta).field("oTmpProducto").value).Impuesto1;
+							impuestoTasa = ((EDOInvoice.Producto)dbcVenta.field("oTmpProducto").value).Impuesto1;
 							impuestoImporte = dbcVenta.Impuesto1;
 				
 				
@@ -1094,7 +1082,6 @@ namespace CFDFunctions
 				// Flushes the last open group. Only a newly created transfer gets IEPS × rate /
 				// 100 added, because IVA is also charged on IEPS. For example 100 IEPS at a 16
 				// rate adds 16.
-				impuestosEstanCalculados2 = false;
 				bTemp = impuestosEstanCalculados;
 				if ( bTemp )
 				{
@@ -1347,18 +1334,18 @@ namespace CFDFunctions
 				    
 				if ( !bTemp )
 				{
-					String nameTempFileXML;
+					String nameXMLFile;
                     
-                    nameTempFileXML = main.getCFDFileName( pkVenta, trans ) + ".xml";
-                    bTemp = File.Exists( nameTempFileXML );
+                    nameXMLFile = main.getCFDFileName( pkVenta, trans ) + ".xml";
+                    bTemp = File.Exists( nameXMLFile );
                     if ( bTemp )
 				    {
-				        Log ( "Error al guardar factura electrónica. Ya existe un archivo con el mismo nombre: " + nameTempFileXML );
+				        Log ( "Error al guardar factura electrónica. Ya existe un archivo con el mismo nombre: " + nameXMLFile );
 				        return 0;
 				    }
                     // The copy happens inside the open transaction. If commit later fails, the
                     // file stays behind while the row is gone.
-                    File.Copy( sXmlFile, nameTempFileXML, true );
+                    File.Copy( sXmlFile, nameXMLFile, true );
 					
 					return ufcfd.sys_PK;
 				}

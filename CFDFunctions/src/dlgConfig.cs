@@ -127,10 +127,7 @@ namespace CFDFunctions
         /// </summary>
         private void btnAceptar_Click(object sender, EventArgs e)
         {
-            if (!this.save())
-            {
-            }
-            else
+            if (this.save())
             {
                 this.cM.showMsg("Por favor reinicie el sistema después de realizar algún cambio", MessageBoxIcon.Asterisk);
                 this.buttonOK = true;
@@ -142,8 +139,7 @@ namespace CFDFunctions
 
         private void btnAgregarCer_Click(object sender, EventArgs e)
         {
-            long certificado = 0L;
-            certificado = this.cM.agregarCertificado();
+            long certificado = this.cM.agregarCertificado();
             if (certificado > 0L)
             {
                 this.loadCer();
@@ -152,8 +148,7 @@ namespace CFDFunctions
 
         private void btnAgregarFolio_Click(object sender, EventArgs e)
         {
-            long folioRange = 0L;
-            folioRange = this.cM.agregarRangoFolios();
+            long folioRange = this.cM.agregarRangoFolios();
             if (folioRange > 0L)
             {
                 this.loadFolios();
@@ -205,9 +200,9 @@ namespace CFDFunctions
                     cer = null;
                 }
             }
-            catch (Exception exception1)
+            catch (Exception exception)
             {
-                this.cM.showMsg(exception1.Message, MessageBoxIcon.Exclamation);
+                this.cM.showMsg(exception.Message, MessageBoxIcon.Exclamation);
             }
         }
 
@@ -336,9 +331,9 @@ namespace CFDFunctions
                 this.gboxCFDI.Left = this.gboxCFD.Left;
                 this.hideControls();
             }
-            catch (Exception exception1)
+            catch (Exception exception)
             {
-                this.cM.showMsg(exception1.Message, MessageBoxIcon.Exclamation);
+                this.cM.showMsg(exception.Message, MessageBoxIcon.Exclamation);
             }
         }
 
@@ -998,7 +993,7 @@ namespace CFDFunctions
             this.txtDecXML.TabIndex = 0x15;
             this.txtDecXML.Text = "2";
             this.txtDecXML.TextAlign = HorizontalAlignment.Right;
-            this.txtDecXML.KeyPress += new KeyPressEventHandler(this.textBox3_KeyPress);
+            this.txtDecXML.KeyPress += new KeyPressEventHandler(this.txtDecXML_KeyPress);
             this.txtFmtFacturaCFDI.Location = new Point(0x176, 0x54);
             this.txtFmtFacturaCFDI.Name = "txtFmtFacturaCFDI";
             this.txtFmtFacturaCFDI.Size = new Size(120, 20);
@@ -1302,14 +1297,14 @@ namespace CFDFunctions
                 }
                 return false;
             }
-            catch (Exception exception1)
+            catch (Exception exception)
             {
                 if ((sqlDataReader != null) && !sqlDataReader.IsClosed)
                 {
                     sqlDataReader.Close();
                     sqlDataReader = null;
                 }
-                this.cM.showMsg(exception1.Message, MessageBoxIcon.Exclamation);
+                this.cM.showMsg(exception.Message, MessageBoxIcon.Exclamation);
                 return false;
             }
         }
@@ -1380,9 +1375,9 @@ namespace CFDFunctions
                     {
                         // The block's document description goes in the first column and the series
                         // in the second; Tag keeps the BlockDocumentos Sys_PK.
-                        ListViewItem item2 = this.lvwCFDI.Items.Add(sqlDataReader.GetValue(2).ToString());
-                        item2.Tag = sqlDataReader.GetValue(0);
-                        item2.SubItems.Add(sqlDataReader.GetValue(1).ToString());
+                        ListViewItem item = this.lvwCFDI.Items.Add(sqlDataReader.GetValue(2).ToString());
+                        item.Tag = sqlDataReader.GetValue(0);
+                        item.SubItems.Add(sqlDataReader.GetValue(1).ToString());
                     }
                     sqlDataReader.Close();
                     sqlDataReader.Dispose();
@@ -1390,14 +1385,14 @@ namespace CFDFunctions
                 }
                 return true;
             }
-            catch (Exception exception1)
+            catch (Exception exception)
             {
                 if ((sqlDataReader != null) && !sqlDataReader.IsClosed)
                 {
                     sqlDataReader.Close();
                     sqlDataReader = null;
                 }
-                this.cM.showMsg(exception1.Message, MessageBoxIcon.Exclamation);
+                this.cM.showMsg(exception.Message, MessageBoxIcon.Exclamation);
                 return false;
             }
         }
@@ -1495,9 +1490,9 @@ namespace CFDFunctions
                 this.txtDecVolumen.Text = this.cM.getVarStrValue(cVars.varAdicDecimalesPrecisionXML_volumenes());
                 return true;
             }
-            catch (Exception exception1)
+            catch (Exception exception)
             {
-                this.cM.showMsg(exception1.Message, MessageBoxIcon.Exclamation);
+                this.cM.showMsg(exception.Message, MessageBoxIcon.Exclamation);
                 return false;
             }
         }
@@ -1661,14 +1656,14 @@ namespace CFDFunctions
                 }
                 return true;
             }
-            catch (Exception exception1)
+            catch (Exception exception)
             {
-                this.cM.showMsg(exception1.Message, MessageBoxIcon.Exclamation);
+                this.cM.showMsg(exception.Message, MessageBoxIcon.Exclamation);
                 return false;
             }
         }
 
-        private void textBox3_KeyPress(object sender, KeyPressEventArgs e)
+        private void txtDecXML_KeyPress(object sender, KeyPressEventArgs e)
         {
             this.justNum(sender, e, false);
         }
@@ -1779,9 +1774,9 @@ namespace CFDFunctions
                     return false;
                 }
             }
-            catch (Exception exception1)
+            catch (Exception exception)
             {
-                this.cM.showMsg(exception1.Message, MessageBoxIcon.Exclamation);
+                this.cM.showMsg(exception.Message, MessageBoxIcon.Exclamation);
                 return false;
             }
             return true;

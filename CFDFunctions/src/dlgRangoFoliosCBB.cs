@@ -118,7 +118,7 @@ public class dlgRangoFoliosCBB : System.Windows.Forms.Form
 
             return true;
         }
-        catch (Exception ex)
+        catch (Exception)
         {
             return false;
         }
@@ -138,10 +138,10 @@ public class dlgRangoFoliosCBB : System.Windows.Forms.Form
                                             "(ISNULL(BlockDocumentos.uf_CFDI_INFO) OR BlockDocumentos.uf_CFDI_INFO=0) " +
                                         "ORDER BY BlockDocumentos.Documento";
             cmd.CommandType = CommandType.Text;
-            OleDbDataAdapter cmdReader = new OleDbDataAdapter(cmd);
+            OleDbDataAdapter adapter = new OleDbDataAdapter(cmd);
 
             DataSet ds = new DataSet();
-            cmdReader.Fill(ds);
+            adapter.Fill(ds);
 
             foreach (DataRow row in ds.Tables[0].Rows)
             {
@@ -161,7 +161,7 @@ public class dlgRangoFoliosCBB : System.Windows.Forms.Form
 			this.Hide();
 	}
 
-	private void button2_Click(object sender, System.EventArgs e)
+	private void btnExaminar_Click(object sender, System.EventArgs e)
 	{
 	try
 	{
@@ -359,7 +359,7 @@ public class dlgRangoFoliosCBB : System.Windows.Forms.Form
             // The combo text is built as "Documento-Serie", so the part after the first '-' is the
             // block's series. For example, "Factura-A" gives "A". A typed series must equal it,
             // ignoring case.
-            if (serie1 != serie2.Split('-')[1].ToString().Trim().ToUpper())
+            if (serie1 != serie2.Split('-')[1].Trim().ToUpper())
             {
                 msg("La serie asignada debe coincidir con la serie del block seleccionado", MessageBoxIcon.Information);
                 txtSerie.Focus();
@@ -404,13 +404,13 @@ public class dlgRangoFoliosCBB : System.Windows.Forms.Form
             
             // ExecuteScalar gives the first column of the first row, or null when no row matches.
             // Any returned Sys_PK above zero therefore means a clash.
-            object reader = cmd.ExecuteScalar();
-            if (Convert.IsDBNull(reader) || reader == null)
+            object result = cmd.ExecuteScalar();
+            if (Convert.IsDBNull(result) || result == null)
             {
                 return false;
             }
 
-            if (Convert.ToInt64(reader) > 0)
+            if (Convert.ToInt64(result) > 0)
             {
                 return true;
             }
@@ -451,7 +451,7 @@ public class dlgRangoFoliosCBB : System.Windows.Forms.Form
 
             this.txtSerie.Focus();
         }
-        catch (Exception ex)
+        catch (Exception)
         {
         }
     }
@@ -554,7 +554,7 @@ public class dlgRangoFoliosCBB : System.Windows.Forms.Form
         this.btnExaminar.TabIndex = 5;
         this.btnExaminar.Text = "Examinar";
         this.btnExaminar.UseVisualStyleBackColor = true;
-        this.btnExaminar.Click += new System.EventHandler(this.button2_Click);
+        this.btnExaminar.Click += new System.EventHandler(this.btnExaminar_Click);
         // 
         // btnQuitarImg
         // 
