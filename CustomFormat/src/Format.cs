@@ -43,7 +43,6 @@ namespace CustomFormat
                 // No stored query for the current template leaves the value unchanged.
                 if (obj == null || Convert.IsDBNull(obj))
                 {
-                    cmd.Dispose();
                     return value;
                 }
                 // The stored query is lowercased so the placeholder matches in any case, and
@@ -62,9 +61,9 @@ namespace CustomFormat
                 String str = "";
                 foreach (DataRow row in dt.Rows)
                 {
-                    // Each item is a separator line, a 145-character line of columns (8 + 100 + 14
-                    // + 1 + 14 + 1 + 14 + 1 = 153), a separator and the description after a blank
-                    // line.
+                    // Each item is a separator line of 145 dashes, a line of columns (8 + 100 + 14
+                    // + 1 + 14 + 1 + 14 = 152 characters), a separator and the description after a
+                    // blank line.
                     str = str + "\r\n" + addString("", 145, "-");
                     str = str + "\r\n"
                         + addString(row["Cantidad"].ToString(), 8, " ")
@@ -77,14 +76,7 @@ namespace CustomFormat
                     str = str + "\r\n" + addString("", 145, "-");
                     str = str + "\r\n\r\n" + (row["Descripcion"]);
                 }
-                dt.Dispose();
-                oda.Dispose();
-                cmd.Dispose();
                 return str;
-            }
-            catch (Exception)
-            {
-                throw;
             }
             finally
             {
@@ -107,8 +99,7 @@ namespace CustomFormat
         {
             if (v.Length < n)
             {
-                int lggth = v.Length;
-                for (int i = lggth; i < n; i++)
+                for (int i = v.Length; i < n; i++)
                 {
                     if (after)
                         v = v + nstr;
