@@ -720,7 +720,7 @@ namespace dsgnTemplateTXTC
                 {
                     // Only the part after the first "&" is taken. Anything after a second "&" is
                     // dropped.
-                    txt = txt.Split(new Char[] { '&' })[1].ToString();
+                    txt = txt.Split(new Char[] { '&' })[1];
                 }
                 if (e.TextField.Text.ToLower() != txt.ToLower() && e.TextField.Text != "")
                 {
