@@ -45,7 +45,7 @@ public class cHKey
 		byte[] TDESKey;
 		
 		//convert the Input string to bytes
-		byte[] TDESKeyBytes = Encoding.UTF8.GetBytes(data);
+		byte[] dataBytes = Encoding.UTF8.GetBytes(data);
 
 		//Instantiate the MD5 CryptoService Provider
 		MD5CryptoServiceProvider MD5Provider =new MD5CryptoServiceProvider();
@@ -72,7 +72,7 @@ public class cHKey
 		ICryptoTransform cTransform=serviceProvider.CreateEncryptor();
 		
 		//Perform the Final transformation on the data
-		resultArray=cTransform.TransformFinalBlock(TDESKeyBytes,0,TDESKeyBytes.Length);
+		resultArray=cTransform.TransformFinalBlock(dataBytes,0,dataBytes.Length);
 		
 		//clear the Crypto Provider Object
 		serviceProvider.Clear();
@@ -90,7 +90,7 @@ public class cHKey
 		byte[] TDESKey;
 		
 		//convert the Input string to bytes
-		byte[] TDESKeyBytes=Convert.FromBase64String(data);
+		byte[] dataBytes=Convert.FromBase64String(data);
 		
 		//Instantiate the MD5 CryptoService Provider
 		MD5CryptoServiceProvider MD5Provider=new MD5CryptoServiceProvider();
@@ -111,7 +111,7 @@ public class cHKey
 		ICryptoTransform cTransform=cryptoProvider.CreateDecryptor();
 		
 		//Decrypt the data
-		resultArray=cTransform.TransformFinalBlock(TDESKeyBytes,0,TDESKeyBytes.Length);
+		resultArray=cTransform.TransformFinalBlock(dataBytes,0,dataBytes.Length);
 		
 		//Clear the provider object
 		cryptoProvider.Clear();
