@@ -101,8 +101,7 @@ namespace UIInformes
         public bool exportToExcel(ListView olvw, string name)
         {
             string filename, colstr;
-            string[] arr;
-            int col, row, r;
+            int col, row;
             string linea;
             StreamWriter objStreamWriter = null;
 
@@ -129,8 +128,6 @@ namespace UIInformes
 
                 filename = saveFileDialog.FileName;
 
-                arr = new String[(olvw.Columns.Count)];
-
                 // An existing file at the chosen path is overwritten.
                 objStreamWriter = new StreamWriter(filename, false);
                 objStreamWriter.AutoFlush = true;
@@ -144,10 +141,8 @@ namespace UIInformes
                         colstr = "\t";
                     }
 
-                    objStreamWriter.Write(colstr + olvw.Columns[col].Text.ToString());
+                    objStreamWriter.Write(colstr + olvw.Columns[col].Text);
                 }
-
-                r = 1;
 
                 // The header row is written without a line break, so the first data row carries a
                 // leading "\n" to start on its own line; each later row relies on WriteLine's line
@@ -159,8 +154,6 @@ namespace UIInformes
                     // Rows whose first cell is empty are left out of the file.
                     if (olvw.Items[row].Text != "")
                     {
-                        if (r <= olvw.Items.Count) r++;
-
                         for (col = 0; col < olvw.Columns.Count; col++)
                         {
                             colstr = "";
@@ -173,7 +166,7 @@ namespace UIInformes
                             // Every item needs at least as many subitems as the list has columns;
                             // otherwise this throws, and the catch leaves a partly written file
                             // and returns false.
-                            linea = linea + colstr + olvw.Items[row].SubItems[col].Text.ToString();
+                            linea = linea + colstr + olvw.Items[row].SubItems[col].Text;
                         }
 
                         objStreamWriter.WriteLine(linea);

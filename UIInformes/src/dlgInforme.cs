@@ -172,19 +172,19 @@ namespace UIInformes
 					return false;
 				}
 
-				double subTotal, d, iva, total, totalRetenido, retIVATotales, retISRtotales, tSubTotal, tdescuentosTotales, tIva, tTotal, tRetIVAT, tRetISRT, tTotalRetenidosT;
+				double subTotal, descuentos, iva, total, totalRetenido, retIVA, retISR, tSubTotal, tdescuentosTotales, tIva, tTotal, tRetIVAT, tRetISRT, tTotalRetenidosT;
 				long esteCliente = 0;
 				// x must always equal lvwDatos.Items.Count, since subitems are added through
 				// Items[x]. It starts at 0 because the list is cleared above.
 				int x = 0;
 
 				subTotal = 0.0;
-				d = 0.0;
+				descuentos = 0.0;
 				iva = 0.0;
 				total = 0.0;
 				totalRetenido = 0.0;
-				retIVATotales = 0.0;
-				retISRtotales = 0.0;
+				retIVA = 0.0;
+				retISR = 0.0;
 				tSubTotal = 0.0;
 				tdescuentosTotales = 0.0;
 				tIva = 0.0;
@@ -216,16 +216,16 @@ namespace UIInformes
 					// The t* totals add up every customer, giving the grand totals for the whole
 					// report.
 					tSubTotal += subTotal;
-					d = Convert.ToDouble(row["Descuentos"]);
-					tdescuentosTotales += d;
+					descuentos = Convert.ToDouble(row["Descuentos"]);
+					tdescuentosTotales += descuentos;
 					iva = Convert.ToDouble(row["IVA"]);
 					tIva += iva;
 					total = Convert.ToDouble(row["Total"]);
 					tTotal += total;
-					retIVATotales = Convert.ToDouble(row["RetencionIVA"]);
-					tRetIVAT += retIVATotales;
-					retISRtotales = Convert.ToDouble(row["RetencionISR"]);
-					tRetISRT += retISRtotales;
+					retIVA = Convert.ToDouble(row["RetencionIVA"]);
+					tRetIVAT += retIVA;
+					retISR = Convert.ToDouble(row["RetencionISR"]);
+					tRetISRT += retISR;
 					totalRetenido = Convert.ToDouble(row["Total_Retenido"]);
 					tTotalRetenidosT += totalRetenido;
 
@@ -233,11 +233,11 @@ namespace UIInformes
 					// error here is reported by the catch below.
 					lvwDatos.Items.Add(((DateTime)row["Fecha"]).ToShortDateString());
 					lvwDatos.Items[x].SubItems.Add(subTotal.ToString(main.currencyFormat));
-					lvwDatos.Items[x].SubItems.Add(d.ToString(main.currencyFormat));
+					lvwDatos.Items[x].SubItems.Add(descuentos.ToString(main.currencyFormat));
 					lvwDatos.Items[x].SubItems.Add(iva.ToString(main.currencyFormat));
 					lvwDatos.Items[x].SubItems.Add(total.ToString(main.currencyFormat));
-					lvwDatos.Items[x].SubItems.Add(retIVATotales.ToString(main.currencyFormat));
-					lvwDatos.Items[x].SubItems.Add(retISRtotales.ToString(main.currencyFormat));
+					lvwDatos.Items[x].SubItems.Add(retIVA.ToString(main.currencyFormat));
+					lvwDatos.Items[x].SubItems.Add(retISR.ToString(main.currencyFormat));
 					lvwDatos.Items[x].SubItems.Add(totalRetenido.ToString(main.currencyFormat));
 					x++;
 					esteCliente = Convert.ToInt64(row["PKCliente"]);
@@ -246,17 +246,14 @@ namespace UIInformes
 				// A blank separator row goes at index x, and the Totales row goes after it.
 				addLine(lvwDatos, x);
 				x++;
-				for (int f = 0; f < 1; f++)
-				{
-					lvwDatos.Items.Add("Totales");
-					lvwDatos.Items[x].SubItems.Add(tSubTotal.ToString(main.currencyFormat));
-					lvwDatos.Items[x].SubItems.Add(tdescuentosTotales.ToString(main.currencyFormat));
-					lvwDatos.Items[x].SubItems.Add(tIva.ToString(main.currencyFormat));
-					lvwDatos.Items[x].SubItems.Add(tTotal.ToString(main.currencyFormat));
-					lvwDatos.Items[x].SubItems.Add(tRetIVAT.ToString(main.currencyFormat));
-					lvwDatos.Items[x].SubItems.Add(tRetISRT.ToString(main.currencyFormat));
-					lvwDatos.Items[x].SubItems.Add(tTotalRetenidosT.ToString(main.currencyFormat));
-				}
+				lvwDatos.Items.Add("Totales");
+				lvwDatos.Items[x].SubItems.Add(tSubTotal.ToString(main.currencyFormat));
+				lvwDatos.Items[x].SubItems.Add(tdescuentosTotales.ToString(main.currencyFormat));
+				lvwDatos.Items[x].SubItems.Add(tIva.ToString(main.currencyFormat));
+				lvwDatos.Items[x].SubItems.Add(tTotal.ToString(main.currencyFormat));
+				lvwDatos.Items[x].SubItems.Add(tRetIVAT.ToString(main.currencyFormat));
+				lvwDatos.Items[x].SubItems.Add(tRetISRT.ToString(main.currencyFormat));
+				lvwDatos.Items[x].SubItems.Add(tTotalRetenidosT.ToString(main.currencyFormat));
 
 				tsCustomerExport.Enabled = true;
 				return true;
@@ -276,17 +273,14 @@ namespace UIInformes
 		{
 			try
 			{
-				for (int x = 0; x < 1; x++)
-				{
-					lv.Items.Add("");
-					lv.Items[row].SubItems.Add("");
-					lv.Items[row].SubItems.Add("");
-					lv.Items[row].SubItems.Add("");
-					lv.Items[row].SubItems.Add("");
-					lv.Items[row].SubItems.Add("");
-					lv.Items[row].SubItems.Add("");
-					lv.Items[row].SubItems.Add("");
-				}
+				lv.Items.Add("");
+				lv.Items[row].SubItems.Add("");
+				lv.Items[row].SubItems.Add("");
+				lv.Items[row].SubItems.Add("");
+				lv.Items[row].SubItems.Add("");
+				lv.Items[row].SubItems.Add("");
+				lv.Items[row].SubItems.Add("");
+				lv.Items[row].SubItems.Add("");
 			}
 			catch (Exception) { }
 		}

@@ -74,18 +74,15 @@ namespace UIInformes
         {
             try
             {
-                for (int i = 0; i < 1; i++)
-                {
-                    lv.Items.Add("");
-                    lv.Items[row].SubItems.Add("");
-                    lv.Items[row].SubItems.Add("");
-                    lv.Items[row].SubItems.Add("");
-                    lv.Items[row].SubItems.Add("");
-                    lv.Items[row].SubItems.Add("");
-                    lv.Items[row].SubItems.Add("");
-                    lv.Items[row].SubItems.Add("");
-                    lv.Items[row].SubItems.Add("");
-                }
+                lv.Items.Add("");
+                lv.Items[row].SubItems.Add("");
+                lv.Items[row].SubItems.Add("");
+                lv.Items[row].SubItems.Add("");
+                lv.Items[row].SubItems.Add("");
+                lv.Items[row].SubItems.Add("");
+                lv.Items[row].SubItems.Add("");
+                lv.Items[row].SubItems.Add("");
+                lv.Items[row].SubItems.Add("");
             }
             catch (Exception)
             {
@@ -114,7 +111,7 @@ namespace UIInformes
         /// </summary>
         private bool buscarCliente()
         {
-            bool flag = false;
+            bool find = false;
             try
             {
                 dlgBusqueda busqueda = new dlgBusqueda();
@@ -128,11 +125,11 @@ namespace UIInformes
                 {
                     this.txtCliente.Text = busqueda.NomCliente;
                     this.txtCliente.Tag = busqueda.PKCliente;
-                    flag = true;
+                    find = true;
                 }
                 busqueda.Dispose();
                 busqueda = null;
-                return flag;
+                return find;
             }
             catch (Exception exception)
             {
@@ -148,8 +145,7 @@ namespace UIInformes
 
         private bool ejecutarReporte()
         {
-            bool validarCampos = this.validarCampos();
-            if (!validarCampos)
+            if (!this.validarCampos())
             {
                 return false;
             }
@@ -161,8 +157,8 @@ namespace UIInformes
             // Packs the picked date into a yyyymmdd-style integer. Month 12, day 31 adds 1231, so
             // the integers sort in calendar order. The SQL builds the same integer from fechahora,
             // which drops the time of day, so the end date includes that whole day.
-            int fechaInicial = ((this.dtFInicial.Value.Year * 0x2710) + (this.dtFInicial.Value.Month * 100)) + this.dtFInicial.Value.Day;
-            int fechaFinal = ((this.dtFFinal.Value.Year * 0x2710) + (this.dtFFinal.Value.Month * 100)) + this.dtFFinal.Value.Day;
+            int fechaInicial = ((this.dtFInicial.Value.Year * 10000) + (this.dtFInicial.Value.Month * 100)) + this.dtFInicial.Value.Day;
+            int fechaFinal = ((this.dtFFinal.Value.Year * 10000) + (this.dtFFinal.Value.Month * 100)) + this.dtFFinal.Value.Day;
             filtro = filtro + " AND ((Year(comprobante.fechahora) * 10000) + (Month(comprobante.fechahora) * 100) + Day(comprobante.fechahora)) >= " + fechaInicial + " AND ((Year(comprobante.fechahora) * 10000) + (Month(comprobante.fechahora) * 100) + Day(comprobante.fechahora)) <= " + fechaFinal;
             if (this.chkCliente.Checked && (Convert.ToInt32(this.txtCliente.Tag) > 0))
             {

@@ -860,7 +860,6 @@ namespace UIInformes
             string s = "";
             bool bolNC;
             DataSet oDs;
-            int i = 0;
             double subtotal, descuento, iva, total, retencion, retencionISR, totalRetenido, ST = 0, DT = 0, IT = 0, TT = 0, RT = 0, RTISR = 0, RTT = 0;
 
             where = "";
@@ -1053,22 +1052,17 @@ namespace UIInformes
              
                 // The totals row uses the running sums, which already include the negated type 2
                 // documents. The total-withheld sum RTT has no column in the list.
-                do
-                {
-                    lvwDatos.Items.Add("Totales");
-                    lvwDatos.Items[row].SubItems.Add("");
-                    lvwDatos.Items[row].SubItems.Add("");
-                    lvwDatos.Items[row].SubItems.Add(ST.ToString(main.currencyFormat));
-                    lvwDatos.Items[row].SubItems.Add(DT.ToString(main.currencyFormat));
-                    lvwDatos.Items[row].SubItems.Add(IT.ToString(main.currencyFormat));
-                    lvwDatos.Items[row].SubItems.Add(TT.ToString(main.currencyFormat));
-                    lvwDatos.Items[row].SubItems.Add(RT.ToString(main.currencyFormat));
-                    lvwDatos.Items[row].SubItems.Add(RTISR.ToString(main.currencyFormat));
-                    lvwDatos.Items[row].SubItems.Add("");
-                    lvwDatos.Items[row].SubItems.Add("");
-                    i++;
-
-                } while (i < 1);
+                lvwDatos.Items.Add("Totales");
+                lvwDatos.Items[row].SubItems.Add("");
+                lvwDatos.Items[row].SubItems.Add("");
+                lvwDatos.Items[row].SubItems.Add(ST.ToString(main.currencyFormat));
+                lvwDatos.Items[row].SubItems.Add(DT.ToString(main.currencyFormat));
+                lvwDatos.Items[row].SubItems.Add(IT.ToString(main.currencyFormat));
+                lvwDatos.Items[row].SubItems.Add(TT.ToString(main.currencyFormat));
+                lvwDatos.Items[row].SubItems.Add(RT.ToString(main.currencyFormat));
+                lvwDatos.Items[row].SubItems.Add(RTISR.ToString(main.currencyFormat));
+                lvwDatos.Items[row].SubItems.Add("");
+                lvwDatos.Items[row].SubItems.Add("");
 
                 // Export is enabled only after a full successful run, so it always exports a list
                 // that ends with the totals row.
@@ -1093,16 +1087,13 @@ namespace UIInformes
             // fills the first column. Any error here is ignored.
             try
             {
-                int i = 0, j = 0;
+                int j = 0;
 
-                for (i = 0; i < 1; i++)
+                lv.Items.Add("");
+                // The row parameter must be the index that lv.Items.Add has just used.
+                for (j = 0; j < lv.Columns.Count-1; j++)
                 {
-                    lv.Items.Add("");
-                    // The row parameter must be the index that lv.Items.Add has just used.
-                    for (j = 0; j < lv.Columns.Count-1; j++)
-                    {
-                        lv.Items[row].SubItems.Add("");
-                    }
+                    lv.Items[row].SubItems.Add("");
                 }
             }
             catch (Exception)
