@@ -373,7 +373,7 @@ namespace geAppCFD
 				String sValue = getColValue(columns, idx);
 				return Convert.ToDouble(sValue);
 			}
-			catch (Exception x)
+			catch (Exception)
 			{
 				return -1.0;
 			}
@@ -388,7 +388,7 @@ namespace geAppCFD
 				if (sValue == null) sValue = "";
 				return sValue;
 			}
-			catch (Exception x)
+			catch (Exception)
 			{
 				return "";
 			}
@@ -408,7 +408,7 @@ namespace geAppCFD
 				frmPB.Close();
 				frmPB = null;
 			}
-			catch (Exception x)
+			catch (Exception)
 			{
 			}
 		}

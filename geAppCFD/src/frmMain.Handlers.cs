@@ -307,11 +307,11 @@ namespace geAppCFD
         private void tsZoom_KeyPress(object sender, KeyPressEventArgs e)
         {
             // Enter (13) applies the zoom typed so far.
-            if ((int)(e.KeyChar) == 13) { setTextControlZoom(); }
+            if (e.KeyChar == 13) { setTextControlZoom(); }
 
 
             // BACKSPACE
-            if ((int)(e.KeyChar) == 8) { return; }
+            if (e.KeyChar == 8) { return; }
 
             string allowedChar = "0123456789";
 
@@ -400,7 +400,6 @@ namespace geAppCFD
                 string strFilePath = saveFileDialog.FileName;
 
                 string STR;
-                string[] strArray = new string[olvw.Columns.Count];
                 sw = new StreamWriter(strFilePath, false);
                 sw.AutoFlush = true;
 
@@ -413,14 +412,13 @@ namespace geAppCFD
                     {
                         STR = "\t";
                     }
-                    sw.Write(STR + olvw.Columns[st].Text.ToString());
+                    sw.Write(STR + olvw.Columns[st].Text);
                 }
 
 
                 //write column values to file
 
 
-                int cntLblrec = 1;
                 int count = 0;
                 // The first row's text starts with "\n" because the header was written without a
                 // line break. After that, str is reset to an empty string and WriteLine ends each
@@ -430,9 +428,6 @@ namespace geAppCFD
                 {
                     if (olvw.Items[count].Tag != null)
                     {
-                        if (cntLblrec <= olvw.Items.Count)
-                            cntLblrec = cntLblrec + 1;
-
                         for (st = 0; st < olvw.Columns.Count; st++)
                         {
                             STR = "";
@@ -442,7 +437,7 @@ namespace geAppCFD
                             }
                             // This assumes every row has at least as many subitems as the list has
                             // columns. A shorter row throws, and the export then returns false.
-                            str = str + STR + olvw.Items[count].SubItems[st].Text.ToString();
+                            str = str + STR + olvw.Items[count].SubItems[st].Text;
                         }
                         sw.WriteLine(str);
                         str = "";
