@@ -174,10 +174,10 @@ namespace postInstallFD
                 //actualiza todas las BD que están el archivo appcfg   
                 string txt = File.ReadAllText(this.join(this.rootResourcePath, "appcfg.sys"));
                 // appcfg.sys is split on '\r' only, so every entry after the first still begins
-                // with '\n'. Line 148 strips that '\n'. For example, "A|\r\nB|" splits into "A|"
-                // and "\nB|", which become the folders A and B.
+                // with '\n', which the Replace below strips. For example, "A|\r\nB|" splits into
+                // "A|" and "\nB|", which become the folders A and B.
                 string[] sndir = txt.Split(new char[] {'\r'});
-                string sdir,spath,old2017templates,appcfg;
+                string sdir,spath,sharedTemplates,companyTemplates;
                 OleDbConnection cnn = null;
                 bool update2017 = false;
                 //verifica si se realizará la actualización de templates
@@ -193,7 +193,7 @@ namespace postInstallFD
                     // Only the text before the first '|' is used as the folder name. A blank line
                     // yields an empty name, so the path becomes the data root itself, and it is
                     // processed only if a database.dge sits there.
-                    sdir = join(this.rootResourcePath, n.Replace("\n","").Split(new char[] { '|' })[0].ToString());
+                    sdir = join(this.rootResourcePath, n.Replace("\n","").Split(new char[] { '|' })[0]);
                     spath = sdir + "\\database.dge";
                     // Entries whose folder has no database.dge are skipped entirely. No template
                     // files are replaced there and no database is opened.
@@ -201,31 +201,31 @@ namespace postInstallFD
                     // The new templates come from the shared Templates folder under the data root,
                     // which uses short names (r., n., f.). Each one is copied to its long name
                     // inside the company's own Templates folder.
-                    old2017templates = this.join(this.rootResourcePath, "Templates");
-                    appcfg = this.join(sdir, "Templates");
+                    sharedTemplates = this.join(this.rootResourcePath, "Templates");
+                    companyTemplates = this.join(sdir, "Templates");
                     //copiado de archivos de templates (tdf)
                     if (update2017)
                     {
-                        copyFile(join(old2017templates, "r.tdf"), join(appcfg, "Recibo.tdf"), true);
-                        copyFile(join(old2017templates, "r.e.tdf"), join(appcfg, "Recibo.e.tdf"), true);
-                        copyFile(join(old2017templates, "r.cfdi.tdf"), join(appcfg, "Recibo.cfdi.tdf"), true);
-                        copyFile(join(old2017templates, "r.cbb.tdf"), join(appcfg, "Recibo.cbb.tdf"), true);
+                        copyFile(join(sharedTemplates, "r.tdf"), join(companyTemplates, "Recibo.tdf"), true);
+                        copyFile(join(sharedTemplates, "r.e.tdf"), join(companyTemplates, "Recibo.e.tdf"), true);
+                        copyFile(join(sharedTemplates, "r.cfdi.tdf"), join(companyTemplates, "Recibo.cfdi.tdf"), true);
+                        copyFile(join(sharedTemplates, "r.cbb.tdf"), join(companyTemplates, "Recibo.cbb.tdf"), true);
 
-                        copyFile(join(old2017templates, "n.tdf"), join(appcfg, "Nota de credito.tdf"), true);
-                        copyFile(join(old2017templates, "n.e.tdf"), join(appcfg, "Nota de credito.e.tdf"), true);
-                        copyFile(join(old2017templates, "n.cfdi.tdf"), join(appcfg, "Nota de credito.cfdi.tdf"), true);
-                        copyFile(join(old2017templates, "n.cbb.tdf"), join(appcfg, "Nota de credito.cbb.tdf"), true);
+                        copyFile(join(sharedTemplates, "n.tdf"), join(companyTemplates, "Nota de credito.tdf"), true);
+                        copyFile(join(sharedTemplates, "n.e.tdf"), join(companyTemplates, "Nota de credito.e.tdf"), true);
+                        copyFile(join(sharedTemplates, "n.cfdi.tdf"), join(companyTemplates, "Nota de credito.cfdi.tdf"), true);
+                        copyFile(join(sharedTemplates, "n.cbb.tdf"), join(companyTemplates, "Nota de credito.cbb.tdf"), true);
 
-                        copyFile(join(old2017templates, "f.tdf"), join(appcfg, "Factura.tdf"), true);
-                        copyFile(join(old2017templates, "f.e.tdf"), join(appcfg, "Factura.e.tdf"), true);
-                        copyFile(join(old2017templates, "f.e2.tdf"), join(appcfg, "Factura.e2.tdf"), true);
-                        copyFile(join(old2017templates, "f.cfdi.tdf"), join(appcfg, "Factura.cfdi.tdf"), true);
-                        copyFile(join(old2017templates, "f.cbb.tdf"), join(appcfg, "Factura.cbb.tdf"), true);
-                        copyFile(join(old2017templates, "f.constructoras.cfd.tdf"), join(appcfg, "Factura Constructoras.cfd.tdf"), true);
-                        copyFile(join(old2017templates, "f.constructoras.cfdi.tdf"), join(appcfg, "Factura Constructoras.cfdi.tdf"), true);
-                        copyFile(join(old2017templates, "f.constructoras.cbb.tdf"), join(appcfg, "Factura Constructoras.cbb.tdf"), true);
-                        copyFile(join(old2017templates, "f.Conceptos.cfdi.tdf"), join(appcfg, "Factura Conceptos.cfdi.tdf"), true);
-                        copyFile(join(old2017templates, "r.Otros.Impuestos.cfdi.tdf"), join(appcfg, "Recibo Otros Impuestos.cfdi.tdf"), true);
+                        copyFile(join(sharedTemplates, "f.tdf"), join(companyTemplates, "Factura.tdf"), true);
+                        copyFile(join(sharedTemplates, "f.e.tdf"), join(companyTemplates, "Factura.e.tdf"), true);
+                        copyFile(join(sharedTemplates, "f.e2.tdf"), join(companyTemplates, "Factura.e2.tdf"), true);
+                        copyFile(join(sharedTemplates, "f.cfdi.tdf"), join(companyTemplates, "Factura.cfdi.tdf"), true);
+                        copyFile(join(sharedTemplates, "f.cbb.tdf"), join(companyTemplates, "Factura.cbb.tdf"), true);
+                        copyFile(join(sharedTemplates, "f.constructoras.cfd.tdf"), join(companyTemplates, "Factura Constructoras.cfd.tdf"), true);
+                        copyFile(join(sharedTemplates, "f.constructoras.cfdi.tdf"), join(companyTemplates, "Factura Constructoras.cfdi.tdf"), true);
+                        copyFile(join(sharedTemplates, "f.constructoras.cbb.tdf"), join(companyTemplates, "Factura Constructoras.cbb.tdf"), true);
+                        copyFile(join(sharedTemplates, "f.Conceptos.cfdi.tdf"), join(companyTemplates, "Factura Conceptos.cfdi.tdf"), true);
+                        copyFile(join(sharedTemplates, "r.Otros.Impuestos.cfdi.tdf"), join(companyTemplates, "Recibo Otros Impuestos.cfdi.tdf"), true);
                     }
                     // The files are already replaced before the connection is tried. A database
                     // that cannot be opened keeps its old template records while its folder holds
@@ -810,7 +810,6 @@ namespace postInstallFD
         private bool addDTemplate(OleDbConnection cnn, long pkTemplate, string name, string sql)
         {
             DPlantilla d = new DPlantilla();
-            d = new DPlantilla();
             d.addNew();
             d.connection = cnn;
             // Single quotes in the name are doubled so that the filter stays a valid string
