@@ -144,8 +144,7 @@ namespace UIInvoice
         {
             
             block.connection = this.cM.connection;
-            bool flag = block.loadBySys_PK(pk);
-            if (!flag)
+            if (!block.loadBySys_PK(pk))
             {
                 this.cM.showMsg("Error al cargar. " + block.lastError, MessageBoxIcon.Exclamation);
                 return false;
@@ -155,8 +154,7 @@ namespace UIInvoice
 
                 this.txtSerie.Text = block.Serie;
                 this.txtFolioUltimo.Text = block.FUltimo.ToString();
-                flag = !this.cM.blockEnUso(pk);
-                if (!flag)
+                if (this.cM.blockEnUso(pk))
                 {
                     this.txtSerie.Enabled = false;
                     this.txtFolioUltimo.Enabled = false;
@@ -189,36 +187,23 @@ namespace UIInvoice
         /// </summary>
         private void justNum(object sender, KeyPressEventArgs e, bool decs)
         {
-            bool flag;
             if (e.KeyChar != '\b')
             {
-                flag = !decs && e.KeyChar.ToString() == ".";
-                if (flag)
+                if (!decs && e.KeyChar.ToString() == ".")
                 {
                     e.KeyChar = '\0';
                     return;
                 }
-                flag = e.KeyChar.ToString() == "." && ((TextBox)sender).Text.Contains(".");
-                if (flag)
+                if (e.KeyChar.ToString() == "." && ((TextBox)sender).Text.Contains("."))
                 {
                     e.KeyChar = '\0';
                     return;
                 }
                 string s = ".0123456789";
-                flag = !s.Contains(e.KeyChar.ToString());
-                if (flag)
+                if (!s.Contains(e.KeyChar.ToString()))
                 {
                     e.KeyChar = '\0';
-                    return;
                 }
-                else
-                {
-                    return;
-                }
-            }
-            else
-            {
-                return;
             }
         }
 
@@ -236,24 +221,13 @@ namespace UIInvoice
         /// </summary>
         private void txtSerie_KeyPress(object sender, KeyPressEventArgs e)
         {
-            bool flag;
             if (e.KeyChar != '\b')
             {
                 string str = "ABCDEFGHIJKLMNÑOPQRSTUVWXYZ";
-                flag = !str.Contains(e.KeyChar.ToString().ToUpper());
-                if (flag)
+                if (!str.Contains(e.KeyChar.ToString().ToUpper()))
                 {
                     e.KeyChar = '\0';
-                    return;
                 }
-                else
-                {
-                    return;
-                }
-            }
-            else
-            {
-                return;
             }
         }
 
@@ -263,9 +237,7 @@ namespace UIInvoice
         /// </summary>
         private bool validate()
         {
-            bool flag15;
-            bool flag = !(this.txtSerie.Text.Trim() != "");
-            if (flag)
+            if (this.txtSerie.Text.Trim() == "")
             {
                 this.cM.showMsg("Escriba una serie para este block.", MessageBoxIcon.Asterisk);
                 this.txtSerie.Focus();
@@ -273,8 +245,7 @@ namespace UIInvoice
             }
             else
             {
-                flag = !(this.txtFolioUltimo.Text.Trim() != "");
-                if (flag)
+                if (this.txtFolioUltimo.Text.Trim() == "")
                 {
                     this.cM.showMsg("Falta el folio último. Si desea iniciar con el folio 1 deje este campo con el valor 0", MessageBoxIcon.Asterisk);
                     this.txtFolioUltimo.Focus();
@@ -283,8 +254,7 @@ namespace UIInvoice
                 else
                 {
                     // Zero is allowed and means numbering starts at folio 1.
-                    flag = Convert.ToInt64(this.txtFolioUltimo.Text) >= 0L;
-                    if (!flag)
+                    if (Convert.ToInt64(this.txtFolioUltimo.Text) < 0L)
                     {
                         this.cM.showMsg("Folio incorrecto. Debe indicar un número mayor o igual a cero", MessageBoxIcon.Asterisk);
                         this.txtFolioUltimo.Focus();
@@ -292,21 +262,17 @@ namespace UIInvoice
                     }
                     BlockDocumentos documentos = new BlockDocumentos();
                     documentos.connection = this.cM.connection;
-                    BlockDocumentos documentos2 = documentos;
                     // Single quotes are doubled to keep the value inside the quoted literal. The
                     // series is upper-cased to match the form save writes. The block edited is
                     // not its own duplicate.
-                    flag15 = documentos2.load("Serie='" + this.txtSerie.Text.Trim().ToUpper().Replace("'", "''") + "' AND Documento=" + block.Documento + " AND Sys_PK<>?", block.sys_PK);
-                    if (flag15)
+                    if (documentos.load("Serie='" + this.txtSerie.Text.Trim().ToUpper().Replace("'", "''") + "' AND Documento=" + block.Documento + " AND Sys_PK<>?", block.sys_PK))
                     {
                         this.cM.showMsg("Serie incorrecta. Ya existe un registo para el documento seleccionado con la misma serie.", MessageBoxIcon.Asterisk);
                         this.txtSerie.Focus();
-                        documentos = null;
                         return false;
                     }
                     else
                     {
-                        documentos = null;
                         return true;
                     }
                 }
@@ -318,15 +284,13 @@ namespace UIInvoice
         /// </summary>
         private bool save()
         {
-            bool flag = this.validate();
-            if (!flag)
+            if (!this.validate())
             {
                 return false;
             }
             block.Serie = this.txtSerie.Text.Trim().ToUpper();
             block.FUltimo = Convert.ToInt64(this.txtFolioUltimo.Text);
-            flag = block.update();
-            if (flag)
+            if (block.update())
             {
                 return true;
             }

@@ -142,7 +142,7 @@ namespace UIInvoice
         /// </summary>
         private bool addNew()
         {
-            bool flag;
+            bool saved;
             try
             {
                 dlgBlocks blocks = new dlgBlocks();
@@ -151,17 +151,16 @@ namespace UIInvoice
                 // dlgBlocks hides itself from both of its buttons, which ends ShowDialog; buttonOK
                 // carries the outcome.
                 blocks.ShowDialog();
-                bool record = blocks.buttonOK;
+                saved = blocks.buttonOK;
                 blocks.Close();
                 blocks = null;
-                flag = record;
             }
             catch (Exception exception)
             {
                 this.cM.showMsg(exception.Message, MessageBoxIcon.Exclamation);
-                flag = false;
+                saved = false;
             }
-            return flag;
+            return saved;
         }
 
         private void btnAdd_Click(object sender, EventArgs e)
@@ -212,7 +211,7 @@ namespace UIInvoice
         private bool delete()
         {
             BlockDocumentos documentos;
-            bool flag;
+            bool deleted;
             try
             {
                 if (this.lvwBlocks.SelectedItems.Count >= 1)
@@ -224,7 +223,7 @@ namespace UIInvoice
                         string text;
                         if (MessageBox.Show("¿Está seguro que desea elimianr el block seleccionado?", this.cM.applicationName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
                         {
-                            flag = false;
+                            deleted = false;
                         }
                         else
                         {
@@ -237,7 +236,7 @@ namespace UIInvoice
                                 text = "Error al cargar registro. " + documentos.lastError;
                                 this.cM.showMsg(text, MessageBoxIcon.Exclamation);
                                 documentos = null;
-                                flag = false;
+                                deleted = false;
                             }
                             else
                             {
@@ -246,12 +245,12 @@ namespace UIInvoice
                                     text = "Error al eliminar registro. " + documentos.lastError;
                                     this.cM.showMsg(text, MessageBoxIcon.Exclamation);
                                     documentos = null;
-                                    flag = false;
+                                    deleted = false;
                                 }
                                 else
                                 {
                                     documentos = null;
-                                    flag = true;
+                                    deleted = true;
                                 }
                             }
                         }
@@ -259,21 +258,21 @@ namespace UIInvoice
                     else
                     {
                         this.cM.showMsg("No se puede eliminar el folio porque existe un comprobante relacionado o está configurado para la generación de cfd, cfdi o cbb.", MessageBoxIcon.Exclamation);
-                        flag = false;
+                        deleted = false;
                     }
                 }
                 else
                 {
                     this.cM.showMsg("Seleccione un registro.", MessageBoxIcon.Asterisk);
-                    flag = false;
+                    deleted = false;
                 }
             }
             catch (Exception exception)
             {
                 this.cM.showMsg(exception.Message, MessageBoxIcon.Exclamation);
-                flag = false;
+                deleted = false;
             }
-            return flag;
+            return deleted;
         }
 
         /// <summary>
@@ -282,7 +281,7 @@ namespace UIInvoice
         /// </summary>
         private bool edit()
         {
-            bool flag;
+            bool saved;
             try
             {
                 if (this.lvwBlocks.SelectedItems.Count >= 1)
@@ -291,23 +290,22 @@ namespace UIInvoice
                     blocks.cM = this.cM;
                     blocks.load(Convert.ToInt64(this.lvwBlocks.SelectedItems[0].Tag));
                     blocks.ShowDialog();
-                    bool record = blocks.buttonOK;
+                    saved = blocks.buttonOK;
                     blocks.Close();
                     blocks = null;
-                    flag = record;
                 }
                 else
                 {
                     this.cM.showMsg("Seleccione un registro.", MessageBoxIcon.Asterisk);
-                    flag = false;
+                    saved = false;
                 }
             }
             catch (Exception exception)
             {
                 this.cM.showMsg(exception.Message, MessageBoxIcon.Exclamation);
-                flag = false;
+                saved = false;
             }
-            return flag;
+            return saved;
         }
 
         private void frmBlockDocumentos_Load(object sender, EventArgs e)
@@ -321,19 +319,19 @@ namespace UIInvoice
         /// </summary>
         private bool loadBlocks()
         {
-            bool flag3;
+            bool loaded;
             try
             {
                 if (this.cmbDocs.SelectedItem != null)
                 {
-                    long num = Convert.ToInt64(((cFieldValue)this.cmbDocs.SelectedItem).key);
+                    long documento = Convert.ToInt64(((cFieldValue)this.cmbDocs.SelectedItem).key);
                     // The list is cleared before querying, so a failed query leaves it empty
                     // rather than showing the previous type's rows.
                     this.lvwBlocks.Items.Clear();
                     OleDbCommand command = this.cM.connection.CreateCommand();
-                    // num is a long, so only digits are concatenated into the filter, e.g. "WHERE
+                    // documento is a long, so only digits are concatenated into the filter, e.g. "WHERE
                     // Documento=3".
-                    command.CommandText = "SELECT Sys_PK,Serie,FUltimo FROM BlockDocumentos WHERE Documento=" + num + " ORDER BY Serie";
+                    command.CommandText = "SELECT Sys_PK,Serie,FUltimo FROM BlockDocumentos WHERE Documento=" + documento + " ORDER BY Serie";
                     command.CommandType = CommandType.Text;
                     OleDbDataAdapter adapter = new OleDbDataAdapter(command);
                     DataSet dataSet = new DataSet();
@@ -343,9 +341,9 @@ namespace UIInvoice
 
                     foreach (DataRow row in dataSet.Tables[0].Rows)
                     {
-                        ListViewItem item1 = this.lvwBlocks.Items.Add(row["Serie"].ToString());
-                        item1.Tag = row["Sys_PK"];
-                        item1.SubItems.Add(row["FUltimo"].ToString());
+                        ListViewItem item = this.lvwBlocks.Items.Add(row["Serie"].ToString());
+                        item.Tag = row["Sys_PK"];
+                        item.SubItems.Add(row["FUltimo"].ToString());
                     }
                     // Preselecting the first row lets Modificar and Eliminar act without a click.
                     // With no rows, edit and delete report "Seleccione un registro."
@@ -357,19 +355,19 @@ namespace UIInvoice
                     dataSet = null;
                     adapter = null;
                     command = null;
-                    flag3 = true;
+                    loaded = true;
                 }
                 else
                 {
-                    flag3 = false;
+                    loaded = false;
                 }
             }
             catch (Exception exception)
             {
                 this.cM.showMsg(exception.Message, MessageBoxIcon.Exclamation);
-                flag3 = false;
+                loaded = false;
             }
-            return flag3;
+            return loaded;
         }
 
         /// <summary>
@@ -378,7 +376,7 @@ namespace UIInvoice
         /// </summary>
         private bool loadDocs()
         {
-            bool flag;
+            bool loaded;
             try
             {
                 this.cmbDocs.Items.Clear();
@@ -404,14 +402,14 @@ namespace UIInvoice
                 dataSet = null;
                 adapter = null;
                 command = null;
-                flag = true;
+                loaded = true;
             }
             catch (Exception exception)
             {
                 this.cM.showMsg(exception.Message, MessageBoxIcon.Exclamation);
-                flag = false;
+                loaded = false;
             }
-            return flag;
+            return loaded;
         }
 
         /// <summary>

@@ -408,22 +408,22 @@ namespace UIInvoice {
                 return false;
             }
 
-            Estado obj = new Estado();
-            obj.connection = this.cM.connection;
-            bool _ret = obj.loadBySys_PK(Convert.ToInt64(this.cmbEdo.SelectedValue));
+            Estado _estado = new Estado();
+            _estado.connection = this.cM.connection;
+            bool _ret = _estado.loadBySys_PK(Convert.ToInt64(this.cmbEdo.SelectedValue));
             if (!_ret) {
-                this.cM.showMsg("Error al cargar registro. " + obj.lastError, System.Windows.Forms.MessageBoxIcon.Exclamation);
-                obj = null;
+                this.cM.showMsg("Error al cargar registro. " + _estado.lastError, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                _estado = null;
                 return false;
             }
-            _ret = obj.delete();
+            _ret = _estado.delete();
             if (!_ret) {
-                this.cM.showMsg("Error al eliminar registro. " + obj.lastError, System.Windows.Forms.MessageBoxIcon.Exclamation);
-                obj = null;
+                this.cM.showMsg("Error al eliminar registro. " + _estado.lastError, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                _estado = null;
                 return false;
             }
 
-            obj = null;
+            _estado = null;
             return true;
         }
 
