@@ -75,7 +75,7 @@ namespace CFDFunctions
 		{
 			try
 			{								
-			    int sCodigoErr = 0;
+			    int codigoErr = 0;
 			    string serieyfolio;
 			                    
 			    geCFD.cCFDI cfd = new geCFD.cCFDI();
@@ -138,15 +138,15 @@ namespace CFDFunctions
 
 			    // ufcfd.sys_PK is the ut_CFD key, not the sale key. timbrar loads the row by that
 			    // key.
-			    sCodigoErr = timbrar( ufcfd.sys_PK, cfd.Emisor.rfc, cfd.Receptor.rfc, cfd.total, serieyfolio, rutaXSLT_TDF() );
+			    codigoErr = timbrar( ufcfd.sys_PK, cfd.Emisor.rfc, cfd.Receptor.rfc, cfd.total, serieyfolio, rutaXSLT_TDF() );
 			     
-			    bTemp =( sCodigoErr == 1 );
+			    bTemp =( codigoErr == 1 );
 			    if ( bTemp )
 			    {
 				   	main.showMsg( "Comprobante CFDI generado correctamente", MessageBoxIcon.Information );
 			    }
 			    
-			    return sCodigoErr;
+			    return codigoErr;
 			}
 			catch ( System.Exception )
 			{	
