@@ -1,12 +1,10 @@
 namespace CFDFunctions
 {
     using System;
-    using System.CodeDom.Compiler;
     using System.ComponentModel;
     using System.Data;
     using System.Data.OleDb;
     using System.Drawing;
-    using System.Runtime.CompilerServices;
     using System.Text;
     using System.Windows.Forms;
 
