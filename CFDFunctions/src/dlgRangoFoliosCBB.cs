@@ -354,12 +354,12 @@ public class dlgRangoFoliosCBB : System.Windows.Forms.Form
 
         if (this.txtSerie.Text.Trim() != "")
         {
-            string serie1 = this.txtSerie.Text.Trim().ToUpper();
-            string serie2 = this.cmbBlockDocumentos.SelectedItem.ToString();
+            string serie = this.txtSerie.Text.Trim().ToUpper();
+            string block = this.cmbBlockDocumentos.SelectedItem.ToString();
             // The combo text is built as "Documento-Serie", so the part after the first '-' is the
             // block's series. For example, "Factura-A" gives "A". A typed series must equal it,
             // ignoring case.
-            if (serie1 != serie2.Split('-')[1].Trim().ToUpper())
+            if (serie != block.Split('-')[1].Trim().ToUpper())
             {
                 msg("La serie asignada debe coincidir con la serie del block seleccionado", MessageBoxIcon.Information);
                 txtSerie.Focus();
