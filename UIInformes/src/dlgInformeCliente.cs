@@ -270,7 +270,7 @@ namespace UIInformes
                         this.lvwDatos.Items[index].SubItems.Add("");
                         index++;
                     }
-                    if (Convert.ToInt16(row["Documento"]) == 2)
+                    if (Convert.ToInt16(row["Documento"]) == (int)cMain.TipoDocumento.NotaCredito)
                     {
                         esEgreso = true;
                     }

@@ -978,7 +978,7 @@ namespace UIInformes
                     bolNC = false;
                     // Documents of type 2 are shown and summed with every amount negated. For
                     // example, a type 2 with subtotal 50 adds -50 to ST.
-                    if (Convert.ToInt16(oDr["Documento"]) == 2) { bolNC = true; }
+                    if (Convert.ToInt16(oDr["Documento"]) == (int)cMain.TipoDocumento.NotaCredito) { bolNC = true; }
                     if (!bolNC)
                     {
                         subtotal = Convert.ToDouble(oDr["SubTotal"]);
